@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ADBuff : SkillInterface
+{
+
+    public ADBuff(string skillstring,Skill skill) : base(skillstring,skill)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AutoDestroyScript : MonoBehaviour
+{
+    void Start()
+    {
+        Destroy(this.gameObject);
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using System.Collections;
+using BaseFramework;
+
+
+namespace  GameFramework
+{
+	public class BonusMagnet : MonoBehaviour {
+		public bool moving = false;
+		public int value;
+		bool eaten;
+		void Start () {
+		}
+		void Update () {
+		}
+
+		void OnTriggerEnter2D(Collider2D other) {
+			if (other.gameObject.CompareTag("Player") && !eaten)
+			{
+				eaten = true;
+				GetComponent<SpriteRenderer>().enabled = false;
+				StartCoroutine(FruitEffect());
+				EventManager.TriggerEvent("PlayerEatMagnet",null);
+			}
+		}
+
+		IEnumerator FruitEffect()
+		{
+			yield return new WaitForSeconds(0.2f);
+			GameObjectUtil.Destroy(gameObject);
+		}
+	}
+}

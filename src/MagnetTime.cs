@@ -1,0 +1,8 @@
+public class MagnetTime : SkillInterface
+{
+
+    public MagnetTime(string skillstring, Skill skill)
+        : base(skillstring, skill)
+    {
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * A component whose Start and Update do nothing.
+ */
+using UnityEngine;
+
+public class MapEditorUtils : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,8 @@
+public class RunModelTime : SkillInterface
+{
+
+    public RunModelTime(string skillstring, Skill skill)
+        : base(skillstring, skill)
+    {
+    }
+}

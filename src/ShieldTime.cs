@@ -1,0 +1,8 @@
+public class ShieldTime : SkillInterface
+{
+
+    public ShieldTime(string skillstring, Skill skill)
+        : base(skillstring, skill)
+    {
+    }
+}
