@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Spine.Unity;
 using DG.Tweening;
+using BaseFramework;
 [ExecuteInEditMode]
 public class DeadColliderscript : MonoBehaviour {
 	[SerializeField]

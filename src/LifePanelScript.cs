@@ -8,6 +8,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using BaseFramework;
 
 public class LifePanelScript : MonoBehaviour
 {

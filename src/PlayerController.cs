@@ -631,6 +631,19 @@ public class PlayerController : MonoBehaviour
         }
         TimeStar += GameManager.GetInstance().gameInformation.TimeStar; ;
     }
+    // Star power: isFlash stays set while TimeStar runs down to zero.
+    private IEnumerator collideFlash()
+    {
+        isFlash = true;
+        do
+        {
+            yield return null;
+            TimeStar -= Time.deltaTime;
+        }
+        while (TimeStar > 0f);
+        TimeStar = 0f;
+        isFlash = false;
+    }
     private void PlayerEatGrown(EventInfo eventInfo)
     {
         TimeGrown += GameManager.GetInstance().gameInformation.TimeGrown;

@@ -9,7 +9,7 @@ public class ReStartnoHasSavedScript : MonoBehaviour
 
     void Start()
     {
-        Reward.startRewardType = Reward.GetRewardType(Reward.RewardLotteryPositions.StartReward_2);
+        Reward.startRewardType = Reward.GetRewardType(3);
 
         Reward.startRewardNumber = Reward.GetRewardNumber(Reward.startRewardType);
         Reward.hasStartReward = true;

@@ -17,7 +17,7 @@ public class SpineController : MonoBehaviour
         skans = this.GetComponentsInChildren<SkeletonAnimation>();
     }
 
-    public void SetAnimator(string str,bool loop,float speed,int zu,System.Action callbac=null,int index=0)
+    public void SetAnimator(string str,bool loop,float speed=1,int zu=0,System.Action callbac=null,int index=0)
     {
         skans[zu].state.TimeScale = speed;
         var entry = skans[zu].state.SetAnimation(index, str, loop);

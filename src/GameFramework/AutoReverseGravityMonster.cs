@@ -72,7 +72,7 @@ namespace GameFramework
             for (int i = 0; i < numberOfRay; i++)
             {
                 Vector2 castOrigin = Vector2.Lerp(start, end, i / ((float)numberOfRay - 1));
-                hits[i] = Physics2D.Raycast(castOrigin, Vector2.up * ((int)-stateController.currentGravity), senseGroundRayLength, groundLayerMask);
+                hits[i] = Physics2D.Raycast(castOrigin, Vector2.up * (-(int)stateController.currentGravity), senseGroundRayLength, groundLayerMask);
                 Debug.DrawRay(new Vector3(castOrigin.x, castOrigin.y, 0), new Vector3(0, senseGroundRayLength * -(int)stateController.currentGravity, 0), Color.cyan);
 
                 if (hits[i])

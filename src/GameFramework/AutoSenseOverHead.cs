@@ -55,7 +55,7 @@ namespace GameFramework
             for (int i = 0; i < numberOfRay; i++)
             {
                 Vector2 castOrigin = Vector2.Lerp(start, end, i / ((float)numberOfRay - 1));
-                hits[i] = Physics2D.Raycast(castOrigin, Vector2.up * ((int)-stateController.currentGravity), rayLength, senseLayerMask);
+                hits[i] = Physics2D.Raycast(castOrigin, Vector2.up * (-(int)stateController.currentGravity), rayLength, senseLayerMask);
                 Debug.DrawRay(new Vector3(castOrigin.x, castOrigin.y, 0), new Vector3(0, rayLength * -(int)stateController.currentGravity, 0), Color.black);
 
                 if (hits[i])

@@ -1,0 +1,16 @@
+/*
+ * The drag handle of an EnhanceScrollView cell in the NGUIAndWorldInput mode (UDragEnhanceView
+ * is the UGUI one): SetScrollView tells it which view its drags move. Nothing sends NGUI drag
+ * messages here, so only the view is kept.
+ */
+using UnityEngine;
+
+public class DragEnhanceView : MonoBehaviour
+{
+    private EnhanceScrollView enhanceScrollView;
+
+    public void SetScrollView(EnhanceScrollView view)
+    {
+        enhanceScrollView = view;
+    }
+}
