@@ -516,6 +516,7 @@ public class FailedPanelScript : MonoBehaviour
             GameObject.Find("Player").GetComponent<PlayerController>().OnEndWatchVideo();
             UIHPScript._instance.SetHPUI(normolHP);
         }
+        playerController.SetStartReward(true);
         AddTimes();
         Destroy(this.transform.gameObject);
     }

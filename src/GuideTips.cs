@@ -21,9 +21,9 @@ public class GuideTips : MonoBehaviour
     void Start()
     {
         boxcollider = GetComponent<BoxCollider2D>();
+        textMesh = TextPanel.GetComponentInChildren<TextMesh>();
         TextPanel.SetActive(false);
         Icon.SetActive(false);
-        textMesh = TextPanel.GetComponentInChildren<TextMesh>();
         content = textMesh.text;
         textMesh.text = string.Empty;
         if (text2 == null)

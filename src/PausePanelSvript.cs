@@ -72,6 +72,11 @@ public class PausePanelSvript : MonoBehaviour
     public void Quit()
     {
         PlayerPrefs.SetString("Current_Life", (int.Parse(PlayerPrefs.GetString("Current_Life", 5 + string.Empty)) - 1) + string.Empty);
+        if (int.Parse(PlayerPrefs.GetString("Current_Life")) == 4)
+        {
+            PlayerPrefs.SetInt("BeginRecover", TimeUtils.ConvertDateTimeInt(System.DateTime.Now));
+            PlayerPrefs.SetInt("canTime", 1);
+        }
         UiManager.model = 2;
         UnityForAndroid._instance.CustonFullary("pause_btn_quit");
         DontUnLoadScript.isFromGame = true;

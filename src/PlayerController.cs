@@ -1263,7 +1263,7 @@ public class PlayerController : MonoBehaviour
         TouchCtrl_jump.SetActive(true);
         btn_pause.SetActive(false);
         posVector3 = transform.position;
-
+        runModelHP = (int)SkillManager._Instance.GetSkillInfo(SkillManager.SkillEnum.RunModelHP).GetCurrentSkillNum();
         UIHPScript._instance.SetHPUI(runModelHP);
 
         playerBody2D.velocity = new Vector2(0, 0);

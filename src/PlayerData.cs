@@ -227,7 +227,8 @@ public class PlayerData
             }
         }
         //更新关卡配置文件
-        PlayerData.GetAllLevelConfig(out LvevlSelectScript._Instance.levelcon);
+        if (LvevlSelectScript._Instance != null)
+            PlayerData.GetAllLevelConfig(out LvevlSelectScript._Instance.levelcon);
     }
 
     /// <summary>

@@ -56,13 +56,12 @@ public class RewardFor2 : MonoBehaviour
             DontUnLoadScript.isFromGame = true;
 
             string[] strs = UiManager._instance.level_name.Split(',');
-            strs = "1,1".Split(',');
             LvevlSelectScript.LevelConfig config = new LvevlSelectScript.LevelConfig();
             // Reads the score from the in-level display, so that display must still exist and not
             // yet be reset; ResetConsNum runs only later, in the tween callback.
             config.getcons = PlayingPanenScript._instance.GetConsEatNum()[0];
             config.isThrough = true;
-            // Saves the record under the key built from strs, which holds "1,1" at this point.
+            // Saves the record under the key built from strs, the level being played.
             SetLvevl(strs[0] + "," + strs[1], DoClass.ToStringWithCon(config));
             // The 0.2 s scale tween only delays the exit steps; its completion runs the callback,
             // the counter reset, EndGame and the load of scene 0, in that order.

@@ -25,8 +25,8 @@ public class SpawnTV : MonoBehaviour {
 			objs = Resources.Load ("FinishedObjects/Item_TV_AD")as GameObject;
 			yield return objs;
 			GameObject dici = (GameObject)Instantiate (objs);
-			dici.transform.position = transform.position;
 			dici.transform.SetParent(transform.parent, false);
+			dici.transform.position = transform.position;
 			dici.name = "TV";
 			dici.GetComponent<Item_TV_ADScript>().daoju = daoju;
 			yield return dici;

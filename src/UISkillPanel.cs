@@ -350,7 +350,10 @@ public class UISkillPanel : MonoBehaviour
     {
         SoundManager.GetInstance().PlayClipAtPoint(SoundGame.GetInstance().sfx_buttonnormal, transform.position, 1f);
 
-        info.UpGradeSkill();
+        if (!info.UpGradeSkill())
+        {
+            return;
+        }
         currentLevel = info.GetCurrentLevel();
 
 

@@ -127,6 +127,7 @@ public class UICountDown : MonoBehaviour
             {
                 countText.gameObject.SetActive(true);
                 bonusText.SetActive(false);
+                bonusTime = bonusLimitTime;
             }
             if (bonusText.activeSelf)
                 bonusText.SetActive(false);

@@ -353,7 +353,6 @@ public class WinScript : MonoBehaviour {
 
 				DontUnLoadScript.isFromGame = true;
 				string [] strArray = UiManager._instance.level_name.Split(new char[]{','});
-				strArray = "1,1".Split(new char[]{','});
 				LvevlSelectScript.LevelConfig levelConfig = new LvevlSelectScript.LevelConfig ();
 				levelConfig.getcons = PlayingPanenScript._instance.GetConsEatNum () [0];
 				levelConfig.isThrough = true;
@@ -390,7 +389,6 @@ public class WinScript : MonoBehaviour {
 
 			DontUnLoadScript.isFromGame = true;
 			string [] strArray = UiManager._instance.level_name.Split(new char[]{','});
-			strArray = "1,1".Split(new char[]{','});
 			LvevlSelectScript.LevelConfig levelConfig = new LvevlSelectScript.LevelConfig ();
 			levelConfig.getcons = PlayingPanenScript._instance.GetConsEatNum () [0];
 			levelConfig.isThrough = true;

@@ -390,6 +390,7 @@ namespace UnityEngine
                 CallAll(Msg.Update);
                 RunInvokes();
                 RunCoroutines(false);
+                RunStarts();
                 CallAll(Msg.LateUpdate);
                 RunCoroutines(true);
                 CheckVisibility();
@@ -504,9 +505,10 @@ namespace UnityEngine
 
         static void LoadScene0(int index)
         {
-            foreach (var g in roots.ToArray()) if (!g.ddol) DestroyNow(g);
+            // As in Unity, the new scene is already the active one while the old scene's objects are destroyed.
             var scene = new Scene(index, EngineHost.SceneNames[index]);
             SceneManager.active = scene;
+            foreach (var g in roots.ToArray()) if (!g.ddol) DestroyNow(g);
             var outer = pending;
             var local = new List<MonoBehaviour>();
             pending = local;
@@ -1379,8 +1381,8 @@ namespace UnityEngine
                 }
                 catch (IOException) { }
             }
-            if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
-                Console.Error.WriteLine(type == LogType.Exception ? line + Environment.NewLine + stackTrace : line);
+            if (type == LogType.Exception)
+                Console.Error.WriteLine(line + Environment.NewLine + stackTrace);
             Application.Raise(condition, stackTrace, type);
         }
     }
@@ -2058,6 +2060,8 @@ namespace UnityEngine
         }
 
         public static Vector2 gravity { get; set; } = DefaultGravity;
+        /// <summary>Whether a ray that starts inside a collider hits it (a project setting; Unity's default is true).</summary>
+        public static bool queriesStartInColliders { get; set; } = true;
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
@@ -2102,6 +2106,7 @@ namespace UnityEngine
             {
                 if ((mask & (1 << (c.go.layer & 31))) == 0) continue;
                 c.Box(out var lo, out var hi);
+                if (!queriesStartInColliders && origin.x > lo.x + Eps && origin.x < hi.x - Eps && origin.y > lo.y + Eps && origin.y < hi.y - Eps) continue;
                 if (!RayBox(origin, d, lo, hi, distance, out float t, out var n)) continue;
                 hits.Add(new RaycastHit2D
                 {
@@ -2305,6 +2310,7 @@ namespace UnityEngine
             ignoredPairs.Clear();
             contacts = new Dictionary<(int, int), Contact>();
             gravity = DefaultGravity;
+            queriesStartInColliders = true;
         }
     }
 

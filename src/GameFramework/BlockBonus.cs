@@ -48,6 +48,9 @@ public class BlockBonus : MonoBehaviour {
 		if(GO == null)
 		return;
 
+		if(isEagle)
+			GoToTop();
+
 		if(ID == 4){
 
 		}

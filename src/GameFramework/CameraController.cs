@@ -124,6 +124,7 @@ namespace GameFramework
 				Object.Destroy(transform.FindChild("Bac_run").gameObject);
 			GameObject emitter =  Instantiate(Resources.Load("BcFrontGround/"+currentbacName)) as GameObject;
 				emitter.transform.SetParent (transform, false);
+				emitter.name = currentbacName;
 			}
 			
 		}

@@ -85,8 +85,6 @@ namespace GameFramework
 
         IEnumerator Respawn()
         {
-            body2D.velocity = Vector2.zero;
-
             yield return new WaitForSeconds(respawnTime);
 
             GameObjectUtil.Instantiate(respawnEffect, initialPos, null);
@@ -97,6 +95,7 @@ namespace GameFramework
             transform.position = initialPos;
             body2D.gravityScale = 0;
             body2D.isKinematic = true;
+            body2D.velocity = Vector2.zero;
             gameObject.layer = LayerMask.NameToLayer("Platform");
             GetComponent<SpriteRenderer>().enabled = true;
 

@@ -29,6 +29,8 @@ namespace GameFramework
             body2D = GetComponent<Rigidbody2D>();
             boxCollider2D = GetComponent<BoxCollider2D>();
             circleCollider2D = GetComponent<CircleCollider2D>();
+            hits1 = new RaycastHit2D[numOfSideRay];
+            hits2 = new RaycastHit2D[numOfBelowRay];
             // A zero horizontal start velocity counts as Right.
             if (startVelocity.x >= 0)
             {

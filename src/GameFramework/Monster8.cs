@@ -38,6 +38,7 @@ namespace GameFramework
         {
             boxCollider2D = GetComponent<BoxCollider2D>();
             circleCollider2D = GetComponent<CircleCollider2D>();
+            hits1 = new RaycastHit2D[numOfSideRay];
 
             initialPos = transform.position;
             initialRotation = transform.eulerAngles;

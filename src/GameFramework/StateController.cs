@@ -27,8 +27,8 @@ namespace GameFramework
         private bool prevGrounded;
         private float Raycd = 0.2f;
         private float raytime = 0.2f;
-        private RaycastHit2D[] hits1;
-        private RaycastHit2D[] hits2;
+        protected RaycastHit2D[] hits1;
+        protected RaycastHit2D[] hits2;
 
         private Vector2 horizontalRayBot = new Vector2();
         private Vector2 horizontalRayTop = new Vector2();

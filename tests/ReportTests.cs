@@ -1,0 +1,44 @@
+// Report jobs (T1–T4): JSON events, string events, the lifecycle calls and the error forwarding, each written to the
+// log through UnityForAndroid.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ReportTests
+    {
+        const string Ui = "Canvas/UI(Clone)/";
+        const string Level11 = Ui + "LevelSelectPanel/ScBacGround/Scroll View/Viewport/Content/LevelItem1/Levels/1/1,1";
+
+        [Fact]
+        public void T1_T2_T3_EventsAndLifecycleCallsReachTheBridge()
+        {
+            using var h = ShopTests.AtMenu(("1,1hasbofanged", 1));
+            h.Do("click " + Ui + "LevelSelectPanel/btn_skill", "click " + Ui + "Panel_skill/Back",
+                "click " + Level11, "wait 0.1", "click " + Ui + "LvevlOptionBac(Clone)/LevelOptions/Back");
+            string log = h.Log;
+            Assert.Contains("Log: UnityForAndroid.UnityReportDictionary: {\"eventName\":\"skill_btn\"}", log);   // T1
+            Assert.Contains("Log: UnityForAndroid.TouchGuanQia: 1,1", log);                                     // T3
+            Assert.Contains("Log: UnityForAndroid.CustonFullary: levelready_btn_back", log);                    // T2
+            UnityForAndroid._instance.CustonFullarys("lose_btn_continuePay", "1,1");
+            Assert.Contains("Log: UnityForAndroid.CustonFullarys: lose_btn_continuePay,1,1", h.Log);
+            UnityReportData.WinCoins("2,3", "40");
+            Assert.Contains("{\"eventName\":\"win_coins\",\"info\":{\"world\":\"2\",\"level\":\"3\",\"abslevel\":\"7\",\"coins\":\"40\"}}", h.Log);
+        }
+
+        [Fact]
+        public void T4_ExceptionsAreForwarded_OtherMessagesNot()
+        {
+            using var h = ShopTests.AtMenu();
+            Debug.LogException(new Exception("boom"));
+            Debug.LogError("UnityException: Input Axis Vertical is not setup");
+            Debug.LogError("NullReferenceException: not forwarded");
+            var forwarded = EngineHost.Log.Where(l => l.StartsWith("Log: UnityForAndroid.ErrorMes: ")).ToList();
+            // Both log events are heard, so each message is forwarded twice.
+            Assert.Equal(new[] { "Exception: boom", "Exception: boom", "UnityException: Input Axis Vertical is not setup",
+                "UnityException: Input Axis Vertical is not setup" }, forwarded.Select(l => l.Substring(31)));
+        }
+    }
+}
