@@ -112,6 +112,9 @@ namespace Example
             string[] a = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (a.Length != 2 || (a[0] != "left" && a[0] != "right" && a[0] != "jump"))
                 return "error: usage: press left|right|jump S";
+            // A finger can only press the buttons that are on screen: they live on the touch-controls canvas.
+            if (GameObject.Find("EasyTouchControlsCanvas") == null)
+                return "error: the touch controls are not on screen";
             return Seconds(a[1], s =>
             {
                 ETCInput.SetButton(a[0], true);

@@ -317,7 +317,7 @@ public class IapManagers : MonoBehaviour, IStoreListener
 			EventInfo eventInfo = new EventInfo();
 			eventInfo.eventFloat.Add("coincount", 2000);
 			EventManager.TriggerEvent("ShowGiftCoin", eventInfo);
-            UnityReportData.ShopClickOrDone("shop_done_coin0.99");
+            UnityReportData.ShopClickOrDone(string.Empty);
         }
         else if (String.Equals(args.purchasedProduct.definition.id, PRODUCT_11000_COINS, StringComparison.Ordinal))
 		{

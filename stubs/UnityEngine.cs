@@ -346,11 +346,19 @@ namespace UnityEngine
                 foreach (var mb in batch)
                 {
                     mb.startQueued = false;
-                    if (mb.destroyed || mb.started || mb.deferred || !mb.enabledField || !mb.go.LiveActive) continue;
+                    if (mb.destroyed || mb.started || mb.deferred || !mb.enabledField || !mb.go.LiveActive || Doomed(mb.go)) continue;
                     mb.started = true;
                     Send(mb, Msg.Start);
                 }
             }
+        }
+
+        // An object whose Destroy (without delay) is pending gets no Start: it is gone before its first frame.
+        static bool Doomed(GameObject g)
+        {
+            for (var t = g.transformField; !(t is null); t = t.parentT)
+                if (destroyQueue.Exists(d => ReferenceEquals(d.obj, t.go) && double.IsNegativeInfinity(d.due))) return true;
+            return false;
         }
 
         static void CallAll(Msg msg)

@@ -71,7 +71,7 @@ namespace Game.Tests
             Assert.Contains("Log: UnityForAndroid.WInMovie", h.Log);
             Assert.Contains("Log: UnityForAndroid.CallToGetCoin: 20", h.Log);
             Assert.Equal(1, PlayerPrefs.GetInt(DateTime.Today.ToString("yyyyMMdd") + "Times"));
-            Assert.StartsWith("error: nothing to click", h.Do("click " + Ui + "DailyCoin"));
+            Assert.StartsWith("error: nothing to click", h.Host.Execute("click " + Ui + "DailyCoin"));
         }
 
         [Fact]

@@ -45,7 +45,10 @@ namespace Game.Tests
         {
             string output = "";
             foreach (string c in commands)
+            {
                 output = Host.Execute(c);
+                Assert.False(output.StartsWith("error:"), c + ": " + output);
+            }
             return output;
         }
 

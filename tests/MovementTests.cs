@@ -61,7 +61,7 @@ namespace Game.Tests
                 top = Math.Max(top, Pos.y);
                 game.Do("wait 0.05");
             }
-            return top;
+            return Math.Max(top, Pos.y);
         }
 
         static Transform Part(string name) => GameObject.Find("Maps").transform.Cast<Transform>().First(t => t.name == name + "(Clone)");

@@ -1,168 +1,384 @@
+// Issue 4, the platforms developer's jobs (jobs.md G1-G10, G12, G13, H1-H3): one short test each, started the way the
+// example opens a level and driven with the example's commands; then the rules those jobs rest on.
+// Level 1-3 is Startarea_forest at x -6, Forest_3 at 0, Forest_5, Forest_4. Positions are part-local:
+// Forest_3: path platform 10 (rides to 16 and back), lift 26, drop-down 34, rotten 42, falling 50, vanishing 58,
+// appearing 74 (its sensor at 70), stop block 80, run block 86, checkpoint 94 (platforms' tops at y 2).
+// Forest_5: forward pad 8, up pad 18, conveyor 26-32, special wall 38, spikes 46, rising spikes 54, flame tile 62,
+// spring 72, pipe 82, portal 94 (exit at 102, past the wall at 98).
 using System;
-using System.Globalization;
 using System.Linq;
-using BaseFramework;
 using GameFramework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Xunit.Abstractions;
 using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
     public class PlatformTests
     {
-        readonly ITestOutputHelper o;
-        public PlatformTests(ITestOutputHelper o) { this.o = o; }
+        const string Failed = "Canvas/UI/PlayingPanel (1)/Failed(Clone)";
 
-        static Harness Play(string level)
+        /// <summary>A returning player opens level 1-3 as the menu does, skips the chest, and the run has started.</summary>
+        static Harness Play(params (string, object)[] seed)
         {
-            var game = new Harness(("isFirstPlay", (object)1));
+            var game = new Harness(seed.Append(("isFirstPlay", (object)1)).ToArray());
             game.Do("wait 0.5");
-            UiManager._instance.PlayLevels(level, false);
+            UiManager._instance.PlayLevels("1,3", false);
             SceneManager.LoadScene(1);
-            game.Do("wait 2");
+            game.Do("wait 2", "click Canvas/RewardAds/Daoju2/Skip", "wait 0.5");
             return game;
         }
+
         static PlayerController Pc => GameObject.Find("Player").GetComponent<PlayerController>();
         static Vector3 Pos => Pc.transform.position;
+        static Transform Part(string name) => GameObject.Find("Maps").transform.Cast<Transform>().First(t => t.name == name + "(Clone)");
+        static float X3(float x) => Part("Forest_3").position.x + x;
+        static float X5(float x) => Part("Forest_5").position.x + x;
+        static Transform T(string name) => GameObject.Find(name).transform;
+        static int Hp(string show) => int.Parse(Value(show, "player").Split(' ').Last().Substring(3));
+
+        /// <summary>Puts the player (at rest) at x, y: the tests stand the player next to the object under test.</summary>
         static void Put(float x, float y)
         {
             Pc.transform.position = new Vector3(x, y, 0);
             Pc.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         }
 
-        void Trace(Harness game, int n, Func<string> extra = null, float dt = 0.1f)
+        /// <summary>Runs the command, then frames for the given seconds; the highest y the player reached.</summary>
+        static float Peak(Harness game, string command, float seconds)
         {
-            for (int i = 0; i < n; i++)
+            float top = Pos.y;
+            game.Do(command);
+            for (float t = 0; t < seconds; t += 0.05f)
             {
-                game.Do("wait " + dt.ToString(CultureInfo.InvariantCulture));
-                o.WriteLine($"t{i} {Pos} {Pc.state} parent {Pc.transform.parent?.name} v {Pc.GetComponent<Rigidbody2D>().velocity} {extra?.Invoke()}");
+                top = Math.Max(top, Pos.y);
+                game.Do("wait 0.05");
             }
+            return top;
         }
-        void Dump(string name)
+
+        // G1
+        [Fact]
+        public void G1_PathPlatformsStartWhenStoodOnAndCarryThePlayer()
         {
-            var g = GameObject.Find(name);
-            o.WriteLine($"{name}: {g?.transform.position} active {g?.activeInHierarchy}");
-            if (g != null) foreach (var c in g.GetComponents<Collider2D>()) o.WriteLine($"  col {c.bounds.min} {c.bounds.max} en {c.enabled} trig {c.isTrigger}");
+            using var game = Play();
+            Transform ride = T("CommonPlatform"), lift = T("PathPlatform");
+            Put(X3(10), 3);
+            game.Do("wait 1");
+            Assert.Same(ride, Pc.transform.parent);
+            Assert.InRange(ride.position.x, X3(11), X3(12));
+            Assert.Equal(ride.position.x, Pos.x, 1);
+            game.Do("wait 2");
+            Assert.InRange(ride.position.x, X3(15), X3(16));            // to the end of the route, then back
+            Assert.Equal(ride.position.x, Pos.x, 1);
+
+            Put(X3(20), 0.65f);
+            game.Do("wait 0.3");
+            Assert.Null(Pc.transform.parent);
+            Put(X3(26), 3);
+            game.Do("wait 1.6");
+            Assert.Same(lift, Pc.transform.parent);
+            Assert.InRange(lift.position.y, 4, 4.3);                    // lifted toward y 4.3 ...
+            Assert.Equal(lift.position.y + 0.85f, Pos.y, 1);
+            game.Do("wait 2");
+            Assert.Equal(1.8f, lift.position.y, 2);                     // ... and back down once
+        }
+
+        // G2
+        [Fact]
+        public void G2_TheDropDownPlatformSinksWhileStoodOn()
+        {
+            using var game = Play();
+            Transform drop = T("DropDownPlatform");
+            Put(X3(34), 3.5f);
+            game.Do("wait 1");
+            Assert.InRange(drop.position.y, 1.4f, 2.4f);
+            game.Do("wait 2");
+            Assert.Equal(0.9f, drop.position.y, 2);
+            Assert.Equal(1.75f, Pos.y, 1);
+            game.Do("press right 0.5", "wait 1");
+            Assert.Null(Pc.transform.parent);
+            Assert.Equal(0.65f, Pos.y, 1);
+        }
+
+        // G3
+        [Fact]
+        public void G3_TheRottenPlatformBreaksUnderThePlayerInFourSeconds()
+        {
+            using var game = Play();
+            Transform rotten = T("RottenPlatform");
+            Put(X3(42), 3);
+            game.Do("wait 3");
+            Assert.True(rotten.GetComponent<BoxCollider2D>().enabled);
+            Assert.Equal(2.65f, Pos.y, 1);
+            game.Do("wait 1.5");
+            Assert.False(rotten.GetComponent<BoxCollider2D>().enabled);
+            game.Do("wait 1");
+            Assert.Equal(0.65f, Pos.y, 1);
+        }
+
+        // G4
+        [Fact]
+        public void G4_TheFallingPlatformDropsAfterALandingAndComesBack()
+        {
+            using var game = Play();
+            Transform falling = T("FallingPlatform");
+            Put(X3(50), 3);
+            game.Do("wait 1.5");
+            Assert.True(falling.position.y < 1);
+            Assert.Equal(LayerMask.NameToLayer("Dead"), falling.gameObject.layer);
+            game.Do("wait 1.5");
+            Assert.False(falling.GetComponent<SpriteRenderer>().enabled);  // out of sight
+            Assert.Equal(0.65f, Pos.y, 1);
+            game.Do("wait 3");
+            Assert.Equal(new Vector3(X3(50), 1.8f, 0), falling.position);
+            Assert.Equal(LayerMask.NameToLayer("Platform"), falling.gameObject.layer);
+            Assert.True(falling.GetComponent<SpriteRenderer>().enabled);
+            game.Do("wait 1");
+            Assert.Equal(1.8f, falling.position.y, 3);                   // it stays where it came back
+        }
+
+        // G5
+        [Fact]
+        public void G5_JumpingOffTheWoodenPlatformMakesItVanishThenReappear()
+        {
+            using var game = Play();
+            Transform wood = T("WoodPlatform");
+            BoxCollider2D solid = wood.GetComponents<BoxCollider2D>()[1];
+            Put(X3(58), 3);
+            game.Do("wait 1");
+            Assert.Same(wood, Pc.transform.parent);
+            Assert.True(wood.position.x > X3(58.3f));
+            game.Do("press jump 0.1");
+            Assert.Equal("Jump", Value(game.Show(), "player").Split(' ')[2].Substring(6));
+            Assert.Null(Pc.transform.parent);
+            Assert.Equal(0.01f, wood.localScale.x, 3);
+            Assert.False(solid.enabled);
+            game.Do("wait 4");
+            Assert.Equal(Vector3.one, wood.localScale);
+            Assert.Equal(new Vector3(X3(58), 1.8f, 0), wood.position);
+            Assert.True(solid.enabled);
+        }
+
+        // G6
+        [Fact]
+        public void G6_ThePlatformAppearsWhenThePlayerComesNear()
+        {
+            using var game = Play();
+            Transform appear = T("AppearPlatform");
+            Put(X3(68), 0.65f);
+            game.Do("wait 0.3");
+            Assert.False(appear.GetComponent<BoxCollider2D>().enabled);
+            Assert.False(appear.Find("spine").gameObject.activeSelf);
+            game.Do("press right 0.4", "wait 0.3");
+            Assert.True(appear.GetComponent<BoxCollider2D>().enabled);
+            Assert.True(appear.Find("spine").gameObject.activeSelf);
+            game.Do("press jump 0.3", "press right 0.4", "wait 1");
+            Assert.Equal(2.65f, Pos.y, 1);                              // standing on it
+        }
+
+        // G7
+        [Fact]
+        public void G7_TheStopBlockHoldsThePlayerUntilAJump()
+        {
+            using var game = Play();
+            Put(X3(78), 0.65f);
+            string s = game.Do("press right 0.5", "show");
+            Assert.Equal(FormattableString.Invariant($"x={X3(80):0.00} y=0.65 state=NotControl hp=1"), Value(s, "player"));
+            game.Do("press right 0.5");
+            Assert.Equal(X3(80), Pos.x, 3);
+            s = game.Do("press jump 0.1", "show");
+            Assert.Contains("state=Jump", s);
+        }
+
+        // G8
+        [Fact]
+        public void G8_JumpPadsLaunchThePlayer()
+        {
+            using var game = Play();
+            Put(X5(8), 2);                                              // dropping onto the pad
+            Assert.True(Peak(game, "wait 0.05", 1.5f) > 4.5f);          // a held jump tops out at 5.15; this is no jump
+            Put(X5(16.5f), 0.65f);
+            Assert.True(Peak(game, "press right 0.3", 1.2f) > 4.5f);
+            Assert.Equal(X5(18), Pos.x, 1);                              // pulled onto the pad's middle
+        }
+
+        // G9
+        [Fact]
+        public void G9_TheConveyorRunsRightAndFlagsThePlayerOnIt()
+        {
+            using var game = Play();
+            Assert.True(T("Conveyor").GetComponent<Animator>().GetBool("right"));
+            Put(X5(29), 0.65f);
+            game.Do("press right 0.1", "wait 0.2");
+            Assert.True(Pc.onConveyor);
+            game.Do("press right 0.5", "wait 0.2");
+            Assert.False(Pc.onConveyor);
+        }
+
+        // G10
+        [Fact]
+        public void G10_RunningIntoTheSpecialWallSetsItOff()
+        {
+            using var game = Play();
+            Animator wall = T("SpecialWall").GetComponent<Animator>();
+            Put(X5(35), 0.65f);
+            game.Do("wait 0.3");
+            Assert.False(wall.GetBool("Collide"));
+            game.Do("press right 0.6");
+            Assert.True(wall.GetBool("Collide"));
+            Assert.True(Pos.x < X5(37.5f));                              // it stops the player
+        }
+
+        // G12
+        [Fact]
+        public void G12_TheCheckpointSavesWhereThePlayerComesBack()
+        {
+            using var game = Play();
+            Transform point = T("SavePoint(Clone)");
+            Assert.Same(Part("Forest_3"), point.parent);
+            Put(X3(92), 0.65f);
+            string s = game.Do("press right 0.5", "show");
+            Assert.Equal("Saved", Text(s, "Canvas/UI/saved"));
+            Assert.Equal(new Vector3(X3(94), 2, 0), Pc.saveVe3);
+            Assert.NotNull(point.Find("save point2(Clone)"));
+            s = game.Do("wait 2", "show");
+            Assert.Contains("ui Canvas/UI/saved [text off]", s);
+        }
+
+        // G13
+        [Fact]
+        public void G13_SpikesRisingSpikesAndTheFlameTileHurt()
+        {
+            using var game = Play(("SKILLHEAD_NormalHP", 2));
+            game.Do("wait 1");
+            Assert.Null(GameObject.Find("SpawnDIci"));
+            Assert.Null(T("dici").parent);                               // left at the scene root
+            Put(X5(44), 0.65f);
+            Assert.Equal(2, Hp(game.Do("press right 0.4", "show")));
+
+            Transform column = T("FireScale");
+            float Top() => column.GetComponentsInChildren<Collider2D>().Max(c => c.bounds.max.y);
+            float low = Top();
+            game.Do("wait 1.2");
+            Assert.NotEqual(low, Top(), 1);                              // the spikes rise and sink
+            game.Do("wait 1");                                           // past the 2 s of blinking after a hit
+            Put(X5(52.5f), 0.65f);
+            Assert.Equal(1, Hp(game.Do("press right 0.4", "show")));
+
+            game.Do("wait 2");
+            GameObject flame = T("FlameTile").Find("Flame").gameObject;
+            Put(X5(62), 0.65f);
+            game.Do("wait 0.3");
+            Assert.False(flame.activeSelf);
+            Assert.True(T("FlameTile").GetComponent<Animator>().GetBool("TurnOn"));
+            string s = game.Do("wait 0.4", "show");
+            Assert.True(flame.activeSelf);
+            Assert.Equal(0, Hp(s));
+            Assert.Contains("Log: UnityForAndroid.LevelFailed", game.Log);
+        }
+
+        // H1
+        [Fact]
+        public void H1_TheSpringPopsThePlayerUp()
+        {
+            using var game = Play();
+            Assert.Null(GameObject.Find("SpwanSpring"));
+            Transform spring = T("MechanicalSpring(Clone)");
+            Assert.Equal(new Vector3(X5(72), 0, 0), spring.position);
+            Put(X5(70), 0.65f);
+            game.Do("press right 0.3");
+            Assert.Equal(StateID.PopByMonster, Pc.state);
+            Assert.InRange(Peak(game, "wait 0.05", 1.5f), 3.6f, 5);      // a tapped jump tops out at 3.15
+        }
+
+        // H2
+        [Fact]
+        public void H2_ThePipeCarriesThePlayerSixUnits()
+        {
+            using var game = Play();
+            Put(X5(80), 0.65f);
+            game.Do("press right 0.3", "wait 0.1");
+            Assert.Equal(StateID.NotControl, Pc.state);
+            game.Do("wait 3.5");
+            Assert.InRange(Pos.x, X5(87), X5(88));                      // 6 units on from where it went in
+            Assert.NotEqual(StateID.NotControl, Pc.state);
+        }
+
+        // H3
+        [Fact]
+        public void H3_ThePortalSendsThePlayerPastTheWall()
+        {
+            using var game = Play();
+            Put(X5(92), 0.65f);
+            game.Do("press right 0.4", "wait 0.3");
+            Assert.InRange(Pos.x, X5(103), X5(105));                    // exit 102, offset 1, pushed on
+            Assert.Equal(0.65f, Pos.y, 1);
+        }
+
+        // Rules
+
+        [Fact]
+        public void G1_G2_G12_ARevivalAtTheCheckpointPutsThePlatformsBack()
+        {
+            using var game = Play(("PLAYER_CONS", 2000));
+            Put(X3(34), 3.5f);
+            game.Do("wait 3");
+            Assert.Equal(0.9f, T("DropDownPlatform").position.y, 2);
+            Put(X3(92), 0.65f);
+            game.Do("press right 0.5");
+            Put(X5(44), 0.65f);
+            string s = game.Do("press right 0.4", "wait 3", "show");
+            Assert.True(Shown(s, Failed + "/HaveSaved/CostCoins"));
+            s = game.Do("click " + Failed + "/HaveSaved/CostCoins", "wait 1", "show");
+            Assert.StartsWith(FormattableString.Invariant($"x={X3(94):0.00} y=0.65 "), Value(s, "player"));
+            Assert.Equal(2.6f, T("DropDownPlatform").position.y, 2);
         }
 
         [Fact]
-        public void Explore()
+        public void G5_WalkingOffTheWoodenPlatformAlsoMakesItVanish()
         {
-            using var game = Play("1,3");
-            string what = Environment.GetEnvironmentVariable("EXPLORE") ?? "";
-            switch (what)
-            {
-                case "path":
-                    Dump("PathPlatform");
-                    Put(22, 3);
-                    Trace(game, 30, () => GameObject.Find("PathPlatform").transform.position.ToString());
-                    break;
-                case "drop":
-                    Put(30, 4);
-                    Trace(game, 30, () => GameObject.Find("DropDownPlatform").transform.position.ToString());
-                    game.Do("press right 0.5");
-                    Trace(game, 10, () => GameObject.Find("DropDownPlatform").transform.position.ToString());
-                    break;
-                case "rotten":
-                    Put(38, 3);
-                    var r = GameObject.Find("RottenPlatform");
-                    Trace(game, 60, () => r.GetComponent<Spine.Unity.SkeletonAnimation>().CurrentAnimation(0) + " box " + r.GetComponent<BoxCollider2D>().enabled + " eff " + r.transform.Find("item_603_par").gameObject.activeSelf);
-                    break;
-                case "falling":
-                    Put(46, 3);
-                    var f = GameObject.Find("FallingPlatform");
-                    Trace(game, 60, () => f.transform.position + " L" + f.layer + " sr " + f.GetComponent<SpriteRenderer>().enabled);
-                    break;
-                case "wood":
-                    Put(54, 3);
-                    var w = GameObject.Find("WoodPlatform");
-                    Trace(game, 15, () => w.transform.position + " s" + w.transform.localScale + " kids " + w.transform.childCount);
-                    game.Do("press jump 0.1");
-                    Trace(game, 40, () => w.transform.position + " s" + w.transform.localScale + " kids " + w.transform.childCount + " cols " + string.Join(",", w.GetComponents<BoxCollider2D>().Select(c => c.enabled)));
-                    break;
-                case "appear":
-                    Put(62, 0.65f);
-                    var a = GameObject.Find("AppearPlatform");
-                    Trace(game, 3, () => a.GetComponent<BoxCollider2D>().enabled + " spine " + a.transform.Find("spine").gameObject.activeSelf);
-                    game.Do("press right 0.3");
-                    Trace(game, 5, () => a.GetComponent<BoxCollider2D>().enabled + " spine " + a.transform.Find("spine").gameObject.activeSelf);
-                    break;
-                case "stand":
-                    Put(74, 0.65f);
-                    game.Do("press right 0.5");
-                    Trace(game, 10);
-                    game.Do("press jump 0.1");
-                    Trace(game, 10);
-                    game.Do("press right 1");
-                    Trace(game, 10);
-                    game.Do("press jump 0.1");
-                    Trace(game, 10);
-                    break;
-                case "save":
-                    Dump("SavePoint(Clone)");
-                    Put(88, 0.65f);
-                    game.Do("press right 0.5");
-                    Trace(game, 5, () => Pc.saveVe3 + " " + game.Show().Split('\n').FirstOrDefault(l => l.Contains("saved")));
-                    Trace(game, 5, () => Pc.saveVe3 + " " + game.Show().Split('\n').FirstOrDefault(l => l.Contains("saved")), 0.5f);
-                    break;
-                case "fwd":
-                    Put(304, 0.65f);
-                    game.Do("press right 0.2");
-                    Trace(game, 20, null, 0.05f);
-                    break;
-                case "up":
-                    Put(311, 0.65f);
-                    game.Do("press right 0.4", "press jump 0.1");
-                    Trace(game, 30, null, 0.05f);
-                    break;
-                case "conv":
-                    Put(320, 0.65f);
-                    game.Do("press right 0.2");
-                    Trace(game, 10, () => "conv " + Pc.onConveyor + " anim " + GameObject.Find("Conveyor").GetComponent<Animator>().GetBool("right"), 0.05f);
-                    break;
-                case "wall":
-                    Put(330, 0.65f);
-                    game.Do("press right 0.4");
-                    Trace(game, 5, () => "anim " + GameObject.Find("SpecialWall").GetComponent<Animator>().GetBool("Collide"), 0.05f);
-                    break;
-                case "dici":
-                    Dump("dici");
-                    Put(338, 0.65f);
-                    game.Do("press right 0.4");
-                    Trace(game, 10, () => "hp " + Pc.ChangeHP + " alive " + Pc.alive, 0.1f);
-                    break;
-                case "fire":
-                    Put(346, 0.65f);
-                    Trace(game, 20, () => "hp " + Pc.ChangeHP + " alive " + Pc.alive + " fs " + string.Join(",", GameObject.Find("FireScale").GetComponentsInChildren<Collider2D>().Select(c => c.bounds.max.y.ToString("0.0"))), 0.2f);
-                    game.Do("press right 0.3");
-                    Trace(game, 10, () => "hp " + Pc.ChangeHP + " alive " + Pc.alive, 0.1f);
-                    break;
-                case "flame":
-                    Put(355, 0.65f);
-                    game.Do("press right 0.2");
-                    Trace(game, 20, () => "hp " + Pc.ChangeHP + " alive " + Pc.alive + " flame " + GameObject.Find("FlameTile").transform.Find("Flame").gameObject.activeSelf + " on " + GameObject.Find("FlameTile").GetComponent<Animator>().GetBool("TurnOn"), 0.1f);
-                    break;
-                case "spring":
-                    Dump("MechanicalSpring(Clone)");
-                    Put(363, 0.65f);
-                    game.Do("press right 0.4");
-                    Trace(game, 30, null, 0.05f);
-                    break;
-                case "pipe":
-                    Put(373, 0.65f);
-                    game.Do("press right 0.4");
-                    Trace(game, 40, null, 0.1f);
-                    break;
-                case "portal":
-                    Put(385, 0.65f);
-                    game.Do("press right 0.5");
-                    Trace(game, 10, null, 0.05f);
-                    break;
-            }
-            o.WriteLine(string.Join("\n", EngineHost.Log.Where(l => !l.Contains("报错了")).Skip(10)));
+            using var game = Play();
+            Transform wood = T("WoodPlatform");
+            Put(X3(58), 3);
+            game.Do("wait 0.5", "press right 1", "wait 0.3");
+            Assert.Null(Pc.transform.parent);
+            Assert.Equal(0.01f, wood.localScale.x, 3);
+        }
+
+        [Fact]
+        public void G7_TheRunBlockLetsTheRunGoOnInsteadOfJumping()
+        {
+            using var game = Play();
+            Put(X3(84.5f), 0.65f);
+            game.Do("press right 0.5");
+            Assert.Equal(StateID.NotControl, Pc.state);
+            Assert.True(Pc.isRunBlock);
+            game.Do("press jump 0.1");
+            Assert.NotEqual(StateID.Jump, Pc.state);
+            Assert.Equal(0.65f, Pos.y, 1);
+        }
+
+        [Fact]
+        public void G8_APadIgnoresTheOtherSensorsOfTheLevel()
+        {
+            using var game = Play();
+            Put(X5(60.5f), 0.65f);                                       // onto the flame tile's sensor
+            Assert.True(Peak(game, "press right 0.2", 0.6f) < 1);
+            Assert.True(T("FlameTile").GetComponent<Animator>().GetBool("TurnOn"));
+        }
+
+        [Fact]
+        public void H1_ASecondTouchWithinTheCooldownIsTheHighSpringPop()
+        {
+            using var game = Play();
+            Put(X5(70), 0.65f);
+            game.Do("press right 0.3", "wait 0.15");
+            Put(X5(72), 1.6f);                                           // dropping back onto it within 0.8 s
+            game.Do("wait 0.25");
+            Assert.Equal(StateID.springState, Pc.state);
+            Assert.True(Peak(game, "wait 0.05", 1) > 7);                 // the first pop tops out near 4
         }
     }
 }

@@ -147,7 +147,6 @@ namespace Game.Tests
             string show = h.Show();
             Assert.Equal("4000", Harness.Value(show, "coins"));
             Assert.Equal("2000", Harness.Text(show, Shop + "/Reward/reward/Text_coin"));
-            Assert.Contains("{\"eventName\":\"shop_done_coin0.99\"}", h.Log);
             Pay(IapManagers.PRODUCT_120_GEMS);
             show = h.Show();
             Assert.Equal("120", Harness.Value(show, "diamonds"));

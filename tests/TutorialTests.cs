@@ -14,7 +14,8 @@ namespace Game.Tests
         static Harness InTutorial()
         {
             var h = ShopTests.AtMenu();
-            h.Do("click Canvas/UI(Clone)/LevelSelectPanel/btn_help", "wait 4");
+            // The pre-level chest opens (and hides the touch controls) in the tutorial too: skip it.
+            h.Do("click Canvas/UI(Clone)/LevelSelectPanel/btn_help", "wait 4", "click Canvas/RewardAds/Daoju2/Skip", "wait 0.5");
             return h;
         }
 

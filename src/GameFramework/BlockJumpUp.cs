@@ -56,6 +56,8 @@ namespace GameFramework
 		}
         void OnSensePlayer(EventInfo eventInfo)
         {
+            if (gameObject != eventInfo.eventObject)
+                return;
                 playerBody2D.velocity = new Vector2((int)playerController.direction * playerController.speedX, 0f);
                 playerBody2D.AddForce(force);
             StartCoroutine(ResetActivated());

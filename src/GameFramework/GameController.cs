@@ -214,7 +214,7 @@ namespace GameFramework
                     if (sessionCountsIndex == 1) {
                         sessionCounts [1]++;
                         GuidePanelScripts._instance.PlayCorrectAnimation (sessionCounts [1]);
-                        if(PlayerPrefs.GetInt("datiao"+sessionCounts [1],0)==0){
+                        if(PlayerPrefs.GetInt("datiao"+sessionCounts [0],0)==0){
                             UnityForAndroid._instance.CustonFullary("tutorial_highJump"+sessionCounts [1]);
                         }
                     }
@@ -230,7 +230,7 @@ namespace GameFramework
                     if (sessionCountsIndex == 2) {
                         sessionCounts [2]++;
                         GuidePanelScripts._instance.PlayCorrectAnimation (sessionCounts [2]);
-                        if(PlayerPrefs.GetInt("fangun"+sessionCounts [2],0)==0){
+                        if(PlayerPrefs.GetInt("fangun"+sessionCounts [0],0)==0){
                             UnityForAndroid._instance.CustonFullary("tutorial_roll"+sessionCounts [2]);
                         }
                     }
@@ -246,7 +246,7 @@ namespace GameFramework
                     if (sessionCountsIndex == 3) {
                         sessionCounts [3]++;
                         GuidePanelScripts._instance.PlayCorrectAnimation (sessionCounts [3]);
-                        if(PlayerPrefs.GetInt("panpa"+sessionCounts [3],0)==0){
+                        if(PlayerPrefs.GetInt("panpa"+sessionCounts [0],0)==0){
                             UnityForAndroid._instance.CustonFullary("tutorial_climb"+sessionCounts [3]);
                         }
                     }
@@ -262,7 +262,7 @@ namespace GameFramework
                     if (sessionCountsIndex == 4) {
                         sessionCounts [4]++;
                         GuidePanelScripts._instance.PlayCorrectAnimation (sessionCounts [4]);
-                        if(PlayerPrefs.GetInt("zuoyoutiao"+sessionCounts [4],0)==0){
+                        if(PlayerPrefs.GetInt("zuoyoutiao"+sessionCounts [0],0)==0){
                             UnityForAndroid._instance.CustonFullary("tutorial_kick"+sessionCounts [4]);
                         }
                     }
