@@ -8,7 +8,6 @@ using System;
 using System.Linq;
 using GameFramework;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.Harness;
 
@@ -19,30 +18,13 @@ namespace Game.Tests
         const string Hud = "Canvas/UI/PlayingPanel (1)";
 
         /// <summary>A returning player with three hearts opens a level as the menu does; no ad ready, so no chest.</summary>
-        static Harness Play(string level = "1,4")
-        {
-            var game = new Harness(("isFirstPlay", 1), ("SKILLHEAD_NormalHP", 2));
-            IronSource.Agent.SetAdsAvailable(false);
-            game.Do("wait 0.5");
-            UiManager._instance.PlayLevels(level, false);
-            SceneManager.LoadScene(1);
-            game.Do("wait 2");
-            return game;
-        }
-
-        static PlayerController Pc => GameObject.Find("Player").GetComponent<PlayerController>();
+        static Harness Play(string level = "1,4") => Level(level, false, ("SKILLHEAD_NormalHP", 2));
 
         static Transform Part(string name) => GameObject.Find("Maps").transform.Cast<Transform>().First(t => t.name == name + "(Clone)");
 
         /// <summary>The live object of that name in the part (markers have become enemies by now).</summary>
         static Transform In(string part, string name) =>
             Part(part).GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name);
-
-        static void Put(float x, float y)
-        {
-            Pc.transform.position = new Vector3(x, y, 0);
-            Pc.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-        }
 
         /// <summary>Jumps at the start of the level and, past the top, is put above the enemy to come down on it
         /// (lead: how far the enemy moves meanwhile; by default from its body's speed).</summary>

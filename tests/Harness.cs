@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using Example;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -53,6 +54,42 @@ namespace Game.Tests
         }
 
         public string Show() => Host.Execute("show");
+
+        /// <summary>A returning player opens a level as the menu does (UiManager.PlayLevels, then scene 1) and the run
+        /// starts. ads: whether videos and interstitials are ready (without them no pre-level chest opens).</summary>
+        public static Harness Level(string level, bool ads, params (string key, object value)[] seed)
+        {
+            var game = new Harness(seed.Append(("isFirstPlay", (object)1)).ToArray());
+            IronSource.Agent.SetAdsAvailable(ads);
+            game.Do("wait 0.5");
+            UiManager._instance.PlayLevels(level, false);
+            SceneManager.LoadScene(1);
+            game.Do("wait 2");
+            return game;
+        }
+
+        public static PlayerController Pc => GameObject.Find("Player").GetComponent<PlayerController>();
+        public static Vector3 Pos => Pc.transform.position;
+
+        /// <summary>Puts the player (at rest) at x, y: the tests stand the player next to the object under test.</summary>
+        public static void Put(float x, float y)
+        {
+            Pc.transform.position = new Vector3(x, y, 0);
+            Pc.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        }
+
+        /// <summary>Runs the command, then frames for the given seconds; the highest y the player reached.</summary>
+        public static float Peak(Harness game, string command, float seconds)
+        {
+            float top = Pos.y;
+            game.Do(command);
+            for (float t = 0; t < seconds; t += 0.05f)
+            {
+                top = Math.Max(top, Pos.y);
+                game.Do("wait 0.05");
+            }
+            return Math.Max(top, Pos.y);
+        }
 
         /// <summary>The show lines starting with prefix (e.g. "ui Canvas/LifePanel/Text").</summary>
         public static List<string> Lines(string show, string prefix) =>

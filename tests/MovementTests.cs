@@ -22,18 +22,7 @@ namespace Game.Tests
         const string Chest = "Canvas/RewardAds/Daoju2";
 
         /// <summary>A returning player opens a level as the menu does (LevelOptionBac.PlayCon) and the run starts.</summary>
-        static Harness Play(string level = "1,1", params (string, object)[] seed)
-        {
-            var game = new Harness(seed.Append(("isFirstPlay", (object)1)).ToArray());
-            game.Do("wait 0.5");
-            UiManager._instance.PlayLevels(level, false);
-            SceneManager.LoadScene(1);
-            game.Do("wait 2");
-            return game;
-        }
-
-        static PlayerController Pc => GameObject.Find("Player").GetComponent<PlayerController>();
-        static Vector3 Pos => Pc.transform.position;
+        static Harness Play(string level = "1,1", params (string, object)[] seed) => Level(level, true, seed);
         static Transform Cam => GameObject.Find("Main Camera").transform;
 
         /// <summary>The player as show prints it: x, y, state.</summary>
@@ -44,25 +33,6 @@ namespace Game.Tests
             return (F(w[0]), F(w[1]), w[2].Substring(6));
         }
 
-        /// <summary>Puts the player (at rest) at x, y: the tests stand the player next to the object under test.</summary>
-        static void Put(float x, float y)
-        {
-            Pc.transform.position = new Vector3(x, y, 0);
-            Pc.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-        }
-
-        /// <summary>Runs the command, then frames for the given seconds; the highest y the player reached.</summary>
-        static float Peak(Harness game, string command, float seconds)
-        {
-            float top = Pos.y;
-            game.Do(command);
-            for (float t = 0; t < seconds; t += 0.05f)
-            {
-                top = Math.Max(top, Pos.y);
-                game.Do("wait 0.05");
-            }
-            return Math.Max(top, Pos.y);
-        }
 
         static Transform Part(string name) => GameObject.Find("Maps").transform.Cast<Transform>().First(t => t.name == name + "(Clone)");
 

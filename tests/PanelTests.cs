@@ -6,7 +6,6 @@ using System;
 using System.Linq;
 using BaseFramework;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.Harness;
 using Object = UnityEngine.Object;
@@ -26,18 +25,9 @@ namespace Game.Tests
         /// <summary>A returning player opens a level from the menu (as LevelOptionBac.PlayCon does) and the run starts.</summary>
         static Harness Play(string level, params (string, object)[] seed) => Play(level, true, seed);
 
-        static Harness Play(string level, bool ads, params (string, object)[] seed)
-        {
-            var game = new Harness(seed.Append(("isFirstPlay", (object)1)).ToArray());
-            IronSource.Agent.SetAdsAvailable(ads);
-            game.Do("wait 0.5");
-            UiManager._instance.PlayLevels(level, false);
-            SceneManager.LoadScene(1);
-            game.Do("wait 1.5");
-            return game;
-        }
+        static Harness Play(string level, bool ads, params (string, object)[] seed) => Level(level, ads, seed);
 
-        static PlayerController Player => GameObject.Find("Player").GetComponent<PlayerController>();
+        static PlayerController Player => Pc;
 
         /// <summary>A deadly fall or time-out: PlayerDie with a payload kills at once; the fail panel opens after the fall.</summary>
         static string Die(Harness game)

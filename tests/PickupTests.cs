@@ -24,18 +24,7 @@ namespace Game.Tests
         const string Bow = "EasyTouchControlsCanvas/AttackButton";
 
         /// <summary>A returning player opens a level as the menu does and the run starts.</summary>
-        static Harness Play(string level = "1,1", params (string, object)[] seed)
-        {
-            var game = new Harness(seed.Append(("isFirstPlay", (object)1)).ToArray());
-            game.Do("wait 0.5");
-            UiManager._instance.PlayLevels(level, false);
-            SceneManager.LoadScene(1);
-            game.Do("wait 2");
-            return game;
-        }
-
-        static PlayerController Pc => GameObject.Find("Player").GetComponent<PlayerController>();
-        static Vector3 Pos => Pc.transform.position;
+        static Harness Play(string level = "1,1", params (string, object)[] seed) => Level(level, true, seed);
         static PlayingPanenScript Panel => PlayingPanenScript._instance;
 
         /// <summary>World x of a Forest_2 local x in level 1-1.</summary>

@@ -9,7 +9,6 @@ using System;
 using System.Linq;
 using GameFramework;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.Harness;
 
@@ -22,41 +21,17 @@ namespace Game.Tests
         /// <summary>A returning player opens level 1-3 as the menu does, skips the chest, and the run has started.</summary>
         static Harness Play(params (string, object)[] seed)
         {
-            var game = new Harness(seed.Append(("isFirstPlay", (object)1)).ToArray());
-            game.Do("wait 0.5");
-            UiManager._instance.PlayLevels("1,3", false);
-            SceneManager.LoadScene(1);
-            game.Do("wait 2", "click Canvas/RewardAds/Daoju2/Skip", "wait 0.5");
+            var game = Level("1,3", true, seed);
+            game.Do("click Canvas/RewardAds/Daoju2/Skip", "wait 0.5");
             return game;
         }
 
-        static PlayerController Pc => GameObject.Find("Player").GetComponent<PlayerController>();
-        static Vector3 Pos => Pc.transform.position;
         static Transform Part(string name) => GameObject.Find("Maps").transform.Cast<Transform>().First(t => t.name == name + "(Clone)");
         static float X3(float x) => Part("Forest_3").position.x + x;
         static float X5(float x) => Part("Forest_5").position.x + x;
         static Transform T(string name) => GameObject.Find(name).transform;
         static int Hp(string show) => int.Parse(Value(show, "player").Split(' ').Last().Substring(3));
 
-        /// <summary>Puts the player (at rest) at x, y: the tests stand the player next to the object under test.</summary>
-        static void Put(float x, float y)
-        {
-            Pc.transform.position = new Vector3(x, y, 0);
-            Pc.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-        }
-
-        /// <summary>Runs the command, then frames for the given seconds; the highest y the player reached.</summary>
-        static float Peak(Harness game, string command, float seconds)
-        {
-            float top = Pos.y;
-            game.Do(command);
-            for (float t = 0; t < seconds; t += 0.05f)
-            {
-                top = Math.Max(top, Pos.y);
-                game.Do("wait 0.05");
-            }
-            return top;
-        }
 
         // G1
         [Fact]
