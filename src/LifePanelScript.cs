@@ -72,6 +72,7 @@ public class LifePanelScript : MonoBehaviour
 			var add = (TimeUtils.ConvertDateTimeInt(DateTime.Now) - PlayerPrefs.GetInt("BeginRecover")) / cd;
 			Debug.Log("addlife "+add);
 			AddLife(add,false);
+			PlayerPrefs.SetInt("BeginRecover", PlayerPrefs.GetInt("BeginRecover") + add * cd);
 		}
 		// Adding zero still refreshes the label and saves the count.
 		AddLife(0,false);
@@ -176,7 +177,7 @@ public class LifePanelScript : MonoBehaviour
 					// now, beginning the next period.
 					lifenum++;
 					PlayerPrefs.SetString("Current_Life", lifenum.ToString());
-					numText.text = lifenum.ToString();
+					numText.text = "x " + lifenum;
 
 					
 					PlayerPrefs.SetInt("BeginRecover", TimeUtils.ConvertDateTimeInt(DateTime.Now));

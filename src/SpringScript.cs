@@ -32,7 +32,7 @@ public class SpringScript : MonoBehaviour
     }
     void OnTriggerStay2D(Collider2D collision)
     {
-        if (canup)
+        if (canup && collision.gameObject.layer == LayerMask.NameToLayer("Player"))
         {
             canup = false;
             Invoke("ReStateip", 0.4f);

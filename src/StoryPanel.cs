@@ -23,10 +23,9 @@ public class StoryPanel : MonoBehaviour {
     }
     // Update is called once per frame
     void Update() {
-        if (Input.GetMouseButton(0)) {
+        if (Input.GetMouseButtonDown(0)) {
             if (isStoryFinished) {
-                // GetMouseButton stays true for every frame the button is held, so this flag stops
-                // the scene load from starting again.
+                // A press while the scene is loading must not start the load again.
                 if (isloading) {
                     return;
                 }

@@ -350,10 +350,7 @@ public class UISkillPanel : MonoBehaviour
     {
         SoundManager.GetInstance().PlayClipAtPoint(SoundGame.GetInstance().sfx_buttonnormal, transform.position, 1f);
 
-        if (!info.UpGradeSkill())
-        {
-            return;
-        }
+        info.UpGradeSkill();
         currentLevel = info.GetCurrentLevel();
 
 

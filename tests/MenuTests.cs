@@ -62,7 +62,11 @@ namespace Game.Tests
             Assert.True(Shown(s, "Canvas/Story(Clone)/Storyboard"));
             Assert.False(Shown(s, Panel));
 
-            s = game.Do("wait 0.5", "tap", "wait 0.5", "tap", "wait 3", "show");
+            // One press, held over several frames, only moves the story on; a later press loads the level.
+            s = game.Do("wait 0.5", "hold 0.15", "wait 3", "show");
+            Assert.Equal("main", Value(s, "scene"));
+            Assert.True(Shown(s, "Canvas/Story(Clone)/Storyboard"));
+            s = game.Do("tap", "wait 3", "show");
             Assert.Equal("game", Value(s, "scene"));
             Assert.Equal("1,1", PlayerPrefs.GetString("currentlevel"));
             Assert.Equal(1, PlayerPrefs.GetInt("isFirstPlay"));
@@ -228,6 +232,7 @@ namespace Game.Tests
             Thread.Sleep(3200);
             s = game.Do("wait 0.5", "show");
             Assert.Equal("4", Value(s, "lives"));
+            Assert.Equal("x 4", Text(s, "Canvas/LifePanel/Text"));
             Assert.Matches(@"^1[45]:\d\d$", Text(s, "Canvas/LifePanel/Time"));
         }
 
@@ -318,7 +323,9 @@ namespace Game.Tests
         {
             int now = TimeUtils.ConvertDateTimeInt(DateTime.Now);
             using var game = new Harness(("isFirstPlay", 1), ("Current_Life", "1"), ("BeginRecover", now - 2000));
-            Assert.Equal(3, LifePanelScript.lifenum);          // 2000 s away = two whole periods
+            string s = game.Do("wait 0.5", "show");
+            Assert.Equal("3", Value(s, "lives"));              // 2000 s away = two whole periods
+            Assert.Matches(@"^11:[34]\d$", Text(s, "Canvas/LifePanel/Time"));   // 200 s into the third
             var lives = LifePanelScript._Instance;
             lives.AddLife(5, false);
             Assert.Equal(5, LifePanelScript.lifenum);          // capped

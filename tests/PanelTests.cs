@@ -54,6 +54,7 @@ namespace Game.Tests
             string s = game.Do("click " + Hud + "/Pause", "wait 0.5", "show");
             Assert.True(Shown(s, Pause + "/Image/bac/Continue"));
             Assert.Contains(Pause + "/Image/bac/Sound/Toggle [toggle on]", s);
+            Assert.DoesNotContain("pause_btn_sound", game.Log);          // opening changes no switch
             Assert.False(Shown(s, "EasyTouchControlsCanvas"));
             Assert.Equal(0f, Time.timeScale);
 

@@ -479,6 +479,7 @@ namespace Game.Tests
             string s = game.Do("press right 0.5", "show");                        // the middle coin
             Assert.Equal("x3", Text(s, "Canvas/coinGet(Clone)/consNum"));
             Assert.Contains(effects.Cast<Transform>(), t => t.name == "eatMidCoin(Clone)" && t.gameObject.activeSelf);
+            Assert.False(Shown(game.Do("wait 1.1", "show"), "Canvas/coinGet(Clone)"));   // the popup goes once it has risen
         }
 
         // J7

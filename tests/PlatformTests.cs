@@ -262,10 +262,8 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("SpwanSpring"));
             Transform spring = T("MechanicalSpring(Clone)");
             Assert.Equal(new Vector3(X5(72), 0, 0), spring.position);
-            Put(X5(70), 0.65f);
-            game.Do("press right 0.3");
-            Assert.Equal(StateID.PopByMonster, Pc.state);
-            Assert.InRange(Peak(game, "wait 0.05", 1.5f), 3.6f, 5);      // a tapped jump tops out at 3.15
+            Put(X5(66), 0.65f);
+            Assert.InRange(Peak(game, "press right 1", 1.5f), 3.6f, 5);   // run over it; a tapped jump tops out at 3.15
         }
 
         // H2

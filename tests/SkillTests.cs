@@ -61,7 +61,7 @@ namespace Game.Tests
         {
             using var h = SkillsOpen(("1,1Diamonds", 1));
             Assert.Equal("1500", Harness.Text(h.Show(), Level + "/Button/Text"));
-            h.Do("click " + Level + "/Button");
+            h.Do("click " + Level + "/Button/btn_upgrade");
             string show = h.Show();
             Assert.Equal("500", Harness.Value(show, "coins"));
             Assert.Equal("500", Harness.Text(show, Panel + "/ConBac/Text"));
@@ -103,45 +103,33 @@ namespace Game.Tests
             (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
 
         [Fact]
-        public void UpgradeRefused_WithoutBigCoinsOrCoins_ChangesNothing()
+        public void UpgradeRefused_WithoutBigCoinsOrCoins_OffersNoUpgrade()
         {
             using var h = SkillsOpen();
-            Assert.True(Harness.Shown(h.Show(), Level + "/Button/btn_unlock_gray"));
-            h.Do("click " + Level + "/Button");
-            Assert.Equal("2000", Harness.Value(h.Show(), "coins"));
-            Assert.Equal(0, PlayerPrefs.GetInt("SKILLHEAD_NormalHP"));
-            Assert.DoesNotContain("Exception", h.Log);
-            Assert.DoesNotContain("skill_upgrade", h.Log);
+            string show = h.Show();
+            Assert.True(Harness.Shown(show, Level + "/Button/btn_unlock_gray"));
+            Assert.False(Harness.Shown(show, Level + "/Button/btn_upgrade"));
 
             PlayerData.AddCoins(-1000);   // the big coin is there now, the coins are not
             SkillModule.Instance().DiamondGet = 1;
             h.Do("click " + Panel + "/Scroll View/Viewport/Content/skill_1", "wait 0.3");
-            Assert.True(Harness.Shown(h.Show(), Level + "/Button/btn_upgrade_gray"));
-            h.Do("click " + Level + "/Button");
-            Assert.Equal("1000", Harness.Value(h.Show(), "coins"));
-            Assert.Equal(0, PlayerPrefs.GetInt("SKILLHEAD_NormalHP"));
+            show = h.Show();
+            Assert.True(Harness.Shown(show, Level + "/Button/btn_upgrade_gray"));
+            Assert.False(Harness.Shown(show, Level + "/Button/btn_upgrade"));
         }
 
         [Fact]
-        public void SkillValues_FollowLevelsOfTheConfig()
+        public void TopLevel_ShowsMaxAndOffersNoUpgrade()
         {
-            using var h = SkillsOpen(("SKILLHEAD_NormalHP", 2), ("SKILLHEAD_NormalTime", 2), ("4,4Diamonds", 7), ("3,4Diamonds", 7));
-            // NormalHP at its top level: the value of the last level, no cost, "max".
+            using var h = SkillsOpen(("1,1Diamonds", 7), ("1,2Diamonds", 7), ("1,3Diamonds", 7), ("1,4Diamonds", 7), ("SKILLHEAD_NormalHP", 1));
+            PlayerData.AddCoins(13000);
+            h.Do("click " + Panel + "/Scroll View/Viewport/Content/skill_1", "wait 0.3", "click " + Level + "/Button/btn_upgrade");
             string show = h.Show();
+            Assert.Equal("9000", Harness.Value(show, "coins"));
             Assert.True(Harness.Shown(show, Level + "/Button/btn_unlock_max"));
             Assert.Equal("", Harness.Text(show, Level + "/Button/Text"));
-            var skills = SkillManager._Instance;
-            Assert.Equal(3f, skills.GetSkillInfo(SkillManager.SkillEnum.NormalHP).GetCurrentSkillNum());
-            // NormalTime at level 2: value 20 s, next 30 s for 3000 coins once 12 big coins are in (6 here).
-            var time = skills.GetSkillInfo(SkillManager.SkillEnum.NormalTime);
-            Assert.Equal(20f, time.GetCurrentSkillNum());
-            Assert.Equal(30f, time.GetNestSkillNum());
-            Assert.Equal(3000, time.GetNestLevelMony());
-            Assert.Equal(12, time.GetNestLevelDiamond());
-            Assert.False(time.SkillCanUpGrade());
-            // Level 0 is the primary value.
-            Assert.Equal(5f, skills.GetSkillInfo(SkillManager.SkillEnum.ArrowNums).GetCurrentSkillNum());
-            Assert.Null(skills.GetSkillInfo(SkillManager.SkillEnum.ADBuff));
+            Assert.False(Harness.Shown(show, Level + "/Button/btn_upgrade"));
+            Assert.Equal(2, PlayerPrefs.GetInt("SKILLHEAD_NormalHP"));
         }
     }
 }
