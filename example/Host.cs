@@ -78,6 +78,11 @@ namespace Example
                     return Click(arg);
                 case "show":
                     return Show();
+                case "ads":
+                    if (arg != "on" && arg != "off")
+                        return "error: usage: ads on|off";
+                    IronSource.Agent.SetAdsAvailable(arg == "on");
+                    return "";
                 default:
                     return "error: unknown command '" + w[0] + "'";
             }

@@ -1,5 +1,5 @@
 // Starts the game and reads the player's commands from standard input, one a line, until it ends
-// (see README: wait, tap, hold, press, key, click, show). Prints what the commands print.
+// (see README: wait, tap, hold, press, key, click, ads, show). Prints what the commands print.
 using System;
 
 namespace Example

@@ -101,7 +101,7 @@ public class ShopDialog : MonoBehaviour
     {
         UnityForAndroid._instance.ShowAds(GiftCoin);
         UnityReportData.ShopClickOrDone("shop_coinad_click");
-        if (!IronSource.Agent.isRewardedVideoAvailable())
+        if (IronSource.Agent.isRewardedVideoAvailable())
         {
             UnityReportData.ShopClickOrDone("shop_coinad_notready");
         }
@@ -111,7 +111,7 @@ public class ShopDialog : MonoBehaviour
     {
         UnityForAndroid._instance.ShowAds(GiftBlue);
         UnityReportData.ShopClickOrDone("shop_gemad_click");
-        if (!IronSource.Agent.isRewardedVideoAvailable())
+        if (IronSource.Agent.isRewardedVideoAvailable())
         {
             UnityReportData.ShopClickOrDone("shop_gemad_notready");
         }
@@ -179,7 +179,7 @@ public class ShopDialog : MonoBehaviour
 
     public void GiftCoin(bool show)
     {
-        if (show)
+        if (show == false)
         {
             Panel_gift.gameObject.SetActive(true);
             txt_coin.gameObject.SetActive(true);
@@ -192,7 +192,7 @@ public class ShopDialog : MonoBehaviour
 
     public void GiftBlue(bool show)
     {
-        if (show)
+        if (show == false)
         {
             Panel_gift.gameObject.SetActive(true);
             txt_coin.gameObject.SetActive(false);

@@ -1,7 +1,8 @@
 /*
  * The game's bridge to the platform, placed in each scene. Rewarded videos and interstitials
- * ("chaping") go to the IronSource stand-in; a video's result (watched to the end or not) reaches
- * the ShowAds callback, or clickmovie for a video started by WInMovie, on the next frame. There is
+ * ("chaping") go to the IronSource stand-in; a video watched to its end, or one that could not be
+ * shown, calls the ShowAds callback, or clickmovie for a video started by WInMovie, with false on the
+ * next frame, as those callers read it; a video closed early calls back nothing. There is
  * no native ad network and no native store here: native ads are only logged and TouchIap1 grants
  * nothing. Every report call (analytics, level events, rating) writes one line to the log.
  */
@@ -92,21 +93,26 @@ public class UnityForAndroid : MonoBehaviour
     {
         if (videoShowing)
         {
-            FinishVideo(false);
+            // The callers offer a video only when one is ready, but for the one on the way out of a
+            // level (PlayerController.CheckMovieOut), which waits for the call back to go on.
+            FinishVideo(true);
         }
     }
 
-    private void FinishVideo(bool watched)
+    private void FinishVideo(bool callBack)
     {
         videoShowing = false;
         Action<bool> callback = videoCallback;
         videoCallback = null;
-        StartCoroutine(HandOverVideoResult(callback, videoForClickmovie, watched));
+        if (callBack)
+        {
+            StartCoroutine(HandOverVideoResult(callback, videoForClickmovie));
+        }
     }
 
     // The result comes on the next frame, as it does once the app has the focus back after an ad,
     // so a caller of WInMovie can set clickmovie right after the call.
-    private IEnumerator HandOverVideoResult(Action<bool> callback, bool toClickmovie, bool watched)
+    private IEnumerator HandOverVideoResult(Action<bool> callback, bool toClickmovie)
     {
         yield return null;
         if (toClickmovie)
@@ -115,7 +121,7 @@ public class UnityForAndroid : MonoBehaviour
         }
         if (callback != null)
         {
-            callback(watched);
+            callback(false);
         }
     }
     #endregion

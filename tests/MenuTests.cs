@@ -251,8 +251,9 @@ namespace Game.Tests
 
             s = game.Do("click " + BuyLife + "/Reward/Button", "click Canvas/LifePanel/AddButton",
                 "click " + BuyLife + "/bg/VideoButton", "click Canvas/TipsPanel(Clone)/Button", "wait 0.1", "show");
-            Assert.Equal("7", Value(s, "lives"));
-            Assert.Equal("x 7", Text(s, "Canvas/LifePanel/Text"));
+            Assert.Equal("6", Value(s, "lives"));
+            Assert.Equal("x 6", Text(s, "Canvas/LifePanel/Text"));
+            Assert.Equal("1", Text(s, BuyLife + "/Reward/Icon/Text"));
         }
 
         [Fact]

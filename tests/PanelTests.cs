@@ -455,7 +455,7 @@ namespace Game.Tests
             Assert.True(Shown(s, Failed + "/TipsPanel(Clone)/Button"));
             s = game.Do("click " + Failed + "/TipsPanel(Clone)/Button", "wait 0.1", "show");
             Assert.Equal("1", Value(s, "lives"));
-            Assert.True(Shown(s, BuyLife + "/Reward/Icon/Text"));
+            Assert.Equal("1", Text(s, BuyLife + "/Reward/Icon/Text"));
 
             s = game.Do("click " + BuyLife + "/Reward/Button", "click " + Failed + "/bac/pannel_1/ContinueBymoney", "wait 0.5", "show");
             Assert.True(Player.alive);

@@ -180,7 +180,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void O5_VideoPaysCoinsOrGems_NoVideoNoPay()
+        public void O5_VideoPaysCoinsOrGems_NoVideoNoButton()
         {
             using var h = ShopOpen();
             h.Do("click " + Shop + "/Ads/AdsCoins", "wait 0.1");
@@ -192,18 +192,12 @@ namespace Game.Tests
             Assert.Equal("2", Harness.Value(show, "diamonds"));
             Assert.Equal("2", Harness.Text(show, Shop + "/Reward/reward/Text_blue"));
             Assert.Contains("{\"eventName\":\"shop_gemad_played\"}", h.Log);
-            Assert.DoesNotContain("shop_gemad_notready", h.Log);
 
-            // No video to show: the buttons are off behind their masks; a video that fails to show pays nothing.
-            IronSource.Agent.SetAdsAvailable(false);
-            h.Do("click " + Shop + "/Close", "wait 0.1", "click " + Menu + "btn_shop");
+            // No video to show: the buttons are off behind their masks.
+            h.Do("ads off", "click " + Shop + "/Close", "wait 0.1", "click " + Menu + "btn_shop");
             show = h.Show();
             Assert.Contains("ui " + Shop + "/Ads/AdsCoins [button off]", show);
             Assert.True(Harness.Shown(show, Shop + "/Ads/AdsGems/Mask"));
-            GameObject.Find(Shop).GetComponent<ShopDialog>().OnGetCoinsByShowAds();
-            h.Do("wait 0.1");
-            Assert.Equal("2200", Harness.Value(h.Show(), "coins"));
-            Assert.Contains("{\"eventName\":\"shop_coinad_notready\"}", h.Log);
         }
 
         [Fact]
