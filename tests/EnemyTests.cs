@@ -1,4 +1,4 @@
-// Issue 4, the enemies (jobs.md I0-I12): one short test each, started the way the example starts a level and driven
+// The enemies: one short test each, started the way the example starts a level and driven
 // with the example's commands (the player is put next to the enemy under test); then the rules those jobs rest on.
 // Level 1-4 is Startarea_forest, Forest_4 at 0 (snail 12, chick 20, hedgehog pen 26-34, hornet path 38-44 at y 2.4,
 // frogs 50/74, cactus pipe 57, bat 66, hornet 82, killer 92, fire chain 100, snail 106, crusher 114), Forest_5, Forest_6
@@ -15,8 +15,6 @@ namespace Game.Tests
 {
     public class EnemyTests
     {
-        const string Hud = "Canvas/UI/PlayingPanel (1)";
-
         /// <summary>A returning player with three hearts opens a level as the menu does; no ad ready, so no chest.</summary>
         static Harness Play(string level = "1,4") => Level(level, false, ("SKILLHEAD_NormalHP", 2));
 

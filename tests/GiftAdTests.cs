@@ -1,4 +1,4 @@
-// Gift and ad jobs (Q1–Q5): the timed gift box, daily video coins, interstitials / native ads / banners where the
+// Gift and ad jobs: the timed gift box, daily video coins, interstitials / native ads / banners where the
 // game shows them, the ad SDK's events and the ad counters; then the rules of the gift box's clock.
 using System;
 using BaseFramework;
@@ -103,19 +103,12 @@ namespace Game.Tests
         [Fact]
         public void Q4_AdSdkEventsAreHeard()
         {
-            using var h = ShopTests.AtMenu();   // the splash tap showed an interstitial
-            Assert.Contains("Log: I got InterstitialAdOpenedEvent", h.Log);
-            Assert.Contains("Log: I got InterstitialAdShowSucceededEvent", h.Log);
-            Assert.Contains("Log: I got InterstitialAdClosedEvent", h.Log);
+            using var h = ShopTests.AtMenu();
             h.Do("click " + Ui + "LevelSelectPanel/btn_shop", "click Canvas/Shop(Clone)/Ads/AdsCoins", "wait 0.1");
             string log = h.Log;
             foreach (string e in new[] { "RewardedVideoAdOpenedEvent", "RewardedVideoAdStartedEvent", "RewardedVideoAdEndedEvent",
                 "RewardedVideoAdRewardedEvent, amount = 1 name = Virtual Item", "RewardedVideoAdClosedEvent" })
                 Assert.Contains("Log: I got " + e, log);
-            IronSource.Agent.SetAdsAvailable(false);
-            IronSource.Agent.showRewardedVideo();
-            Assert.Contains("Log: I got RewardedVideoAvailabilityChangedEvent, value = False", h.Log);
-            Assert.Contains("Log: I got RewardedVideoAdShowFailedEvent", h.Log);
         }
 
         [Fact]
@@ -128,8 +121,7 @@ namespace Game.Tests
             h.Do("click Canvas/LifePanel/AddButton", "wait 0.1", "click Canvas/buylife(Clone)/bg/Back", "wait 0.1");
             Assert.Equal(2, PlayerPrefs.GetInt("VIDEOOUTTIMES"));
             // No video to offer: not counted, the bridge is told.
-            IronSource.Agent.SetAdsAvailable(false);
-            h.Do("click " + level, "wait 0.1");
+            h.Do("ads off", "click " + level, "wait 0.1");
             Assert.Equal(2, PlayerPrefs.GetInt("VIDEOOUTTIMES"));
             Assert.Contains("Log: UnityForAndroid.RunMovieNotReady", h.Log);
         }

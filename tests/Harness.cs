@@ -68,6 +68,12 @@ namespace Game.Tests
             return game;
         }
 
+        /// <summary>A returning player opens a level as the menu does and the run starts, with a video ready.</summary>
+        public static Harness Play(string level = "1,1", params (string key, object value)[] seed) => Level(level, true, seed);
+
+        /// <summary>The in-level HUD.</summary>
+        public const string Hud = "Canvas/UI/PlayingPanel (1)";
+
         public static PlayerController Pc => GameObject.Find("Player").GetComponent<PlayerController>();
         public static Vector3 Pos => Pc.transform.position;
 

@@ -1,4 +1,4 @@
-// Issue 3's jobs (jobs.md A1-A7, B1-B6, N1, N2, S1, S2), one short test each, started and driven the way the
+// The menu's jobs, one short test each, started and driven the way the
 // example is: the example's commands, the example's show output. Then the rules those jobs rest on.
 using System;
 using System.Globalization;
@@ -17,7 +17,6 @@ namespace Game.Tests
         const string Panel = Ui + "/LevelSelectPanel";
         const string Options = Ui + "/LvevlOptionBac(Clone)";
         const string BuyLife = "Canvas/buylife(Clone)";
-        const string Hud = "Canvas/UI/PlayingPanel (1)";
 
         static string Level(int w, int l) => $"{Panel}/ScBacGround/Scroll View/Viewport/Content/LevelItem{w}/Levels/{l}/{w},{l}";
 

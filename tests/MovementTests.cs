@@ -1,4 +1,4 @@
-// Issue 4, the movement developer's jobs (jobs.md C1-C3, D1-D10, E1-E4, G11, J2): one short test each, started the way
+// The movement jobs: one short test each, started the way
 // the example starts a level and driven with the example's commands; then the rules those jobs rest on.
 // Level 1-1 is Startarea_forest at x -6, Forest_1 at 0 (one-way platform x 6.5-9.5, ceiling x 12-15, slope and step
 // x 18-26, ledge x 30-40 top 3, hanging wall x 42-43 from y 1.8, block row x 47-50, shoes at 56), Forest_2 at 65,
@@ -18,11 +18,8 @@ namespace Game.Tests
 {
     public class MovementTests
     {
-        const string Hud = "Canvas/UI/PlayingPanel (1)";
         const string Chest = "Canvas/RewardAds/Daoju2";
 
-        /// <summary>A returning player opens a level as the menu does (LevelOptionBac.PlayCon) and the run starts.</summary>
-        static Harness Play(string level = "1,1", params (string, object)[] seed) => Level(level, true, seed);
         static Transform Cam => GameObject.Find("Main Camera").transform;
 
         /// <summary>The player as show prints it: x, y, state.</summary>

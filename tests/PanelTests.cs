@@ -1,4 +1,4 @@
-// Issue 5's jobs (jobs.md K1, L1-L4, M1-M3, N2): the panels a level opens. One short test a job, started the way
+// The panels a level opens. One short test a job, started the way
 // the example starts (the harness, then the level opened as the menu opens it) and driven with the example's
 // commands; then the rules those jobs rest on. Hits and deaths are reported the way the hazards report them
 // (the PlayerDie event), and the player is put at the finish or at a checkpoint where a test needs one.
@@ -14,18 +14,12 @@ namespace Game.Tests
 {
     public class PanelTests
     {
-        const string Hud = "Canvas/UI/PlayingPanel (1)";
         const string Pause = Hud + "/PausePanel(Clone)";
         const string Failed = Hud + "/Failed(Clone)";
         const string BuyLife = Failed + "/buylife(Clone)";
         const string Win = "Canvas/UI/Win(Clone)";
 
         static int Now => TimeUtils.ConvertDateTimeInt(DateTime.Now);
-
-        /// <summary>A returning player opens a level from the menu (as LevelOptionBac.PlayCon does) and the run starts.</summary>
-        static Harness Play(string level, params (string, object)[] seed) => Play(level, true, seed);
-
-        static Harness Play(string level, bool ads, params (string, object)[] seed) => Level(level, ads, seed);
 
         static PlayerController Player => Pc;
 
@@ -221,7 +215,7 @@ namespace Game.Tests
         [Fact]
         public void L3_WithoutAVideo_TheRestartPanelsOpenAndTheStartRewardIsGiven()
         {
-            using var game = Play("1,1", false);
+            using var game = Level("1,1", false);
             string s = Die(game);
             Assert.True(Shown(s, Failed + "/ClosenoHasSaved/Continue"));
             Assert.False(Shown(s, Failed + "/bac/pannel_1/Continue"));
@@ -318,7 +312,7 @@ namespace Game.Tests
         [Fact]
         public void M2_WithoutAVideoTheCoinsAreCountedIntoTheWalletWithBigCoinsAndStars()
         {
-            using var game = Play("1,3", false, ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1));
+            using var game = Level("1,3", false, ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1));
             LevelCoins(30);
             PlayingPanenScript._instance.EatOneCons(3, 1);
             PlayingPanenScript._instance.EatOneCons(3, 3);
@@ -341,7 +335,7 @@ namespace Game.Tests
         [Fact]
         public void M2_ATapCountsTheCoinsAtOnceAndFewerBigCoinsKeepTheOldRecord()
         {
-            using var game = Play("1,3", false, ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1), ("1,3Diamonds", 3));
+            using var game = Level("1,3", false, ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1), ("1,3Diamonds", 3));
             LevelCoins(30);
             PlayingPanenScript._instance.EatOneCons(3, 2);
             Finish(game);
@@ -408,7 +402,7 @@ namespace Game.Tests
         [Fact]
         public void M3_WithoutAVideoNextSavesThePlayedLevelAndGoesHome()
         {
-            using var game = Play("1,3", false, ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1));
+            using var game = Level("1,3", false, ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1));
             LevelCoins(15);
             Finish(game);
             string s = game.Do("wait 5", "click " + Win + "/Win/button", "wait 1", "show");

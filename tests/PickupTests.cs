@@ -1,4 +1,4 @@
-// Issue 4, the pickups developer's jobs (jobs.md F1-F16, J1, J3-J7): one short test each, started the way the example
+// The pickups: one short test each, started the way the example
 // starts a level and driven with the example's commands; then the rules those jobs rest on.
 // Level 1-1 is Forest_1 from x 0 and Forest_2 from x 65 (local x below): coins 5-7, middle coin 9, big coins 11, 74,
 // 110; world tip 13; question-block row 17-24 (coin, gem, magnet, bow, HP, fullpower, addTime, mushroom) and the shoes
@@ -20,11 +20,8 @@ namespace Game.Tests
 {
     public class PickupTests
     {
-        const string Hud = "Canvas/UI/PlayingPanel (1)";
         const string Bow = "EasyTouchControlsCanvas/AttackButton";
 
-        /// <summary>A returning player opens a level as the menu does and the run starts.</summary>
-        static Harness Play(string level = "1,1", params (string, object)[] seed) => Level(level, true, seed);
         static PlayingPanenScript Panel => PlayingPanenScript._instance;
 
         /// <summary>World x of a Forest_2 local x in level 1-1.</summary>

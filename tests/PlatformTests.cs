@@ -1,4 +1,4 @@
-// Issue 4, the platforms developer's jobs (jobs.md G1-G10, G12, G13, H1-H3): one short test each, started the way the
+// The platforms: one short test each, started the way the
 // example opens a level and driven with the example's commands; then the rules those jobs rest on.
 // Level 1-3 is Startarea_forest at x -6, Forest_3 at 0, Forest_5, Forest_4. Positions are part-local:
 // Forest_3: path platform 10 (rides to 16 and back), lift 26, drop-down 34, rotten 42, falling 50, vanishing 58,

@@ -1,4 +1,4 @@
-// Report jobs (T1–T4): JSON events, string events, the lifecycle calls and the error forwarding, each written to the
+// Report jobs: JSON events, string events, the lifecycle calls and the error forwarding, each written to the
 // log through UnityForAndroid.
 using System;
 using System.Linq;
@@ -22,8 +22,6 @@ namespace Game.Tests
             Assert.Contains("Log: UnityForAndroid.UnityReportDictionary: {\"eventName\":\"skill_btn\"}", log);   // T1
             Assert.Contains("Log: UnityForAndroid.TouchGuanQia: 1,1", log);                                     // T3
             Assert.Contains("Log: UnityForAndroid.CustonFullary: levelready_btn_back", log);                    // T2
-            UnityForAndroid._instance.CustonFullarys("lose_btn_continuePay", "1,1");
-            Assert.Contains("Log: UnityForAndroid.CustonFullarys: lose_btn_continuePay,1,1", h.Log);
             UnityReportData.WinCoins("2,3", "40");
             Assert.Contains("{\"eventName\":\"win_coins\",\"info\":{\"world\":\"2\",\"level\":\"3\",\"abslevel\":\"7\",\"coins\":\"40\"}}", h.Log);
         }

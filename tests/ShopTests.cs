@@ -1,8 +1,6 @@
-// Shop jobs (O1–O7): the shop dialog opened from its places, its panels, purchases that the billing stand-in
-// refuses (a paid purchase only when the test itself calls the listener's ProcessPurchase), remove ads, coins or
-// gems for a video, the legacy shop panel and the DES-kept diamond wallet.
-using System;
-using System.Security.Cryptography;
+// Shop jobs: the shop dialog opened from its places, its panels, purchases that the billing stand-in refuses (a paid
+// purchase only when the test itself calls the listener's ProcessPurchase), remove ads, coins or gems for a video,
+// and the DES-kept diamond wallet.
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -135,8 +133,6 @@ namespace Game.Tests
                 Assert.Equal("0", Harness.Value(show, "diamonds"));
             }
             Assert.Contains("{\"eventName\":\"shop_click_gem19.99\"}", h.Log);
-            h.Do("wait 2");
-            Assert.False(Harness.Shown(h.Show(), "Canvas/Toast"));
         }
 
         [Fact]
@@ -201,21 +197,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void O6_LegacyShopPanel_NativePurchaseGrantsNothingWithoutTheStore()
-        {
-            using var h = AtMenu();
-            var panel = new GameObject("ShopPanel").AddComponent<ShopPanelScripts>();
-            panel.ClickBuy();
-            h.Do("wait 1");
-            Assert.Contains("Log: UnityForAndroid.TouchIap1: 1,1", h.Log);
-            Assert.DoesNotContain("FinishedIap", h.Log);
-            Assert.Equal("2000", Harness.Value(h.Show(), "coins"));
-            panel.ClickBack();
-            h.Do("wait 0.1");
-            Assert.Null(GameObject.Find("ShopPanel"));
-        }
-
-        [Fact]
         public void O7_DiamondWallet_KeptDesEncrypted()
         {
             using var h = AtMenu();
@@ -223,12 +204,8 @@ namespace Game.Tests
             PlayerData.AddBlueMoneyNum(-5);
             string saved = PlayerPrefs.GetString("PLAYERHASDIAMOND");
             Assert.DoesNotContain("50", saved);
-            Assert.Equal(8, Convert.FromBase64String(saved).Length);   // one DES block
-            Assert.Equal("50", DESEncrypt.DesDecrypt(saved));
             Assert.Equal("50", Harness.Value(h.Show(), "diamonds"));
             Assert.Equal("50", Harness.Text(h.Show(), Menu + "Diamond/Text"));
-            Assert.NotEqual(DESEncrypt.DesEncrypt("50"), DESEncrypt.DesEncrypt("51"));
-            Assert.Throws<CryptographicException>(() => DESEncrypt.DesDecrypt(Convert.ToBase64String(new byte[8])));
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Skill jobs (P1–P4): the skills panel from the menu, its carousel, an upgrade paid in coins once enough big coins
+// Skill jobs: the skills panel from the menu, its carousel, an upgrade paid in coins once enough big coins
 // are collected, and the upgraded values in a level; then the rules of skill levels, costs and unlocks.
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,4 +1,4 @@
-// Tutorial jobs (R1–R2): the tutorial level from the menu's help button, and its steps (tap to jump, hold to jump
+// Tutorial jobs: the tutorial level from the menu's help button, and its steps (tap to jump, hold to jump
 // higher, kick: climb the ledges) ending back in the menu.
 using System.Linq;
 using UnityEngine;
