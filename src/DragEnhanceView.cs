@@ -1,16 +1,13 @@
 /*
  * The drag handle of an EnhanceScrollView cell in the NGUIAndWorldInput mode (UDragEnhanceView
  * is the UGUI one): SetScrollView tells it which view its drags move. Nothing sends NGUI drag
- * messages here, so only the view is kept.
+ * messages here, so it keeps nothing.
  */
 using UnityEngine;
 
 public class DragEnhanceView : MonoBehaviour
 {
-    private EnhanceScrollView enhanceScrollView;
-
     public void SetScrollView(EnhanceScrollView view)
     {
-        enhanceScrollView = view;
     }
 }

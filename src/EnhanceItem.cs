@@ -1,11 +1,10 @@
 /*
  * One cell of the EnhanceScrollView carousel. The view gives each cell its curve offset and list
  * index, sorts the cells by x into RealIndex, and on each update hands the cell its x, y, scale and
- * depth: the cell sets its local position and scale and reorders the cells under its parent so
- * that deeper ones (nearer the centre) are drawn last, on top. SetSelectState shows the centre
- * cell at full colour and dims the others.
+ * depth: the cell sets its local position and scale and takes its depth as its place under its
+ * parent, so that deeper ones (nearer the centre) are drawn last, on top. SetSelectState shows the
+ * centre cell at full colour and dims the others.
  */
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,8 +16,6 @@ public class EnhanceItem : MonoBehaviour
     public int CurveOffSetIndex { get; set; }
     // Place of this cell in the row sorted by x.
     public int RealIndex { get; set; }
-
-    private int depth;
 
     public void SetSelectState(bool isCenter)
     {
@@ -33,38 +30,7 @@ public class EnhanceItem : MonoBehaviour
     {
         transform.localPosition = new Vector3(xValue, yValue, 0);
         transform.localScale = new Vector3(scaleValue, scaleValue, 1);
-        depth = Mathf.RoundToInt(depthCurveValue * depthFactor * itemCount);
-        SortCellsByDepth();
-    }
-
-    // UGUI draws later siblings on top, so the cells are moved to the end in rising depth.
-    private void SortCellsByDepth()
-    {
-        Transform parent = transform.parent;
-        if (parent == null)
-        {
-            return;
-        }
-        List<EnhanceItem> cells = new List<EnhanceItem>();
-        for (int i = 0; i < parent.childCount; i++)
-        {
-            EnhanceItem cell = parent.GetChild(i).GetComponent<EnhanceItem>();
-            if (cell != null)
-            {
-                cells.Add(cell);
-            }
-        }
-        cells.Sort(CompareDepth);
-        for (int i = 0; i < cells.Count; i++)
-        {
-            cells[i].transform.SetAsLastSibling();
-        }
-    }
-
-    private static int CompareDepth(EnhanceItem a, EnhanceItem b)
-    {
-        // Equal depths keep a fixed order, so cells do not swap back and forth between updates.
-        int byDepth = a.depth.CompareTo(b.depth);
-        return byDepth != 0 ? byDepth : a.CurveOffSetIndex.CompareTo(b.CurveOffSetIndex);
+        // UGUI draws later siblings on top, so a deeper cell takes a later place under its parent.
+        transform.SetSiblingIndex(Mathf.RoundToInt(depthCurveValue * depthFactor * itemCount));
     }
 }

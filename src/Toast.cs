@@ -6,26 +6,13 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using BaseFramework;
 
-public class Toast : MonoBehaviour
+public class Toast : Singleton<Toast>
 {
-    private static Toast current;
-
     public static Toast instance
     {
-        get
-        {
-            // A destroyed instance compares equal to null, so each scene finds or makes its own.
-            if (current == null)
-            {
-                current = FindObjectOfType<Toast>();
-                if (current == null)
-                {
-                    current = new GameObject("Toast").AddComponent<Toast>();
-                }
-            }
-            return current;
-        }
+        get { return GetInstance(); }
     }
 
     public void ShowMessage(string message, float seconds)

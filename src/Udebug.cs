@@ -3,26 +3,13 @@
  * one made on first use, so code can log before (or without) a placed one.
  */
 using UnityEngine;
+using BaseFramework;
 
-public class Udebug : MonoBehaviour
+public class Udebug : Singleton<Udebug>
 {
-    private static Udebug instance;
-
     public static Udebug _instance
     {
-        get
-        {
-            // A destroyed instance compares equal to null, so each scene finds or makes its own.
-            if (instance == null)
-            {
-                instance = FindObjectOfType<Udebug>();
-                if (instance == null)
-                {
-                    instance = new GameObject("Udebug").AddComponent<Udebug>();
-                }
-            }
-            return instance;
-        }
+        get { return GetInstance(); }
     }
 
     public void Log(string message)

@@ -41,7 +41,6 @@ namespace UnityEngine
         }
         public static void SetMouseButton(int button, bool down) => Input.SetHost(-1 - button, down);
         public static void SetKey(KeyCode key, bool down) => Input.SetHost((int)key, down);
-        public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
         public static void SetTouches(params Touch[] touches) => Input.touchList = touches ?? new Touch[0];
         public static IEnumerable<GameObject> Roots() => Engine.roots.Where(g => !g.destroyed).ToList();
     }
@@ -1187,7 +1186,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         public static float unscaledDeltaTime => udt;
-        public static float unscaledTime => (float)ut;
         public static int frameCount => frames;
 
         internal static void Advance()
@@ -1225,7 +1223,6 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<int> host = new HashSet<int>(), held = new HashSet<int>(), down = new HashSet<int>(), up = new HashSet<int>();
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static Touch[] touchList = new Touch[0];
 
         internal static void SetHost(int code, bool on) { if (on) host.Add(code); else host.Remove(code); }
@@ -1242,7 +1239,7 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
-            host.Clear(); held.Clear(); down.Clear(); up.Clear(); axes.Clear(); touchList = new Touch[0];
+            host.Clear(); held.Clear(); down.Clear(); up.Clear(); touchList = new Touch[0];
         }
 
         public static bool GetMouseButton(int button) => held.Contains(-1 - button);
@@ -1250,11 +1247,10 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => up.Contains(-1 - button);
         public static bool GetKey(KeyCode key) => held.Contains((int)key);
         public static bool GetKeyDown(KeyCode key) => down.Contains((int)key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains((int)key);
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
+        // No axis is set here: the player moves with the on-screen (EasyTouch) buttons.
+        public static float GetAxis(string axisName) => 0f;
         public static int touchCount => touchList.Length;
         public static Touch[] touches => (Touch[])touchList.Clone();
-        public static Touch GetTouch(int index) => touchList[index];
     }
 
     /// <summary>Kept in a JSON file (EngineHost.PlayerPrefsPath), read on first use and written on every change.</summary>
@@ -1263,7 +1259,6 @@ namespace UnityEngine
         internal sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
         internal static Store store;
@@ -1281,7 +1276,6 @@ namespace UnityEngine
                 }
                 catch (Exception e) { Debug.LogError($"PlayerPrefs: can't read {path}: {e.Message}"); }
                 store.ints ??= new Dictionary<string, int>();
-                store.floats ??= new Dictionary<string, float>();
                 store.strings ??= new Dictionary<string, string>();
                 return store;
             }
@@ -1290,20 +1284,16 @@ namespace UnityEngine
         static void Set(string key, Action<Store> put)
         {
             var s = S;
-            s.ints.Remove(key); s.floats.Remove(key); s.strings.Remove(key);
+            s.ints.Remove(key); s.strings.Remove(key);
             put(s);
             Save();
         }
 
         public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Set(key, s => s.ints[key] = value);
-        public static void SetFloat(string key, float value) => Set(key, s => s.floats[key] = value);
         public static void SetString(string key, string value) => Set(key, s => s.strings[key] = value);
-        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
-        public static void DeleteKey(string key) => Set(key, s => { });
-        public static void DeleteAll() { store = new Store(); Save(); }
+        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.strings.ContainsKey(key);
         public static void Save()
         {
             var path = EngineHost.PlayerPrefsPath;
@@ -1861,7 +1851,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => parameters[name] = value;
         public void SetTrigger(string name) => parameters[name] = true;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
     }
 
     /// <summary>No sound: a playing source is "playing" while it loops, else for its clip's length (real time).</summary>
@@ -2027,9 +2016,7 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
         public GameObject gameObject => rigidbody is null ? collider.go : rigidbody.go;
         public Transform transform => gameObject.transformField;
     }
@@ -2052,7 +2039,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
         const float Skin = 0.02f, Eps = 1e-5f;
         static readonly Vector2 DefaultGravity = new Vector2(0, -9.81f);
         static readonly bool[,] ignoredLayers = new bool[32, 32];
@@ -2286,17 +2272,16 @@ namespace UnityEngine
             else
             {
                 var msg = Msg.OnCollisionEnter2D + phase;
-                SendSide(c.a, c.ra, msg, MakeCollision(c.a, c.ra, c.b, c.rb, c.point, c.normal));
-                SendSide(c.b, c.rb, msg, MakeCollision(c.b, c.rb, c.a, c.ra, c.point, -c.normal));
+                SendSide(c.a, c.ra, msg, MakeCollision(c.a, c.b, c.rb, c.point, c.normal));
+                SendSide(c.b, c.rb, msg, MakeCollision(c.b, c.a, c.ra, c.point, -c.normal));
             }
         }
 
-        static Collision2D MakeCollision(Collider2D self, Rigidbody2D selfBody, Collider2D other, Rigidbody2D otherBody, Vector2 point, Vector2 normal) =>
+        static Collision2D MakeCollision(Collider2D self, Collider2D other, Rigidbody2D otherBody, Vector2 point, Vector2 normal) =>
             new Collision2D
             {
-                collider = other, otherCollider = self, rigidbody = otherBody, otherRigidbody = selfBody,
-                contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self } },
-                relativeVelocity = (otherBody is null ? Vector2.zero : otherBody.velocity) - (selfBody is null ? Vector2.zero : selfBody.velocity)
+                collider = other, otherCollider = self, rigidbody = otherBody,
+                contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self } }
             };
 
         static void SendSide(Collider2D self, Rigidbody2D body, Msg msg, object arg)
@@ -2335,7 +2320,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

@@ -1,6 +1,6 @@
 /*
- * Base of a level's UI manager. Start listens for "EndGame", on which EndGame hides the option
- * button and the pause popup; OnRetry lets time run again. Subclasses extend all three.
+ * Base of a level's UI manager: Start listens for "EndGame". Subclasses give EndGame and OnRetry
+ * their work.
  */
 using UnityEngine;
 
@@ -18,19 +18,10 @@ namespace BaseFramework
 
         protected virtual void EndGame(EventInfo eventInfo)
         {
-            if (optionButton != null)
-            {
-                optionButton.SetActive(false);
-            }
-            if (pausePopup != null)
-            {
-                pausePopup.SetActive(false);
-            }
         }
 
         public virtual void OnRetry()
         {
-            Time.timeScale = 1;
         }
     }
 }
