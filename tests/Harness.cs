@@ -60,8 +60,7 @@ namespace Game.Tests
         public static Harness Level(string level, bool ads, params (string key, object value)[] seed)
         {
             var game = new Harness(seed.Append(("isFirstPlay", (object)1)).ToArray());
-            IronSource.Agent.SetAdsAvailable(ads);
-            game.Do("wait 0.5");
+            game.Do(ads ? "ads on" : "ads off", "wait 0.5");
             UiManager._instance.PlayLevels(level, false);
             SceneManager.LoadScene(1);
             game.Do("wait 2");

@@ -477,14 +477,9 @@ namespace Game.Tests
         {
             using (var game = Play())
                 Assert.False(Shown(game.Do("show"), Chest));
-            var seed = new (string, object)[] { ("1,1", "True,10,0,0"), ("1,2", "True,10,0,0"), ("isFirstPlay", 1) };
-            using (var game = new Harness(seed))
+            using (var game = Level("1,3", false, ("1,1", "True,10,0,0"), ("1,2", "True,10,0,0")))
             {
-                IronSource.Agent.SetAdsAvailable(false);
-                game.Do("wait 0.5");
-                UiManager._instance.PlayLevels("1,3", false);
-                SceneManager.LoadScene(1);
-                string s = game.Do("wait 2", "show");
+                string s = game.Do("show");
                 Assert.False(Shown(s, Chest));
                 Assert.True(Shown(s, "EasyTouchControlsCanvas"));
             }

@@ -12,7 +12,6 @@ using System.Linq;
 using BaseFramework;
 using GameFramework;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.Harness;
 
@@ -343,12 +342,7 @@ namespace Game.Tests
         [Fact]
         public void F12_WithoutAVideoReadyThereIsNoTv()
         {
-            using var game = new Harness(("isFirstPlay", 1));
-            game.Do("wait 0.5");
-            IronSource.Agent.SetAdsAvailable(false);
-            UiManager._instance.PlayLevels("1,1", false);
-            SceneManager.LoadScene(1);
-            game.Do("wait 2");
+            using var game = Level("1,1", false);
             Assert.Null(In("TV"));
             Assert.Null(In("SpawnTV"));
         }
