@@ -18,8 +18,6 @@ namespace Game.Tests
         /// <summary>A returning player with three hearts opens a level as the menu does; no ad ready, so no chest.</summary>
         static Harness Play(string level = "1,4") => Level(level, false, ("SKILLHEAD_NormalHP", 2));
 
-        static Transform Part(string name) => GameObject.Find("Maps").transform.Cast<Transform>().First(t => t.name == name + "(Clone)");
-
         /// <summary>The live object of that name in the part (markers have become enemies by now).</summary>
         static Transform In(string part, string name) =>
             Part(part).GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name);

@@ -70,6 +70,9 @@ namespace Game.Tests
         /// <summary>A returning player opens a level as the menu does and the run starts, with a video ready.</summary>
         public static Harness Play(string level = "1,1", params (string key, object value)[] seed) => Level(level, true, seed);
 
+        /// <summary>The level part of that name under "Maps".</summary>
+        public static Transform Part(string name) => GameObject.Find("Maps").transform.Cast<Transform>().First(t => t.name == name + "(Clone)");
+
         /// <summary>The in-level HUD.</summary>
         public const string Hud = "Canvas/UI/PlayingPanel (1)";
 

@@ -30,9 +30,6 @@ namespace Game.Tests
             return (F(w[0]), F(w[1]), w[2].Substring(6));
         }
 
-
-        static Transform Part(string name) => GameObject.Find("Maps").transform.Cast<Transform>().First(t => t.name == name + "(Clone)");
-
         /// <summary>Walks into the shoes of Forest_1 and waits out the interlude and 3-2-1-go: the bonus run has begun.</summary>
         static void EnterBonus(Harness game)
         {

@@ -26,7 +26,6 @@ namespace Game.Tests
             return game;
         }
 
-        static Transform Part(string name) => GameObject.Find("Maps").transform.Cast<Transform>().First(t => t.name == name + "(Clone)");
         static float X3(float x) => Part("Forest_3").position.x + x;
         static float X5(float x) => Part("Forest_5").position.x + x;
         static Transform T(string name) => GameObject.Find(name).transform;
