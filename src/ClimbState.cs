@@ -24,7 +24,7 @@ public class ClimbState : PlayerState
         wallJumpXAddtionForce = Player.GetComponent<GameNumPool>().wallJump_XaddtionForce;
         if (Vector3.Distance(pos, Player.transform.position) > 3)
         {
-            float temp = Player.transform.position.y / 1;
+            float temp = (int)Player.transform.position.y / 1;
             if (Player.transform.position.y % 1 > 0.5)
             {
                 temp = temp + 1;

@@ -151,6 +151,7 @@ public class FallState : PlayerState
             {
                 fsm.PerformTransition(Transition.FallToJump);
             }
+            return;
         }
         if (!GameObject.Find("Player").GetComponent<PlayerController>().isGround)
         {

@@ -49,7 +49,7 @@ public class FlyTouchState : PlayerState
         for (int i = 0; i < 2; i++)
         {
             Vector2 ray = Vector2.Lerp(start1, start2, i / 1.0f);
-            results[i] = Physics2D.Raycast(ray, -Vector2.up, colliderRayLength, 13);
+            results[i] = Physics2D.Raycast(ray, -Vector2.up, colliderRayLength, 1 << 13);
             if (results[i])
             {
                 temp = i;

@@ -13,6 +13,7 @@ public class LeftJumpState : PlayerState
     private float yForceV0;
     private float yJumpScale;
     private float yJumpTime;
+    private Vector2 yJumpForce;
     private float time = 0.08f;
     private float coldtime = 0.01f;
     public LeftJumpState(GameObject Player)
@@ -54,7 +55,8 @@ public class LeftJumpState : PlayerState
         this.yJumpScale = Player.GetComponent<GameNumPool>().leftJump_YScale;
         this.yJumpTime = Player.GetComponent<GameNumPool>().leftJump_jumpTime;
         //nvs 处理重力
-        Player.GetComponent<ConstantForce2D>().force = new Vector2(0, (Player.GetComponent<Rigidbody2D>().mass * -10) * yJumpScale * Player.GetComponent<Rigidbody2D>().gravityScale) + Player.GetComponent<ConstantForce2D>().force;
+        yJumpForce = new Vector2(0, (Player.GetComponent<Rigidbody2D>().mass * -10) * yJumpScale * Player.GetComponent<Rigidbody2D>().gravityScale);
+        Player.GetComponent<ConstantForce2D>().force = yJumpForce + Player.GetComponent<ConstantForce2D>().force;
 
         //施加向上的力 跳跃
         pRigidbody.AddForce(new Vector2(0, yForceStart), ForceMode2D.Impulse);
@@ -90,7 +92,7 @@ public class LeftJumpState : PlayerState
     public override void DoBeforeLeaving()
     {
         base.DoBeforeLeaving();
-        Player.GetComponent<ConstantForce2D>().force = Player.GetComponent<ConstantForce2D>().force - new Vector2(0, (Player.GetComponent<Rigidbody2D>().mass * -10) * yJumpScale * Player.GetComponent<Rigidbody2D>().gravityScale);
+        Player.GetComponent<ConstantForce2D>().force = Player.GetComponent<ConstantForce2D>().force - yJumpForce;
         twoJump = 0;
         if(UiManager.model == 1)
         {

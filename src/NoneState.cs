@@ -32,6 +32,8 @@ public class NoneState : PlayerState
         base.DoBeforeEntering();
         canCheckGroundTime = 0.3f;
         canCheckGround = false;
+        dorun = false;
+        jumpCanLeftTime = 0.05f;
         Player.GetComponent<Rigidbody2D>().AddForce(Player.GetComponent<GameNumPool>().specialBlockForce, ForceMode2D.Impulse);
     }
     public override void DoUpdate()
@@ -67,7 +69,9 @@ public class NoneState : PlayerState
     }
     bool dorun = false;
     public override void DoFixUpdate()
-    { }
+    {
+        jumpCanLeftTime -= 0.02f;
+    }
     public override void DoBeforeLeaving()
     {
         base.DoBeforeLeaving();

@@ -417,6 +417,7 @@ public class PlayerController : MonoBehaviour
         }
 
         onConveyor = false;
+        currentOnMonsterBox = null;
         if (hasTouchFloor)
         {
             isGround = true;

@@ -108,7 +108,7 @@ public class Players : MonoBehaviour
         }
         else
         {
-            if (this.transform.localScale != new Vector3(11, 1, 1))
+            if (this.transform.localScale != new Vector3(-1, 1, 1))
                 this.transform.localScale = new Vector3(-1, 1, 1);
         }
 
@@ -158,6 +158,7 @@ public class Players : MonoBehaviour
         }
 
         onConveyor = false;
+        currentOnMonsterBox = null;
         if (flag)
         {
             isGround = true;

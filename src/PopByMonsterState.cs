@@ -101,7 +101,7 @@ public class PopByMonsterState : PlayerState
         }
         else
         {
-            pRigidbody.velocity = new Vector2(5f, 0f);
+            pRigidbody.velocity = new Vector2(5f * (int)Player.GetComponent<PlayerController>().direction, 0f);
         }
     }
 

@@ -71,6 +71,7 @@ public class RollState : PlayerState
             rd.constraints = RigidbodyConstraints2D.None;
             Player.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
             rd.constraints = RigidbodyConstraints2D.FreezeRotation;
+            return;
 			
         }
         if (asc.isTouched)

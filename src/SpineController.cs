@@ -52,7 +52,9 @@ public class SpineController : MonoBehaviour
 
     public void AddAnimator(string str, bool loop, float speed, int zu,int delay,System.Action callback,int index=0)
     {
-        skans[zu].state.AddAnimation(index, str, loop,delay).End+=delegate{
+        var entry = skans[zu].state.AddAnimation(index, str, loop,delay);
+        entry.TimeScale = speed;
+        entry.End+=delegate{
             if (callback != null)
             {
                 callback();

@@ -470,6 +470,49 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Rules_AWallJumpOutOfAMonsterPopWhileRunningTakesBackTheForceItAdded()
+        {
+            using var game = Play();
+            Put(28.5f, 0.65f);
+            ETCInput.SetButton("right", true);                        // running at the ledge: gravity scale 2
+            game.Do("wait 0.4");
+            Pc.PopByMonster();
+            ETCInput.SetButton("right", false);
+            game.Do("wait 0.1", "press jump 0.05");
+            bool jumped = false;
+            for (int i = 0; i < 30 && !(jumped && Pc.state == StateID.Fall); i++)
+            {
+                jumped |= Pc.state == StateID.LeftJump;
+                game.Do("wait 0.02");
+            }
+            Assert.True(jumped);
+            Assert.Equal(Vector2.zero, Pc.GetComponent<ConstantForce2D>().force);
+        }
+
+        [Fact]
+        public void Rules_TheBlockJumpStateRunsOnlyOnceLandedAndATapAtAWallJumpsOffIt()
+        {
+            using var game = Play();
+            for (int jump = 0; jump < 2; jump++)
+            {
+                Put(48.5f, 0.65f);                                    // on the block row: thrown up by its force
+                game.Do("wait 0.3");
+                Pc.fsm.PerformTransition(Transition.StandToNoneState);
+                game.Do("wait 0.4");
+                Assert.Equal(StateID.NoneState, Pc.state);            // still in the air
+                Assert.True(Pos.y > 2);
+                game.Do("wait 2.5");
+                Assert.Equal(StateID.Stand, Pc.state);                // landed: on to the run, then standing
+            }
+
+            Put(29.5f, 0.65f);
+            game.Do("press right 0.2", "wait 0.2");                  // against the ledge, facing right
+            Pc.fsm.PerformTransition(Transition.StandToNoneState);
+            game.Do("wait 0.1", "press jump 0.05");
+            Assert.Equal(StateID.LeftJump, Pc.state);
+        }
+
+        [Fact]
         public void Rules_NoChestOnLevel11OrWithoutAReadyAd()
         {
             using (var game = Play())
