@@ -428,6 +428,55 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Rules_TwoHeartMonstersStompedAgainAfterHealingStayHurtForTheFullThreeSeconds()
+        {
+            using var game = Play();
+            foreach (string name in new[] { "EnemySnall", "EnemyTwoTortoise" })
+            {
+                Transform monster = In("Forest_6", name);
+                DropOn(game, monster);
+                Put(monster.position.x - 5, 0.65f);
+                game.Do("wait 3.1");
+                Assert.Equal(2, monster.GetComponent<MonsterHealth>().currentHp);
+                DropOn(game, monster);
+                Put(monster.position.x - 5, 0.65f);
+                game.Do("wait 0.5");
+                Assert.Equal(1, monster.GetComponent<MonsterHealth>().currentHp);
+                Assert.True(monster.Find("Injured").gameObject.activeSelf);
+                game.Do("wait 2.7");
+                Assert.Equal(2, monster.GetComponent<MonsterHealth>().currentHp);
+            }
+            Assert.Equal(1f, In("Forest_6", "EnemyTwoTortoise").GetComponent<AutoMoveMonster>().speedX);
+        }
+
+        [Fact]
+        public void Rules_AStompedKillerLeavesOneDeathEffectAndARoundBodiedWalkerTurnsAtAnEdge()
+        {
+            using var game = Play();
+            Transform killer = In("Forest_4", "Enemy_KillerBlack");
+            killer.GetComponent<KillerDieEffect>().effectPrefab = new GameObject("Boom");
+            Put(killer.position.x - 12, 0.65f);
+            game.Do("wait 0.3");
+            DropOn(game, killer, 1.25f, -0.6f);
+            game.Do("wait 0.5");
+            Assert.Single(EngineHost.Roots(), g => g.name == "Boom(Clone)");
+
+            Transform ledge = In("Forest_6", "Ceiling");                // 4 wide, its top at 7
+            var walker = new GameObject("Roller") { layer = LayerMask.NameToLayer("Monster") };
+            walker.transform.position = ledge.position + new Vector3(1, 1, 0);
+            walker.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
+            walker.AddComponent<CircleCollider2D>().radius = 0.4f;
+            var sc = walker.AddComponent<StateController>();
+            sc.myWallLayerMask = LayerMask.GetMask("GroundAndWall");
+            sc.myGroundLayerMask = LayerMask.GetMask("GroundAndWall", "Platform");
+            var move = walker.AddComponent<AutoMoveMonster>();
+            move.speedX = 2;
+            move.avoidHoles = true;
+            game.Do("wait 4");
+            Assert.True(walker.transform.position.y > 7, walker.transform.position.ToString());
+        }
+
+        [Fact]
         public void Rules_TemplateAndSpawnPointWakeTheirMonstersWhenThePlayerComes()
         {
             using var game = Play();

@@ -112,7 +112,7 @@ namespace GameFramework
 
         void CheckForHoles()
         {
-            Vector2 start = new Vector2(transform.position.x + (int)stateController.direction * (holeDetectionOffset.x + GetComponent<BoxCollider2D>().bounds.size.x / 2), transform.position.y + holeDetectionOffset.y);
+            Vector2 start = new Vector2(transform.position.x + (int)stateController.direction * (holeDetectionOffset.x + GetComponent<Collider2D>().bounds.size.x / 2), transform.position.y + holeDetectionOffset.y);
             RaycastHit2D hit = Physics2D.Raycast(start, Vector2.up * (int)stateController.currentGravity, holeDetectionRayLength,
                                                       1 << LayerMask.NameToLayer("GroundAndWall") | 1 << LayerMask.NameToLayer("Platform"));
             Debug.DrawRay(start, new Vector3(0, holeDetectionRayLength * (int)stateController.currentGravity, 0), Color.yellow);

@@ -125,6 +125,7 @@ namespace GameFramework
         {
             stateController.currentGravity = Gravity.DOWN;
             body2D.gravityScale = defaultGravityScale;
+            transform.localScale = new Vector3(transform.localScale.x, Mathf.Abs(transform.localScale.y), transform.localScale.z);
         }
 
         public Vector3 GetInitialPosition()

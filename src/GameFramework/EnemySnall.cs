@@ -27,7 +27,7 @@ namespace GameFramework
         void Update()
         {
 
-            if (monsterHealth.currentHp == 1)
+            if (monsterHealth.currentHp == 1 && transform.GetChild(0).gameObject.activeSelf)
             {
                 transform.GetChild(0).gameObject.SetActive(false);
 

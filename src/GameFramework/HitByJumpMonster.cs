@@ -46,6 +46,7 @@ namespace GameFramework
 
 				bool hit = false;
 				int ii = 0;
+				isHitByRoll = false;
 
                 Vector2 left = new Vector2(collider2Ds.bounds.min.x + body2D.velocity.x * Time.deltaTime, collider2Ds.bounds.max.y + body2D.velocity.y * Time.deltaTime);
                 Vector2 right = new Vector2(collider2Ds.bounds.max.x + body2D.velocity.x * Time.deltaTime, collider2Ds.bounds.max.y + body2D.velocity.y * Time.deltaTime);

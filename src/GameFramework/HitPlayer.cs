@@ -23,6 +23,10 @@ namespace GameFramework
 			EventManager.StartListening ("HitByJump", DoDis);
 		}
 
+		void OnDisable(){
+			EventManager.StopListening ("HitByJump", DoDis);
+		}
+
 		void DoDis(EventInfo en)
 		{
 			if (en.eventObject==this.gameObject) {

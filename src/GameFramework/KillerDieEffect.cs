@@ -1,8 +1,8 @@
 /*
  * Once the MonsterHealth on the same object reports exactly zero hit points, this hides the
  * monster's sprite, sets its automatic move speed to zero and spawns the optional effect prefab at
- * its position. The check runs every frame, so the effect is instantiated on each frame that the
- * hit points stay at zero.
+ * its position. The check runs every frame but acts only while the sprite is still shown, so the
+ * effect is instantiated once.
  */
 using UnityEngine;
 
@@ -25,7 +25,7 @@ namespace GameFramework
         // Update is called once per frame
         void Update()
         {
-            if (monsterHealth.currentHp == 0)
+            if (monsterHealth.currentHp == 0 && transform.GetComponent<SpriteRenderer>().enabled)
             {
                 transform.GetComponent<SpriteRenderer>().enabled = false;
                 autoMove.Speed = 0;
