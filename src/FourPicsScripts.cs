@@ -30,6 +30,7 @@ public class FourPicsScripts : MonoBehaviour
         {
             Time.timeScale = 1;
         }
+        fourpics.Clear();
         fourpics.Add(transform.FindChild("1"));
         fourpics.Add(transform.FindChild("2"));
         fourpics.Add(transform.FindChild("3"));
@@ -62,6 +63,11 @@ public class FourPicsScripts : MonoBehaviour
             eventTrigger.triggers.Add(entry_Drag); 
         }
     } 
+    void OnDisable()
+    {
+        if (LvevlSelectScript._Instance != null)
+            LvevlSelectScript._Instance.dorefresh -= RefreshIcon;
+    }
     public void OnButtonDrag(BaseEventData arg0)
     {
         transform.parent.parent.parent.localPosition += new Vector3(0, (arg0 as PointerEventData).delta.y, 0);

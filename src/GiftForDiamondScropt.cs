@@ -139,6 +139,7 @@ public class GiftForDiamondScropt : MonoBehaviour
     {
         if (canGet)
         {
+            canGet = false;
             PlayerData.SetGiftTimesToday();
             PlayerData.SetLastTimeGetGift();
 

@@ -47,7 +47,7 @@ public class GiftScript : MonoBehaviour
         string strtime = PlayerPrefs.GetString(DateTime.Today.ToString("yyyyMMdd"), string.Empty);
         string stringhour = strtime.Substring(8, 2);
         string stringminute = strtime.Substring(10, 2);
-        if (int.Parse(stringhour) * 60 + int.Parse(stringminute) + numbers >= DateTime.Now.Hour * 60 + DateTime.Now.Minute)
+        if (int.Parse(stringhour) * 60 + int.Parse(stringminute) + numbers <= DateTime.Now.Hour * 60 + DateTime.Now.Minute)
         {
 
             return true;
@@ -78,8 +78,8 @@ public class GiftScript : MonoBehaviour
         }
         else
         {
-            returnnums[0] = 23 - int.Parse(stringhour);
-            returnnums[1] = 60 - int.Parse(stringminute);
+            returnnums[0] = 23 - DateTime.Now.Hour;
+            returnnums[1] = 60 - DateTime.Now.Minute;
             return returnnums;
         }
     }

@@ -19,6 +19,8 @@ public static class DoClass
             string[] strings = str.Split(',');
             le.isThrough = (strings[0] == "False" ? false : true);
             le.getcons = (strings[1] == "-1" ? 0 : int.Parse(strings[1]));
+            le.sanxingNumbers = int.Parse(strings[2]);
+            le.playtimes = int.Parse(strings[3]);
         }
         else
         {

@@ -85,6 +85,7 @@ public class PausePanelSvript : MonoBehaviour
         Resources.UnloadUnusedAssets();
         System.GC.Collect();
         UnityForAndroid._instance.CloseFBBanner();
+        Time.timeScale = 1;
         SceneManager.LoadSceneAsync(0);
         UnityForAndroid._instance.CloseNativeAD();
 

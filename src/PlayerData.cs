@@ -258,7 +258,7 @@ public class PlayerData
         int times = 0;
         if (PlayerPrefs.HasKey("AdsPlayTimes"))
         {
-            times = PlayerPrefs.GetInt("AdsPlayTimes");
+            times = GetAdsPlayTimes();
             times += 1;
             PlayerPrefs.SetInt("AdsPlayTimes", times);
         }

@@ -400,7 +400,7 @@ public class PlayingPanenScript : MonoBehaviour
 
     /// <summary>
     /// Returns the count after capping. Example: with a cap of 5 and 4 arrows, adding 3 gives 5 and
-    /// the label "5/5". The null check lets this run before Start has found the label.
+    /// the label "5/5". The null checks let this run before Start has found the label and buttons.
     /// </summary>
     public int AddArrowCounts(int num)
     {
@@ -412,6 +412,7 @@ public class PlayingPanenScript : MonoBehaviour
         }
         if(ArrowCountsText != null)
         ArrowCountsText.text = ArrowCounts.ToString()+"/"+MaxArrowCounts.ToString();
+        if(ArrowButton != null)
         CheckArrowButtonEnable();
         return ArrowCounts;
     }

@@ -122,7 +122,7 @@ public class RewardFor2 : MonoBehaviour
 
     /// <summary>
     /// Same flight as FlyJinBi but starting from (820, 383); its last coin credits iss[0] again,
-    /// sets the label to iss[0]+priConNum and shows the button.
+    /// sets the label to 2*iss[0]+priConNum, both waves' credit, and shows the button.
     /// </summary>
     private void FlyJinBi_videoReward()
     {
@@ -146,7 +146,7 @@ public class RewardFor2 : MonoBehaviour
                         if (kkk == 8)
                         {
                             PlayerData.AddCoins(iss[0]);
-                            coinText.text = (Mathf.CeilToInt(iss[0]) + priConNum).ToString();
+                            coinText.text = (Mathf.CeilToInt(iss[0]) * 2 + priConNum).ToString();
 
                             transform.FindChild("Button").localScale = new Vector3(1, 1, 1);
                         }

@@ -154,7 +154,7 @@ public class UIBuyLives : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.SetString("Current_Life", (int.Parse(PlayerPrefs.GetString("Current_Life")) + 1).ToString());
+            PlayerPrefs.SetString("Current_Life", (int.Parse(PlayerPrefs.GetString("Current_Life")) + (bol ? 2 : 1)).ToString());
             lifeCount.text = "x " + PlayerPrefs.GetString("Current_Life");
         }
         if (PlayerData.GetHaveCons() < 3000)

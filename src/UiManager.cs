@@ -98,7 +98,6 @@ public class UiManager : MonoBehaviour
         uicam = GameObject.Find("UICamera");
 
         Application.logMessageReceived += OnLog;
-        Application.logMessageReceivedThreaded += OnLog;
 
         StartCoroutine(LoadMainGameObject(ABPathURL + "world_level"));
 
@@ -110,6 +109,11 @@ public class UiManager : MonoBehaviour
     }
 
     public WWW bundle;
+
+    void OnDestroy()
+    {
+        Application.logMessageReceived -= OnLog;
+    }
 
     void OnEnable()
     {

@@ -75,6 +75,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Q2_AfterFiveClaimsTheClockCountsToMidnightFromNow()
+        {
+            string today = DateTime.Today.ToString("yyyyMMdd");
+            using var h = ShopTests.AtMenu((today, today + "0001"), (today + "Times", 5));
+            string before = Clock(DateTime.Now), shown = Harness.Text(h.Do("wait 0.6", "show"), Ui + "DailyCoin/Text");
+            Assert.Contains(shown, new[] { before, Clock(DateTime.Now) });
+        }
+
+        static string Clock(DateTime t) => (23 - t.Hour) + ":" + (60 - t.Minute).ToString("00");
+
+        [Fact]
+        public void AdsPlayedOnAnEarlierDayDoNotCountToday()
+        {
+            using var h = new Harness(("AdsPlayTimes", 7), ("DateTime", "2001101"));
+            PlayerData.SetAdsPlayTimes();
+            Assert.Equal(1, PlayerData.GetAdsPlayTimes());
+        }
+
+        [Fact]
         public void Q3_InterstitialAtTheSplash_NativeAdWhileALevelLoads()
         {
             using var h = ShopTests.AtMenu(("1,1hasbofanged", 1));

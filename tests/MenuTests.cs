@@ -299,6 +299,7 @@ namespace Game.Tests
             var rec = "True,12,0,0".ToLevelConfig();
             Assert.True(rec.isThrough);
             Assert.Equal("True,12,0,0", rec.ToStringWithCon());
+            Assert.Equal("True,12,3,4", "True,12,3,4".ToLevelConfig().ToStringWithCon());   // stars and plays kept
 
             using var game = new Harness(("isFirstPlay", 1));
             game.Do("wait 2.5", "tap", "wait 2");

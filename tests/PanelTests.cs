@@ -64,6 +64,7 @@ namespace Game.Tests
             Assert.Equal("main", Value(s, "scene"));
             Assert.Equal("4", Value(s, "lives"));
             Assert.InRange(PlayerPrefs.GetInt("BeginRecover"), Now - 30, Now);
+            Assert.Equal(1f, Time.timeScale);                            // the menu is not left frozen
         }
 
         [Fact]
@@ -75,6 +76,16 @@ namespace Game.Tests
             game.Do("click " + Pause + "/Image/bac/Sound/Toggle", "click " + Pause + "/Image/bac/sfxSound/Toggle");
             Assert.Equal(1, PlayerPrefs.GetInt("SoundOn"));
             Assert.Equal(0, PlayerPrefs.GetInt("sfxSoundOn"));
+        }
+
+        [Fact]
+        public void K1_ArrowsAddedBeforeTheDisplayStartsThrowNothing()
+        {
+            using var game = new Harness(("isFirstPlay", 1));
+            game.Do("wait 0.5");
+            UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+            PlayingPanenScript._instance.AddArrowCounts(3);              // before its Start
+            Assert.EndsWith("/5", Text(game.Do("wait 2", "show"), Hud + "/Arrow/ArrowNum"));   // and Start runs after
         }
 
         // L1
