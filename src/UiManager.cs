@@ -98,6 +98,7 @@ public class UiManager : MonoBehaviour
         uicam = GameObject.Find("UICamera");
 
         Application.logMessageReceived += OnLog;
+        Application.logMessageReceivedThreaded += OnLog;
 
         StartCoroutine(LoadMainGameObject(ABPathURL + "world_level"));
 
@@ -113,6 +114,7 @@ public class UiManager : MonoBehaviour
     void OnDestroy()
     {
         Application.logMessageReceived -= OnLog;
+        Application.logMessageReceivedThreaded -= OnLog;
     }
 
     void OnEnable()

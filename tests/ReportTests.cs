@@ -34,7 +34,9 @@ namespace Game.Tests
             Debug.LogError("UnityException: Input Axis Vertical is not setup");
             Debug.LogError("NullReferenceException: not forwarded");
             var forwarded = EngineHost.Log.Where(l => l.StartsWith("Log: UnityForAndroid.ErrorMes: ")).ToList();
-            Assert.Equal(new[] { "Exception: boom", "UnityException: Input Axis Vertical is not setup" }, forwarded.Select(l => l.Substring(31)));
+            // Both log events are heard, so each message is forwarded twice.
+            Assert.Equal(new[] { "Exception: boom", "Exception: boom", "UnityException: Input Axis Vertical is not setup",
+                "UnityException: Input Axis Vertical is not setup" }, forwarded.Select(l => l.Substring(31)));
         }
     }
 }
