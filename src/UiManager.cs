@@ -111,6 +111,12 @@ public class UiManager : MonoBehaviour
 
     public WWW bundle;
 
+    void OnDestroy()
+    {
+        Application.logMessageReceived -= OnLog;
+        Application.logMessageReceivedThreaded -= OnLog;
+    }
+
     void OnEnable()
     {
         if (_instance == null)
