@@ -113,10 +113,15 @@ public class CommonPlatform : MonoBehaviour
 
     private void Reset(EventInfo info)
     {
-        // Clears startMove so the next landing can kick the route off again; coroutines already
-        // running are left as they are.
+        // Stops the running route and clears startMove so the next landing can kick the route off
+        // again; with autoMove the route starts over at once.
+        StopMove();
         startMove = false;
         transform.position = initialPos;
+        if (autoMove)
+        {
+            StartCoroutine(MovingRoutine());
+        }
     }
     // 启动运动
     public void KickStart()
@@ -174,7 +179,8 @@ public class CommonPlatform : MonoBehaviour
     // MovingRoutine协程
     protected virtual IEnumerator MovingRoutine()
     {
-        // Walks myPoints pair by pair; with loop off, the platform stops at the last point.
+        // Walks myPoints pair by pair; with loop off, or with no leg to walk, the platform stops at
+        // the last point.
         int numPoint = myPoints.Count;
         for (int i = 0; i < numPoint - 1; i++)
         {
@@ -186,7 +192,7 @@ public class CommonPlatform : MonoBehaviour
             yield return Move(myPoints[i], myPoints[i + 1], speed);
         }
         //对反返特化
-        if (loop)
+        if (loop && numPoint > 1)
         {
             // For the route A, B, C, it runs A to B to C, flips, runs C to B to A, flips back
             // after the last leg, and starts over.

@@ -6,6 +6,10 @@ public class EatConEffect : MonoBehaviour {
 		Invoke ("DestroySelf", 2f);
 	}
 
+	void OnDisable(){
+		CancelInvoke ("DestroySelf");
+	}
+
 	void DestroySelf()
 	{
 		EffectsPool._instance.DestroyEatConEffect (this.gameObject);

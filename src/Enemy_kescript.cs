@@ -11,8 +11,6 @@ public class Enemy_kescript:MonoBehaviour
     void Start()
     {
         Invoke("Makeobj", 1f);
-
-        speed = 1.5f;
     }
 
     void Makeobj()

@@ -85,6 +85,7 @@ public class Prop : MonoBehaviour
         if (transform.name.Contains("fullpower"))
         {
             myProp = Prop.PropSpawn.fullpower;
+            fullpower = Resources.Load("FinishedObjects/FullPowerProp") as GameObject;
         }
 
     }

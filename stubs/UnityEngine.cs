@@ -821,6 +821,7 @@ namespace UnityEngine
             if (m == null) { Debug.LogError($"Trying to Invoke method: {GetType().Name}.{methodName} couldn't be called."); return; }
             Engine.invokes.Add((this, m, Time.t + Math.Max(0f, time)));
         }
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method.Name == methodName);
     }
 
     public class Transform : Component, IEnumerable

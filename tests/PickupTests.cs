@@ -113,6 +113,17 @@ namespace Game.Tests
             Assert.InRange(int.Parse(Text(s, Hud + "/Time/Text")), time + 27, time + 30);
         }
 
+        [Fact]
+        public void F2_ABlockNamedFullpowerGivesTheFullPowerPropWhateverItsType()
+        {
+            using var game = Play();
+            Transform block = UnityEngine.Object.Instantiate(Part.Find("Prop_coin"), Part);
+            block.name = "Prop_fullpower_2";
+            block.localPosition = new Vector3(26, 2.5f, 0);
+            HitFromBelow(game, 26);
+            Assert.Equal("FullPowerProp(Clone)", block.GetChild(2).name);
+        }
+
         // F3
         [Fact]
         public void F3_TheRandomBonusBlockPutsOneBonusOnTopOnItsFirstHit()
@@ -471,6 +482,16 @@ namespace Game.Tests
             Assert.Equal("x3", Text(s, "Canvas/coinGet(Clone)/consNum"));
             Assert.Contains(effects.Cast<Transform>(), t => t.name == "eatMidCoin(Clone)" && t.gameObject.activeSelf);
             Assert.False(Shown(game.Do("wait 1.1", "show"), "Canvas/coinGet(Clone)"));   // the popup goes once it has risen
+        }
+
+        [Fact]
+        public void J6_EachCoinEatenInARowHasItsOwnSparkle()
+        {
+            using var game = Play();
+            Put(game, 3);
+            game.Do("press right 1.2");
+            Transform effects = GameObject.Find("Effects").transform;
+            Assert.Equal(3, effects.Cast<Transform>().Count(t => t.name == "EatConEffects(Clone)" && t.gameObject.activeSelf));
         }
 
         // J7

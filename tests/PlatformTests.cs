@@ -7,6 +7,7 @@
 // spring 72, pipe 82, portal 94 (exit at 102, past the wall at 98).
 using System;
 using System.Linq;
+using BaseFramework;
 using GameFramework;
 using UnityEngine;
 using Xunit;
@@ -306,6 +307,34 @@ namespace Game.Tests
             s = game.Do("click " + Failed + "/HaveSaved/CostCoins", "wait 1", "show");
             Assert.StartsWith(FormattableString.Invariant($"x={X3(94):0.00} y=0.65 "), Value(s, "player"));
             Assert.Equal(2.6f, T("DropDownPlatform").position.y, 2);
+        }
+
+        [Fact]
+        public void G1_ARestartHoldsThePathPlatformAtItsStartUntilTheNextLanding()
+        {
+            using var game = Play();
+            Transform ride = T("CommonPlatform");
+            Put(X3(10), 3);
+            game.Do("wait 1");
+            Put(X3(20), 0.65f);
+            EventManager.TriggerEvent("mubanRestart", null);
+            game.Do("wait 0.5");
+            Assert.Equal(X3(10), ride.position.x, 2);
+            Put(X3(10), 3);
+            game.Do("wait 1");
+            Assert.InRange(ride.position.x, X3(11), X3(12));
+        }
+
+        [Fact]
+        public void G1_ALoopingPlatformWithOnePointStaysPut()
+        {
+            using var game = Play();
+            var still = new GameObject("Still").AddComponent<CommonPlatform>();
+            still.transform.position = new Vector3(X3(20), 4, 0);
+            still.points.Add(still.transform.position);
+            still.closure = false;
+            game.Do("wait 0.5");
+            Assert.Equal(new Vector3(X3(20), 4, 0), still.transform.position);
         }
 
         [Fact]
