@@ -11,6 +11,8 @@ public class Enemy_kescript:MonoBehaviour
     void Start()
     {
         Invoke("Makeobj", 1f);
+
+        speed = 1.5f;
     }
 
     void Makeobj()
