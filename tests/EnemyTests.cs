@@ -458,6 +458,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Rules_AJumpRightAfterALandingIsNotTurnedBackIntoARun()
+        {
+            using var game = Play();
+            Transform hopper = In("Forest_6", "AutoSensePlayerJumpMonster");
+            StateController sc = hopper.GetComponent<StateController>();
+            hopper.GetComponent<AutoJumpMonster>().Jump();                // as its sensor does when the player jumps
+            Until(game, () => sc.state == State.Run, 5);                   // it lands
+            Assert.Equal(State.Run, sc.state);
+            hopper.GetComponent<AutoJumpMonster>().Jump();                // and hops again at once
+            game.Do("wait 0.05");
+            Assert.Equal(State.Jump, sc.state);
+        }
+
+        [Fact]
         public void Rules_SensorsStartTheRollerTheJumperAndTheFlipperAndTheTipperTumbles()
         {
             using var game = Play();

@@ -134,7 +134,7 @@ namespace Game.Tests
             using var game = Play();
             var bonus = Part.Find("BlockBonus").GetComponent<BlockBonus>();
             bonus.coinRate = bonus.midCoinRate = bonus.bigCoinRate = bonus.hpRate = 0;   // only the eagle left
-            typeof(BlockBonus).GetField("sumRate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(bonus, 2);
+            typeof(BlockBonus).GetField("sumRate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(bonus, 1);
             HitFromBelow(game, 33);
             Assert.Equal(0f, Time.timeScale);
             Transform eagle = bonus.transform.GetChild(0);
@@ -144,6 +144,24 @@ namespace Game.Tests
             Assert.True(eagle == null);
             Assert.Equal("2", Text(s, Hud + "/Engles/Text"));
             Assert.Equal(2, UiManager.engles);
+        }
+
+        [Fact]
+        public void F3_TheLastBonusSlotCanBeRolledToo()
+        {
+            using var game = Play();
+            var bonus = Part.Find("BlockBonus").GetComponent<BlockBonus>();
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            bonus.coinRate = bonus.midCoinRate = 1;                               // coin 1, middle coin 2: nothing after
+            bonus.bigCoinRate = bonus.eagleRate = bonus.hpRate = 0;
+            typeof(BlockBonus).GetField("sumRate", flags).SetValue(bonus, 2);
+            for (int i = 0; i < 20; i++)                                           // twenty blocks' first hits
+            {
+                typeof(BlockBonus).GetField("isBoundBlock", flags).SetValue(bonus, false);
+                typeof(BlockBonus).GetMethod("SpawnRandomBonus", flags).Invoke(bonus, null);
+            }
+            Assert.Contains(bonus.transform.Cast<Transform>(), t => t.name == "middleCons(Clone)");
+            Assert.Contains(bonus.transform.Cast<Transform>(), t => t.name == "Coin(Clone)");
         }
 
         // F4

@@ -59,6 +59,52 @@ namespace Game.Tests
             Assert.Equal(1.8f, lift.position.y, 2);                     // ... and back down once
         }
 
+        [Fact]
+        public void G1_AOnePointPathThatLoopsStaysWhereItIs()
+        {
+            using var game = Play();
+            foreach (Type type in new[] { typeof(MovingAlongPath), typeof(MonsterBox) })
+            {
+                var go = new GameObject(type.Name);
+                go.AddComponent<BoxCollider2D>();
+                var path = (MovingAlongPath)go.AddComponent(type);
+                path.points.Add(new Vector3(3, 9, 0));
+                path.closure = false;                                    // loop stays on
+                game.Do("wait 0.2");
+                Assert.Equal(Vector3.zero, go.transform.position);
+            }
+        }
+
+        [Fact]
+        public void Rule_ASpinnerTurnsAtItsSpeed()
+        {
+            using var game = new Harness();
+            var spin = new GameObject("Spinner").AddComponent<AutoRotating>();
+            spin.Speed = 90;
+            game.Do("wait 0.5");
+            Assert.InRange(spin.transform.eulerAngles.y, 44f, 46f);
+        }
+
+        [Fact]
+        public void Rule_AnEndlessMapOfThreePartsReusesTheFirstOnceItIsPassed()
+        {
+            using var game = Play();
+            var map = new GameObject("Endless");
+            for (int i = 0; i < 3; i++)                                  // three parts 20 wide
+            {
+                var part = new GameObject("Part" + i);
+                part.transform.SetParent(map.transform);
+                typeof(CreativeSpore.SuperTilemapEditor.Tilemap).GetField("mapBounds", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .SetValue(part.AddComponent<CreativeSpore.SuperTilemapEditor.Tilemap>(), new Bounds(Vector3.zero, new Vector3(20, 5, 0)));
+            }
+            map.AddComponent<EndlessMapSwitcher>();
+            game.Do("wait 0.1");
+            Put(25, 0.65f);                                              // past the first part, the other two in use
+            game.Do("wait 0.1");
+            Assert.Equal(60f, map.transform.GetChild(0).position.x);
+            Assert.True(map.transform.GetChild(0).gameObject.activeSelf);
+        }
+
         // G2
         [Fact]
         public void G2_TheDropDownPlatformSinksWhileStoodOn()
@@ -339,6 +385,27 @@ namespace Game.Tests
             Put(X5(60.5f), 0.65f);                                       // onto the flame tile's sensor
             Assert.True(Peak(game, "press right 0.2", 0.6f) < 1);
             Assert.True(T("FlameTile").GetComponent<Animator>().GetBool("TurnOn"));
+        }
+
+        [Fact]
+        public void G8_AClickOnTheForwardPadsEdgeGivesOneImpulseInAnyFrame()
+        {
+            using var game = Play();
+            for (int i = 0; i < 6; i++)                                  // 11 frames a try: the tap meets each phase of the steps
+            {
+                Put(X5(8.9f), 0.65f);                                    // on the pad, off its sensor
+                game.Do("wait 0.1", "tap", "wait 0.06");
+                Assert.InRange(Pc.GetComponent<Rigidbody2D>().velocity.y, 450f, 550f);   // force.y 500, once
+            }
+        }
+
+        [Fact]
+        public void G8_AnUnarmedForwardPadIgnoresTheOtherSensorsToo()
+        {
+            using var game = Play();
+            T("BlockJumpForward").GetComponent<BlockJumpForward>().activated = false;   // the field's default
+            Put(X5(60.5f), 0.65f);                                       // onto the flame tile's sensor
+            Assert.True(Peak(game, "press right 0.2", 0.6f) < 1);
         }
 
         [Fact]

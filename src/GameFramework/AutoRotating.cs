@@ -16,7 +16,7 @@ namespace GameFramework
         // Update is called once per frame
         void Update()
         {
-            Angle += Speed * Time.deltaTime;
+            Angle = Speed * Time.deltaTime;
             transform.Rotate(Vector3.up, Angle);
         }
     }

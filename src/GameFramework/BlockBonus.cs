@@ -64,7 +64,7 @@ public class BlockBonus : MonoBehaviour {
 		}
 
 		//随机当前概率
-		int bonusRate = Random.Range (1, sumRate);
+		int bonusRate = Random.Range (1, sumRate + 1);
 		if (bonusRate <= coinRate) {
 			ID = 0;
 			isEagle = false;

@@ -15,6 +15,7 @@ namespace GameFramework
 		public bool activated;
 
 		bool Touched;
+		bool clicked;
 		GameObject player;
 
 
@@ -26,6 +27,8 @@ namespace GameFramework
 		}
 
 		void Update () {
+			if (Input.GetMouseButtonDown(0))
+				clicked = true;
 		}
 
 		void OnTriggerEnter2D(Collider2D other) {
@@ -36,6 +39,7 @@ namespace GameFramework
             if (other.gameObject.tag == "Player")
 			{
 				activated = false;
+				clicked = false;
 				transform.DOMoveY(transform.position.y - 0.1f, 0.01f).OnComplete(() => {
 					transform.DOMoveY(transform.position.y + 0.1f, 0f);
 				});
@@ -55,8 +59,9 @@ namespace GameFramework
 		}
 			void OnTriggerStay2D(Collider2D collision)
 		{
-            if (	collision.gameObject.tag == "Player" 	&& Input.GetMouseButtonDown(0))
+            if (	collision.gameObject.tag == "Player" 	&& clicked)
             {
+                clicked = false;
                 collision.gameObject.GetComponent<Rigidbody2D>().AddForce(force, ForceMode2D.Impulse);
             }
 		}
@@ -70,7 +75,7 @@ namespace GameFramework
 
 		void OnSensePlayer(EventInfo eventInfo)
 		{
-			if (activated)
+			if (activated || gameObject != eventInfo.eventObject)
 			{
 				return;
 			}

@@ -176,7 +176,7 @@ namespace GameFramework
                 }
 
                 
-                if (Vector3.Distance(transform.position, player.transform.position) <= 6f)
+                if (tween == null && Vector3.Distance(transform.position, player.transform.position) <= 6f)
                 {
                     GameObject g = Instantiate(Resources.Load("EffectPool/jinbi_tuowei")) as GameObject;
                     g.transform.SetParent(transform, false);

@@ -83,7 +83,7 @@ namespace GameFramework
                     {
                         while (true)
                         {
-                            rnd = Random.Range(1, MapTemplate.Count);
+                            rnd = Random.Range(0, MapTemplate.Count);
                             if (!MapTemplate[rnd].InUse)
                             {
                                 break;

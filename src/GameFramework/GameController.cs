@@ -214,8 +214,9 @@ namespace GameFramework
                     if (sessionCountsIndex == 1) {
                         sessionCounts [1]++;
                         GuidePanelScripts._instance.PlayCorrectAnimation (sessionCounts [1]);
-                        if(PlayerPrefs.GetInt("datiao"+sessionCounts [0],0)==0){
+                        if(PlayerPrefs.GetInt("datiao"+sessionCounts [1],0)==0){
                             UnityForAndroid._instance.CustonFullary("tutorial_highJump"+sessionCounts [1]);
+                            PlayerPrefs.SetInt("datiao"+sessionCounts [1],1);
                         }
                     }
                     if (sessionCounts [1] >= 3) {
@@ -230,8 +231,9 @@ namespace GameFramework
                     if (sessionCountsIndex == 2) {
                         sessionCounts [2]++;
                         GuidePanelScripts._instance.PlayCorrectAnimation (sessionCounts [2]);
-                        if(PlayerPrefs.GetInt("fangun"+sessionCounts [0],0)==0){
+                        if(PlayerPrefs.GetInt("fangun"+sessionCounts [2],0)==0){
                             UnityForAndroid._instance.CustonFullary("tutorial_roll"+sessionCounts [2]);
+                            PlayerPrefs.SetInt("fangun"+sessionCounts [2],1);
                         }
                     }
                     if (sessionCounts [2] >= 3) {
@@ -246,8 +248,9 @@ namespace GameFramework
                     if (sessionCountsIndex == 3) {
                         sessionCounts [3]++;
                         GuidePanelScripts._instance.PlayCorrectAnimation (sessionCounts [3]);
-                        if(PlayerPrefs.GetInt("panpa"+sessionCounts [0],0)==0){
+                        if(PlayerPrefs.GetInt("panpa"+sessionCounts [3],0)==0){
                             UnityForAndroid._instance.CustonFullary("tutorial_climb"+sessionCounts [3]);
+                            PlayerPrefs.SetInt("panpa"+sessionCounts [3],1);
                         }
                     }
                     if (sessionCounts [3] >= 3) {
@@ -262,8 +265,9 @@ namespace GameFramework
                     if (sessionCountsIndex == 4) {
                         sessionCounts [4]++;
                         GuidePanelScripts._instance.PlayCorrectAnimation (sessionCounts [4]);
-                        if(PlayerPrefs.GetInt("zuoyoutiao"+sessionCounts [0],0)==0){
+                        if(PlayerPrefs.GetInt("zuoyoutiao"+sessionCounts [4],0)==0){
                             UnityForAndroid._instance.CustonFullary("tutorial_kick"+sessionCounts [4]);
+                            PlayerPrefs.SetInt("zuoyoutiao"+sessionCounts [4],1);
                         }
                     }
                     if (sessionCounts [4] >= 3) {

@@ -261,7 +261,7 @@ namespace GameFramework
             }
             // A looping box restarts from the first point, so unless the last point equals the
             // first, the box jumps back to the first point.
-            if (loop)
+            if (loop && numPoint > 1)
             {
                 StartCoroutine(MovingRoutine());
             }

@@ -156,7 +156,7 @@ namespace GameFramework
                 yield return Move(myPoints[i], myPoints[i + 1], speed);
             }
 
-            if (loop)
+            if (loop && numPoint > 1)
             {
                 if (LoopReverse == true)
                 {

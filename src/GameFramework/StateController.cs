@@ -88,6 +88,7 @@ namespace GameFramework
             if (grounded == true && prevGrounded == false)
             {
                 state = State.Run;
+                prevGrounded = true;
             }
         }
 
