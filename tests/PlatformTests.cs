@@ -74,6 +74,11 @@ namespace Game.Tests
                 game.Do("wait 0.2");
                 Assert.Equal(Vector3.zero, go.transform.position);
             }
+            var still = new GameObject("Still").AddComponent<CommonPlatform>();
+            still.points.Add(new Vector3(3, 9, 0));
+            still.closure = false;
+            game.Do("wait 0.2");
+            Assert.Equal(Vector3.zero, still.transform.position);
         }
 
         [Fact]
@@ -369,18 +374,6 @@ namespace Game.Tests
             Put(X3(10), 3);
             game.Do("wait 1");
             Assert.InRange(ride.position.x, X3(11), X3(12));
-        }
-
-        [Fact]
-        public void G1_ALoopingPlatformWithOnePointStaysPut()
-        {
-            using var game = Play();
-            var still = new GameObject("Still").AddComponent<CommonPlatform>();
-            still.transform.position = new Vector3(X3(20), 4, 0);
-            still.points.Add(still.transform.position);
-            still.closure = false;
-            game.Do("wait 0.5");
-            Assert.Equal(new Vector3(X3(20), 4, 0), still.transform.position);
         }
 
         [Fact]
