@@ -444,7 +444,7 @@ public class WinScript : MonoBehaviour {
 		transform.FindChild ("gift2").gameObject.SetActive (false);
 		transform.FindChild ("gift1").gameObject.SetActive (true);
 		transform.FindChild ("gift1").FindChild ("Icon").FindChild ("Text").GetComponent<Text> ().text = iss [0]+string.Empty;
-		transform.FindChild ("gift2").FindChild ("Text").GetComponent<Text> ().text = "This gift is for you";
+		transform.FindChild ("gift1").FindChild ("Text").GetComponent<Text> ().text = "This gift is for you";
 		textcons = transform.FindChild ("gift1").FindChild ("ConBac").FindChild ("Text").GetComponent<Text>();
 		textcons.text = PlayerData.GetHaveCons().ToString();
 		transform.FindChild ("Diamond").gameObject.SetActive(false);
