@@ -244,7 +244,7 @@ public class FailedPanelScript : MonoBehaviour
             }
             else
             {
-                GameObject go = (object)Instantiate(Resources.Load("UI_Items/buylife")) as GameObject;
+                GameObject go = Instantiate(Resources.Load("UI_Items/buylife")) as GameObject;
                 go.transform.SetParent(this.transform, false);
             }
         }
@@ -369,7 +369,7 @@ public class FailedPanelScript : MonoBehaviour
         int xj1 = 0;
         for (int i = 0; i < 10; i++)
         {
-            GameObject jinbi = (object)Instantiate(Resources.Load("UI_Items/jinbiFly")) as GameObject;
+            GameObject jinbi = Instantiate(Resources.Load("UI_Items/jinbiFly")) as GameObject;
             jinbi.transform.SetParent(transform, false);
             jinbi.transform.localPosition = new Vector3(425, 1100, 0);
             jinbi.transform.DOLocalMove(new Vector3(325+ UnityEngine.Random.Range(0, 675), 425+UnityEngine.Random.Range(0, 775), 0), 0.5f).OnComplete(() => {
@@ -489,7 +489,7 @@ public class FailedPanelScript : MonoBehaviour
         }
         else
         {
-            GameObject go = (object)Instantiate(Resources.Load("UI_Items/buylife")) as GameObject;
+            GameObject go = Instantiate(Resources.Load("UI_Items/buylife")) as GameObject;
             go.transform.SetParent(this.transform, false);
         }
     }
