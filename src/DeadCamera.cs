@@ -5,8 +5,7 @@ public class DeadCamera : MonoBehaviour {
 	public Transform mainCameraTrans;
 	// Use this for initialization
 	void Start () {
-		GameObject gameObject = GameObject.Find ("Main Camera");
-		mainCameraTrans = gameObject.transform;
+		mainCameraTrans = GameObject.Find ("Main Camera").transform;
 		this.gameObject.SetActive (false);
 	}
 

@@ -284,14 +284,12 @@ public partial class EnhanceScrollView : MonoBehaviour {
 
     // 缩放值计算
     private float GetScaleValue(float sliderValue, float added) {
-        float scaleVal = scaleCurve.Evaluate(sliderValue + added);
-        return scaleVal;
+        return scaleCurve.Evaluate(sliderValue + added);
     }
 
     // 位置值计算
     private float GetXPosValue(float sliderValue, float added) {
-        float posVal = positionCurve.Evaluate(sliderValue + added) * totalHorizontalWidth;
-        return posVal;
+        return positionCurve.Evaluate(sliderValue + added) * totalHorizontalWidth;
     }
 
     // 计算OffSetX值

@@ -106,8 +106,7 @@ public class LifePanelScript : MonoBehaviour
 		if (lifenum < 0)
 			lifenum = 0;
 		
-		int life = lifenum;
-		numText.text = "x " + life + "";
+		numText.text = "x " + lifenum + "";
 		PlayerPrefs.SetString("Current_Life", lifenum.ToString());
 	}
 	
@@ -210,9 +209,7 @@ public class LifePanelScript : MonoBehaviour
 		
 		DateTime dtStart = new DateTime(1970, 1, 1, 8, 0, 0); 
 		
-		int iTime = System.Convert.ToInt32((dt - dtStart).TotalSeconds);
-		
-		return iTime;
+		return System.Convert.ToInt32((dt - dtStart).TotalSeconds);
 
 		
 	}
