@@ -256,7 +256,7 @@ public class FailedPanelScript : MonoBehaviour
     {
         if (Application.internetReachability != NetworkReachability.NotReachable && UnityForAndroid._instance.GetVideoAdIsReady()) {
             PlayerData.SetADVIDEOOutTimes();
-            if (PlayerData.GetAdsPlayTimes() < 999) {
+            if (PlayerData.GetAdsPlayTimes() < PlayerData.AdsTimesLimit) {
                 UnityForAndroid._instance.WInMovie();
                 UnityForAndroid._instance.clickmovie = OnFinishedShipin;
                 canClick = false;

@@ -302,7 +302,7 @@ public class LevelSeleScript : MonoBehaviour {
 
 		int temp = 0;
 
-		for (int i=1;i<=10;i++)
+		for (int i=1;i<=PlayerData.worlds;i++)
 		{
 
 
