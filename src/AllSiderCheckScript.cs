@@ -60,7 +60,7 @@ public class AllSiderCheckScript : MonoBehaviour
     void CastRayright()
     {
         var isHitted = false;
-        var hitImdex = 0;
+        var hitIndex = 0;
         float rayLength = colliderRect.width / 6f;
         Vector2 point1 = new Vector2(0, 0);
         Vector2 point2 = new Vector2(0, 0);
@@ -97,16 +97,16 @@ public class AllSiderCheckScript : MonoBehaviour
             {
                 isHitted = true;
                 canSlider = true;
-                hitImdex = i;
-                if (hits1[hitImdex].collider.gameObject.CompareTag("PlayerClimb"))
+                hitIndex = i;
+                if (hits1[hitIndex].collider.gameObject.CompareTag("PlayerClimb"))
                 {
                     canClimb = true;
                 }
 
-                if (hits1[hitImdex].collider.gameObject.layer == 8)
+                if (hits1[hitIndex].collider.gameObject.layer == 8)
                 {
                     isTouched = true;
-                    TouchedGameObject = hits1[hitImdex].collider.gameObject;
+                    TouchedGameObject = hits1[hitIndex].collider.gameObject;
                 }
 
                 break;
@@ -122,7 +122,7 @@ public class AllSiderCheckScript : MonoBehaviour
 
         if (isHitted)
         {
-            if (hits1[hitImdex].collider.gameObject.layer == 8)
+            if (hits1[hitIndex].collider.gameObject.layer == 8)
             {
                 canSlider = true;
             }
@@ -140,7 +140,7 @@ public class AllSiderCheckScript : MonoBehaviour
     void CastRayBelow()
     {
         var isHitted = false;
-        var hitImdex = 0;
+        var hitIndex = 0;
         // ray length is based on the player collider size
         float rayLength = colliderRect.height / 2f + 1.5f;
 
@@ -159,8 +159,8 @@ public class AllSiderCheckScript : MonoBehaviour
             if (hits2[i])
             {
                 isHitted = true;
-                hitImdex = i;
-                if (hits2[hitImdex].collider.gameObject.layer == 13)
+                hitIndex = i;
+                if (hits2[hitIndex].collider.gameObject.layer == 13)
                 {
                     canFlyTouch = true;
                 }
@@ -177,10 +177,10 @@ public class AllSiderCheckScript : MonoBehaviour
 
         if (isHitted)
         {
-            if (hits2[hitImdex].collider.gameObject.layer == 13) //OnMonster
+            if (hits2[hitIndex].collider.gameObject.layer == 13) //OnMonster
             {
                 inOnMonster = true;
-                OnMonsterGam = hits2[hitImdex].collider.gameObject;
+                OnMonsterGam = hits2[hitIndex].collider.gameObject;
             }
             else
             {

@@ -18,7 +18,7 @@ public class DeadColliderscript : MonoBehaviour {
 	public float b_y = 3;
 	[Tooltip("波浪运行时间")]
 	public float b_time = 1.5f;
-	private GameObject plyaer;
+	private GameObject player;
 	private bool nofly = false;
 	private SkeletonAnimation bianfuanim;
 	private bool isrun = false;
@@ -28,13 +28,13 @@ public class DeadColliderscript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		plyaer = GameObject.Find ("Player");
+		player = GameObject.Find ("Player");
 		bianfuanim = this.transform.parent.GetComponentInChildren<SkeletonAnimation>();
 	}
 
 	// Update is called once per frame
 	void Update () {
-		if (this.transform.position.x - plyaer.transform.position.x <= chu_Radios && !nofly) {
+		if (this.transform.position.x - player.transform.position.x <= chu_Radios && !nofly) {
 			nofly = true;
 			StartCoroutine (StartMove ());
 
@@ -48,9 +48,9 @@ public class DeadColliderscript : MonoBehaviour {
 			bianfuanim.state.SetAnimation (0, "down", true);
 			isrun = true;
 		}
-		this.transform.parent.DOLocalMoveY (plyaer.transform.position.y,movespeedY/5).OnComplete(delegate 
+		this.transform.parent.DOLocalMoveY (player.transform.position.y,movespeedY/5).OnComplete(delegate 
 			{
-				DoMoveXpower(plyaer.transform.position.y,-1);
+				DoMoveXpower(player.transform.position.y,-1);
 			});
 	}
 
@@ -63,7 +63,7 @@ public class DeadColliderscript : MonoBehaviour {
 		transform.parent.DOMove(new Vector3(transform.parent.position.x-b_x,transform.parent.position.y+i*-1*b_y),b_time).SetEase(Ease.Linear).OnComplete(delegate 
 			{
 
-			if(plyaer.transform.position.x-this.transform.parent.position.x>=8)
+			if(player.transform.position.x-this.transform.parent.position.x>=8)
 				{
 					Destroy(this.transform.parent.gameObject);
 				}

@@ -6,7 +6,7 @@ public class FireMoveScript : MonoBehaviour {
     private int Minnum = 1;
     public int NumForKe = 5;
     private int numMovex = 6;
-    private bool canheryPlayer = true;
+    private bool canHurtPlayer = true;
 	// Use this for initialization
 	void Start () {
         if (gameObject.name.Contains("Spwan"))
@@ -84,15 +84,15 @@ public class FireMoveScript : MonoBehaviour {
     }
     public void HertPlayer()
     {
-        if (canheryPlayer)
+        if (canHurtPlayer)
         {
             BaseFramework.EventManager.TriggerEvent("PlayerDie", null);
-            canheryPlayer = false;
+            canHurtPlayer = false;
             Invoke("PlayerBecomeCanHert", 0.3f);
         }
     }
     private void PlayerBecomeCanHert()
     {
-        canheryPlayer = true;
+        canHurtPlayer = true;
     }
 }

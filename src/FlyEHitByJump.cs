@@ -4,11 +4,11 @@ using BaseFramework;
 using UnityEngine;
 
 public class FlyEHitByJump : MonoBehaviour {
-    private GameObject plyaer;
+    private GameObject player;
     private bool isDie;
 	// Use this for initialization
 	void Start () {
-        plyaer = GameObject.Find("Player");
+        player = GameObject.Find("Player");
 	}
 	
 	private void OnCollisionEnter2D(Collision2D collision)

@@ -15,7 +15,7 @@ public class FourPicsScripts : MonoBehaviour
 
     private Transform content;
     private int throughNumbers;
-    Tweener tener;
+    Tweener tweener;
 
     // Use this for initialization
     void Start()
@@ -147,7 +147,7 @@ public class FourPicsScripts : MonoBehaviour
                     }
 
                     trans.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(198,202);
-                    tener = trans.GetChild(0).transform.DOScale(new Vector3(1.1f, 1.1f, 1.0f), 0.8f).SetLoops(-1, LoopType.Yoyo).OnStart(() =>
+                    tweener = trans.GetChild(0).transform.DOScale(new Vector3(1.1f, 1.1f, 1.0f), 0.8f).SetLoops(-1, LoopType.Yoyo).OnStart(() =>
                      {
                          trans.GetChild(0).GetComponent<Image>().sprite = UiManager._instance.bundle.assetBundle.LoadAsset<Sprite>(trans.GetChild(0).name);
                      }
@@ -170,7 +170,7 @@ public class FourPicsScripts : MonoBehaviour
     }
     void OnDestroy()
     {
-        tener.Kill(true);
+        tweener.Kill(true);
         }
     void unlocklevelSound()
     {

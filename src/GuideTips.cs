@@ -28,8 +28,8 @@ public class GuideTips : MonoBehaviour
         textMesh.text = string.Empty;
         if (text2 == null)
         {
-            GameObject onjet = new GameObject("text2");
-            text2 = onjet.AddComponent<Text>();
+            GameObject obj = new GameObject("text2");
+            text2 = obj.AddComponent<Text>();
         }
 
     }

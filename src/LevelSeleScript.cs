@@ -377,14 +377,14 @@ public class LevelSeleScript : MonoBehaviour {
 
 			jinbi.transform.localPosition = new Vector3(-100,-300,0);
 
-			float QualII = 0.05f;
+			float delayStep = 0.05f;
 
 		
 			jinbi.transform.DOLocalMove(new Vector3(-100,-300,0),0.1f).OnComplete(
 
 				()=>{
 
-					jinbi.transform.DOLocalPath(GetVe3Path(jinbi.transform.localPosition,new Vector3(773,30,0)),1f,PathType.CatmullRom,PathMode.Sidescroller2D,10).SetDelay(QualII*(callnum++)).OnWaypointChange((int callnum2)=>{
+					jinbi.transform.DOLocalPath(GetVe3Path(jinbi.transform.localPosition,new Vector3(773,30,0)),1f,PathType.CatmullRom,PathMode.Sidescroller2D,10).SetDelay(delayStep*(callnum++)).OnWaypointChange((int callnum2)=>{
 
 						if (callnum2==6)
 						{
@@ -493,22 +493,22 @@ public class LevelSeleScript : MonoBehaviour {
 	Vector3[] GetVe3Path(Vector3 ve1,Vector3 tarpos)
 	{
 
-		float sec_Q = (tarpos.y - ve1.y)/5f;
+		float stepY = (tarpos.y - ve1.y)/5f;
 		
-		int x_Q = -2;
+		int x = -2;
 		
 		Vector3[] vrr = new Vector3[6];
 		
 		
-		vrr[0] = new Vector3(-100,(ve1.y+sec_Q),0);
+		vrr[0] = new Vector3(-100,(ve1.y+stepY),0);
 		
-		vrr[1] = new Vector3(100,(vrr[0].y+sec_Q),0);
+		vrr[1] = new Vector3(100,(vrr[0].y+stepY),0);
 		
-		vrr[2] = new Vector3(300,(vrr[1].y+sec_Q),0);
+		vrr[2] = new Vector3(300,(vrr[1].y+stepY),0);
 		
-		vrr[3] = new Vector3(500,(vrr[2].y+sec_Q),0);
+		vrr[3] = new Vector3(500,(vrr[2].y+stepY),0);
 		
-		vrr[4] = new Vector3(700,(vrr[3].y+sec_Q),0);
+		vrr[4] = new Vector3(700,(vrr[3].y+stepY),0);
 		
 		vrr[5] = tarpos;
 		

@@ -37,7 +37,7 @@ public class LifePanelScript : MonoBehaviour
 		
 	}
 
-	float tmieer;
+	float timer;
 	int currentTime, beginTime;
 	void Start()
 	{
@@ -141,8 +141,8 @@ public class LifePanelScript : MonoBehaviour
 		if (PlayerPrefs.GetInt("canTime") == 1)
 		{
 			beginTime = PlayerPrefs.GetInt("BeginRecover");
-			tmieer += Time.fixedDeltaTime;
-			if (tmieer > showTime)
+			timer += Time.fixedDeltaTime;
+			if (timer > showTime)
 			{
 				currentTime = TimeUtils.ConvertDateTimeInt(DateTime.Now);
 				// Remaining seconds. For example, 125 becomes "02:05" through the division and
@@ -168,7 +168,7 @@ public class LifePanelScript : MonoBehaviour
 					{
 						act(time.text);
 					}
-					tmieer = 0;
+					timer = 0;
 				}
 				else
 				{

@@ -4,14 +4,14 @@ using UnityEngine.UI;
 
 public class M321goScript : MonoBehaviour
 {
-    private Transform cancasTransform;
+    private Transform canvasTransform;
     private Image image;
     private bool inited = false;
     private float timeTodelay = 0.5f;
     void Start()
     {
-        cancasTransform = GameObject.Find("Canvas").transform;
-        transform.SetParent(cancasTransform, false);
+        canvasTransform = GameObject.Find("Canvas").transform;
+        transform.SetParent(canvasTransform, false);
         image = GetComponent<Image>();
         inited = true;
     }
