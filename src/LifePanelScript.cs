@@ -37,7 +37,7 @@ public class LifePanelScript : MonoBehaviour
 		
 	}
 
-	float tmieer;
+	float timer;
 	int currentTime, beginTime;
 	void Start()
 	{
@@ -106,8 +106,7 @@ public class LifePanelScript : MonoBehaviour
 		if (lifenum < 0)
 			lifenum = 0;
 		
-		int life = lifenum;
-		numText.text = "x " + life + "";
+		numText.text = "x " + lifenum + "";
 		PlayerPrefs.SetString("Current_Life", lifenum.ToString());
 	}
 	
@@ -142,8 +141,8 @@ public class LifePanelScript : MonoBehaviour
 		if (PlayerPrefs.GetInt("canTime") == 1)
 		{
 			beginTime = PlayerPrefs.GetInt("BeginRecover");
-			tmieer += Time.fixedDeltaTime;
-			if (tmieer > showTime)
+			timer += Time.fixedDeltaTime;
+			if (timer > showTime)
 			{
 				currentTime = TimeUtils.ConvertDateTimeInt(DateTime.Now);
 				// Remaining seconds. For example, 125 becomes "02:05" through the division and
@@ -169,7 +168,7 @@ public class LifePanelScript : MonoBehaviour
 					{
 						act(time.text);
 					}
-					tmieer = 0;
+					timer = 0;
 				}
 				else
 				{
@@ -210,9 +209,7 @@ public class LifePanelScript : MonoBehaviour
 		
 		DateTime dtStart = new DateTime(1970, 1, 1, 8, 0, 0); 
 		
-		int iTime = System.Convert.ToInt32((dt - dtStart).TotalSeconds);
-		
-		return iTime;
+		return System.Convert.ToInt32((dt - dtStart).TotalSeconds);
 
 		
 	}
