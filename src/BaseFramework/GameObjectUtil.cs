@@ -10,7 +10,7 @@ namespace BaseFramework
     {
         public static GameObject Instantiate(GameObject prefab, Vector3 position, Transform parent)
         {
-            GameObject go = Object.Instantiate(prefab, position, Quaternion.identity) as GameObject;
+            GameObject go = Object.Instantiate(prefab, position, Quaternion.identity);
             if (parent != null)
             {
                 // The copy keeps its world position under the parent.

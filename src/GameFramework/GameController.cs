@@ -171,7 +171,7 @@ namespace GameFramework
 			GameObject mapBackgroundRes_forest = GameObject.Instantiate (Resources.Load ("SubLevel/Startarea_forest")) as GameObject;
 			mapBackgroundRes_forest.transform.position =  new Vector3(-6.0f,0,0);
 			mapBackgroundRes_forest.transform.SetParent (maps.transform);
-			GameObject tutorialMap = (GameObject) GameObject.Instantiate(Resources.Load("SubLevel/Tutorial_"+ sessionCountsIndex.ToString())) as GameObject;
+			GameObject tutorialMap = (GameObject) GameObject.Instantiate(Resources.Load("SubLevel/Tutorial_"+ sessionCountsIndex.ToString()));
 			tutorialMap.transform.position = new Vector3(maplength, 0, 0);
 			maplength += tutorialMap.transform.FindChild ("GroundAndWall").GetComponent<Tilemap>().MapBounds.size.x;
 			maplength -= 3.0f;
@@ -291,7 +291,7 @@ namespace GameFramework
                 if (sessionCountsIndex == 2) {
                     sessionCountsIndex += 2;
                 }
-                GameObject tutorialMap = (GameObject)GameObject.Instantiate (Resources.Load ("SubLevel/Tutorial_" + sessionCountsIndex.ToString ())) as GameObject;
+                GameObject tutorialMap = (GameObject)GameObject.Instantiate (Resources.Load ("SubLevel/Tutorial_" + sessionCountsIndex.ToString ()));
                 tutorialMap.transform.position = new Vector3 (maplength, 0, 0);
                 maplength += tutorialMap.transform.FindChild ("GroundAndWall").GetComponent<Tilemap>().MapBounds.size.x;
                 maplength -= 3.0f;
