@@ -15,7 +15,7 @@ namespace GameFramework
         private HpType hP;
         public int waitUndoTime = 3;
 
-        float posX = 4.5f;
+        float normalSpeedX = 4.5f;
 
 
         // Use this for initialization
@@ -25,7 +25,7 @@ namespace GameFramework
             monsterHealth = transform.GetComponent<MonsterHealth>();
 
             autoMove = transform.GetComponent<AutoMoveMonster>();
-            posX = autoMove.speedX;
+            normalSpeedX = autoMove.speedX;
 
             hP = HpType.Normal;
         }
@@ -62,7 +62,7 @@ namespace GameFramework
 
             transform.GetChild(0).gameObject.SetActive(true);
 
-            autoMove.speedX =posX;
+            autoMove.speedX =normalSpeedX;
 
             monsterHealth.currentHp = monsterHealth.hp;
         }

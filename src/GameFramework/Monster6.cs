@@ -69,22 +69,22 @@ namespace GameFramework
                 // Comparing with the previous step's flag makes the code react only on first
                 // contact, so a body that is still touching a wall is not reversed back into it on
                 // the next step.
-                bool wasGrounded = walled;
+                bool wasWalled = walled;
 
                 CastRaySide();
 
-                if (walled && !wasGrounded)
+                if (walled && !wasWalled)
                 {
                     body2D.velocity = new Vector2(-body2D.velocity.x, body2D.velocity.y);
                     GetComponent<Animator>().SetTrigger("Collide");
                     ReverseFacing();
                 }
 
-                bool wasJumping = grounded;
+                bool wasGrounded = grounded;
 
                 CastRayBelow();
 
-                if (grounded && !wasJumping)
+                if (grounded && !wasGrounded)
                 {
                     body2D.velocity = new Vector2(body2D.velocity.x, -body2D.velocity.y);
                     GetComponent<Animator>().SetTrigger("Collide");

@@ -17,15 +17,15 @@ namespace GameFramework
         float xposs;
         void Start()
         {
-            GameObject tempName = GameObject.Find("Player");
-            playerController = tempName.GetComponent<PlayerController>();
-            playerBody2D = tempName.GetComponent<Rigidbody2D>();
+            GameObject tempPlayer = GameObject.Find("Player");
+            playerController = tempPlayer.GetComponent<PlayerController>();
+            playerBody2D = tempPlayer.GetComponent<Rigidbody2D>();
 
 
             GameObject tempCamera = GameObject.Find("Main Camera");
             cameraCtrl = tempCamera.GetComponent<CameraController>();
             render = GetComponent<Renderer>();
-            playerpos = tempName.transform.position;
+            playerpos = tempPlayer.transform.position;
             xposs = render.material.mainTextureOffset.x;
         }
         void Update()
