@@ -74,10 +74,10 @@ namespace GameFramework
             // An out-of-range index skips the bonus, but the box is still marked as spent.
             if(indexBonuse < Bonuses.Length)
             {
-                // Range(0, 100) on ints yields 0 to 99, so zz < 50 covers exactly half the
+                // Range(0, 100) on ints yields 0 to 99, so chance < 50 covers exactly half the
                 // outcomes: 49 spawns a bonus and 50 does not.
-                int zz = Random.Range(0, 100);
-                if (zz < 50)
+                int chance = Random.Range(0, 100);
+                if (chance < 50)
                 {
                     GO = Instantiate(Bonuses[indexBonuse]);
                     GO.transform.position = this.transform.position;
