@@ -15,7 +15,7 @@ public class Prop_FullPowerKeScript : MonoBehaviour
 
         yield return objs;
 
-        GameObject Enemy_KillerBlack = Instantiate(objs) as GameObject;
+        GameObject Enemy_KillerBlack = Instantiate(objs);
         Enemy_KillerBlack.transform.SetParent(this.transform.parent, false);
         Enemy_KillerBlack.transform.position = this.transform.position;
         Enemy_KillerBlack.name = "FullPowerProp";

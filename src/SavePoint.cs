@@ -33,7 +33,7 @@ public class SavePoint : MonoBehaviour {
 
 		if(other.gameObject.CompareTag ("Player") && cantrigger)
 		{
-			GameObject effect1 = Instantiate(effect) as GameObject;
+			GameObject effect1 = Instantiate(effect);
 			effect1.transform.position = transform.position + new Vector3(0 , 0.5f , 0);
 					effect1.transform.SetParent (transform);
 			animation.state.SetAnimation (0, "animation", false);

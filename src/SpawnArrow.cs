@@ -18,7 +18,7 @@ public class SpawnArrow : MonoBehaviour {
 	IEnumerator Spawn(){
 		objs = Resources.Load ("FinishedObjects/Enemy_KillerBlack")as GameObject;
 		yield return objs;
-		GameObject Enemy_KillerBlack = (GameObject)Instantiate (objs);
+		GameObject Enemy_KillerBlack = Instantiate (objs);
 		// Parenting comes first so that the world position set next is the one that sticks.
 		Enemy_KillerBlack.transform.SetParent (transform.parent, false);
 		Enemy_KillerBlack.transform.position = transform.position;

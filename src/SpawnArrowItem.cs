@@ -24,12 +24,12 @@ public class SpawnArrowItem : MonoBehaviour {
 	IEnumerator Spawn(){
 		objs = Resources.Load ("FinishedObjects/ArrowItem_"+ArrowCounts) as GameObject;
 		yield return objs;
-		GameObject ArrowItem = (GameObject)Instantiate (objs);
+		GameObject ArrowItem = Instantiate (objs);
 		ArrowItem.transform.SetParent (transform.parent, false);
 		ArrowItem.transform.position = transform.position;
 		ArrowItem.name = "ArrowItem_"+ArrowCounts;
 		yield return ArrowItem;
-		ArrowItem.GetComponent<ArrowItemScripts> ().ArrowCounts = (int)ArrowCounts;
+		ArrowItem.GetComponent<ArrowItemScripts> ().ArrowCounts = ArrowCounts;
 		Destroy (this.gameObject);
 	}
 }

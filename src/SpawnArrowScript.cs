@@ -18,7 +18,7 @@ public class SpawnArrowScript : MonoBehaviour {
 		objs = Resources.Load ("FinishedObjects/ArrowItem") as GameObject;
 		// Yielding a plain object just makes the coroutine wait one frame before continuing.
 		yield return objs;
-		GameObject ArrowItem = (GameObject)Instantiate (objs);
+		GameObject ArrowItem = Instantiate (objs);
 		ArrowItem.transform.SetParent (transform.parent,false);
 		ArrowItem.transform.position = transform.position;
 		ArrowItem.name = "ArrowItem";

@@ -23,7 +23,7 @@ public class SpawnCactusHorizontal : MonoBehaviour {
 	IEnumerator Spawn(){
 		objs = Resources.Load ("FinishedObjects/Enemy_Pipe2")as GameObject;
 		yield return objs;
-		GameObject Enemy_Pipe2 = (GameObject)Instantiate (objs);
+		GameObject Enemy_Pipe2 = Instantiate (objs);
 		Enemy_Pipe2.transform.SetParent (transform.parent,false);
 		Enemy_Pipe2.transform.position = transform.position;
 		Enemy_Pipe2.name = "Enemy_Pipe2";

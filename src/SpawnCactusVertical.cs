@@ -22,7 +22,7 @@ public class SpawnCactusVertical : MonoBehaviour {
 	IEnumerator Spawn(){
 		objs = Resources.Load ("FinishedObjects/Enemy_Pipe1")as GameObject;
 		yield return objs;
-		GameObject Enemy_Pipe1 = (GameObject)Instantiate (objs);
+		GameObject Enemy_Pipe1 = Instantiate (objs);
 		Enemy_Pipe1.transform.SetParent (transform.parent,false);
 		Enemy_Pipe1.transform.position = transform.position;
 		Enemy_Pipe1.name = "Enemy_Pipe1";

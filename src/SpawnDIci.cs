@@ -17,7 +17,7 @@ public class SpawnDIci : MonoBehaviour {
 	IEnumerator Spawn(){
 		objs = Resources.Load ("FinishedObjects/dici")as GameObject;
 		yield return objs;
-		GameObject dici = (GameObject)Instantiate (objs);
+		GameObject dici = Instantiate (objs);
 		dici.transform.position = transform.position;
 		dici.transform.rotation = transform.rotation;
 		dici.name = "dici";

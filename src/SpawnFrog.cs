@@ -18,7 +18,7 @@ public class SpawnFrog : MonoBehaviour {
 	IEnumerator Spawn(){
 		objs = Resources.Load ("FinishedObjects/Enemies/Enemy_Frog") as GameObject;
 		yield return objs;
-		GameObject Enemy_Frog = (GameObject)Instantiate (objs);
+		GameObject Enemy_Frog = Instantiate (objs);
 		Enemy_Frog.transform.SetParent (transform.parent, false);
 		Enemy_Frog.transform.position = transform.position;
 		Enemy_Frog.name = "Enemy_Frog";

@@ -67,9 +67,9 @@ public class SpawnHornet : MonoBehaviour {
 		objs.GetComponent<MovingAlongPath>().rotateAtCorner = rotateAtCorner;
 		objs.GetComponent<MovingAlongPath>().autoMove = autoMove;
 		objs.GetComponent<MovingAlongPath>().speed = speed;
-		objs.GetComponent<MovingAlongPath>().pointSnapTo = (PointSnap)pointSnapTo;
+		objs.GetComponent<MovingAlongPath>().pointSnapTo = pointSnapTo;
 
-		GameObject Enemy_huangfeng = (GameObject)Instantiate (objs);
+		GameObject Enemy_huangfeng = Instantiate (objs);
 		Enemy_huangfeng.transform.SetParent (transform.parent, false);
 		Enemy_huangfeng.transform.position = transform.position;
 		Enemy_huangfeng.name = "Enemy_huangfeng";

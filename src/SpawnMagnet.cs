@@ -17,7 +17,7 @@ public class SpawnMagnet : MonoBehaviour {
 	IEnumerator Spawn(){
 		objs = Resources.Load ("FinishedObjects/Prop_Magnet")as GameObject;
 		yield return objs;
-		GameObject Enemy_KillerBlack = (GameObject)Instantiate (objs);
+		GameObject Enemy_KillerBlack = Instantiate (objs);
 		Enemy_KillerBlack.transform.SetParent (transform.parent, false);
 		Enemy_KillerBlack.transform.position = transform.position;
 		Enemy_KillerBlack.name = "Prop_Magnet";

@@ -24,7 +24,7 @@ public class SpawnTV : MonoBehaviour {
 	IEnumerator Spawn(){
 			objs = Resources.Load ("FinishedObjects/Item_TV_AD")as GameObject;
 			yield return objs;
-			GameObject dici = (GameObject)Instantiate (objs);
+			GameObject dici = Instantiate (objs);
 			dici.transform.SetParent(transform.parent, false);
 			dici.transform.position = transform.position;
 			dici.name = "TV";

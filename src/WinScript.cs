@@ -208,7 +208,7 @@ public class WinScript : MonoBehaviour {
 			int n = 0;
 			int n1=0;
 			for (int i = 0; i < 8; i++) {
-				GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly")) as GameObject;
+				GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly"));
 				jinbi.transform.SetParent (transform, false);
 				jinbi.transform.localPosition = new Vector3 (820, 517, 0);
 				Tweener tw1=jinbi.transform.DOLocalMove (new Vector3 (820, 517, 0), 0.1f).OnComplete(delegate {
@@ -245,7 +245,7 @@ public class WinScript : MonoBehaviour {
 		int n = 0;
 		while (n<8) {
 			yield return new WaitForSeconds(0.1f);
-			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly")) as GameObject;
+			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly"));
 			jinbi.transform.SetParent (transform, false);
 			n++;
 		}
@@ -456,7 +456,7 @@ public class WinScript : MonoBehaviour {
 		int n = 0;
 		int n1=0;
 		for (int i = 0; i < 8; i++) {
-			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly")) as GameObject;
+			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly"));
 			jinbi.transform.SetParent (transform, false);
 			jinbi.transform.localPosition = new Vector3 (820, 517, 0);
 			jinbi.transform.DOLocalMove (new Vector3 (820, 517, 0), 0.1f).OnComplete(delegate {
@@ -492,7 +492,7 @@ public class WinScript : MonoBehaviour {
 		int n = 0;
 		int n1=0;
 		for (int i = 0; i < 8; i++) {
-			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly")) as GameObject;
+			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly"));
 			jinbi.transform.SetParent (transform, false);
 			jinbi.transform.localPosition = new Vector3 (820, 517, 0);
 			jinbi.transform.DOLocalMove (new Vector3 (820, 517, 0), 0.1f).OnComplete(delegate {
