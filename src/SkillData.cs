@@ -8,15 +8,12 @@ public class SkillData {
 
     public static int GetSkillLevel(string inf)
     {
-        int num = PlayerPrefs.GetInt(SKILLHEAD + inf, 0);
-
-        return num;
+        return PlayerPrefs.GetInt(SKILLHEAD + inf, 0);
     }
 
     public static int GetSkillLevelUp(string inf)
     {
-        int num = PlayerPrefs.GetInt(SKILLHEAD + inf, 0);
-        return num;
+        return PlayerPrefs.GetInt(SKILLHEAD + inf, 0);
     }
 
     public static int SetSkillLevelUp(string inf)

@@ -184,9 +184,7 @@ public class UiManager : MonoBehaviour
         if (useEngles != null)
         {
 
-            bool end = useEngles();
-
-            return end;
+            return useEngles();
 
         }
         else
