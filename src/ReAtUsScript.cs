@@ -46,8 +46,8 @@ public class ReAtUsScript : MonoBehaviour
     /// </summary>
     private void AddCoin()
     {
-        int kk = 0;
-        int kkk = 0;
+        int launched = 0;
+        int landed = 0;
         for (int i = 0; i < 8; i++)
         {
             GameObject jinbi = Instantiate(Resources.Load("UI_Items/jinbiFly")) as GameObject;
@@ -55,17 +55,17 @@ public class ReAtUsScript : MonoBehaviour
             jinbi.transform.localPosition = new Vector3(-213f, -213f, 0);
             jinbi.transform.DOLocalMove(new Vector3(-213f, -213f,0), 0.1f).OnComplete(() =>
             {
-                jinbi.transform.DOLocalPath(GetVe3Path(jinbi.transform.localPosition, new Vector3(520f,380f,0)), 1, PathType.Linear, PathMode.Sidescroller2D, 10).SetDelay(0.05f * (kk++)).OnWaypointChange((int callnum) =>
+                jinbi.transform.DOLocalPath(GetVe3Path(jinbi.transform.localPosition, new Vector3(520f,380f,0)), 1, PathType.Linear, PathMode.Sidescroller2D, 10).SetDelay(0.05f * (launched++)).OnWaypointChange((int callnum) =>
                 {
-                    // kkk counts the coins that reach the last waypoint; the eighth arrival
+                    // landed counts the coins that reach the last waypoint; the eighth arrival
                     // credits the coins and closes the panel.
                     if (callnum == 6)
                     {
-                        kkk++;
+                        landed++;
                         textcons.text = (Mathf.CeilToInt( (300) ) + int.Parse(textcons.text)).ToString();
                         SoundManager.GetInstance().PlayClipAtPoint(SoundGame.GetInstance().sfx_coinget, transform.position, 0.5f);
                         Destroy(jinbi.gameObject);
-                        if (kkk == 8)
+                        if (landed == 8)
                         {
                             PlayerData.AddCoins(3000);
                             Destroy(this.gameObject);

@@ -86,8 +86,8 @@ public class RewardFor2 : MonoBehaviour
     /// </summary>
     private void FlyJinBi()
     {
-        int kk = 0;
-        int kkk = 0;
+        int launched = 0;
+        int landed = 0;
         for (int i = 0; i < 8; i++)
         {
             GameObject jinbi = Instantiate(Resources.Load("UI_Items/jinbiFly")) as GameObject;
@@ -95,18 +95,18 @@ public class RewardFor2 : MonoBehaviour
             jinbi.transform.localPosition = new Vector3(820, 554, 0);
             jinbi.transform.DOLocalMove(new Vector3(820, 554, 0), 0.1f).OnComplete(() =>
             {
-                jinbi.transform.DOLocalPath(GetVe3Path(jinbi.transform.localPosition, new Vector3(1446f,963f,0)), 1, PathType.CatmullRom, PathMode.Sidescroller2D, 10).SetDelay(0.05f * (kk++)).OnWaypointChange((int callnum) =>
+                jinbi.transform.DOLocalPath(GetVe3Path(jinbi.transform.localPosition, new Vector3(1446f,963f,0)), 1, PathType.CatmullRom, PathMode.Sidescroller2D, 10).SetDelay(0.05f * (launched++)).OnWaypointChange((int callnum) =>
                 {
                     if (callnum == 6)
                     {
-                        kkk++;
+                        landed++;
                         // Each arrival adds 5% of iss[0], rounded up. Example: iss[0]=100 adds 5
                         // per coin, so the label rises by 35 over the first seven arrivals, and
                         // the eighth then sets it to priConNum+100.
                         coinText.text = (Mathf.CeilToInt(iss[0] * 0.05f ) + int.Parse(coinText.text)).ToString();
                         SoundManager.GetInstance().PlayClipAtPoint(SoundGame.GetInstance().sfx_coinget, transform.position, 0.5f);
                         Destroy(jinbi.gameObject);
-                        if (kkk == 8)
+                        if (landed == 8)
                         {
                             PlayerData.AddCoins(iss[0]);
                             coinText.text = (Mathf.CeilToInt(iss[0] ) + priConNum).ToString();
@@ -126,8 +126,8 @@ public class RewardFor2 : MonoBehaviour
     /// </summary>
     private void FlyJinBi_videoReward()
     {
-        int kk = 0;
-        int kkk = 0;
+        int launched = 0;
+        int landed = 0;
         for (int i = 0; i < 8; i++)
         {
             GameObject jinbi = Instantiate(Resources.Load("UI_Items/jinbiFly")) as GameObject;
@@ -135,15 +135,15 @@ public class RewardFor2 : MonoBehaviour
             jinbi.transform.localPosition = new Vector3(820, 383, 0);
             jinbi.transform.DOLocalMove(new Vector3(820, 383, 0), 0.1f).OnComplete(() =>
             {
-                jinbi.transform.DOLocalPath(GetVe3Path(jinbi.transform.localPosition, new Vector3(1446f, 963f, 0)), 1, PathType.CatmullRom, PathMode.Sidescroller2D, 10).SetDelay(0.05f * (kk++)).OnWaypointChange((int callnum) =>
+                jinbi.transform.DOLocalPath(GetVe3Path(jinbi.transform.localPosition, new Vector3(1446f, 963f, 0)), 1, PathType.CatmullRom, PathMode.Sidescroller2D, 10).SetDelay(0.05f * (launched++)).OnWaypointChange((int callnum) =>
                 {
                     if (callnum == 6)
                     {
-                        kkk++;
+                        landed++;
                         coinText.text = (Mathf.CeilToInt(iss[0] * 0.05f) + int.Parse(coinText.text)).ToString();
                         SoundManager.GetInstance().PlayClipAtPoint(SoundGame.GetInstance().sfx_coinget, transform.position, 0.5f);
                         Destroy(jinbi.gameObject);
-                        if (kkk == 8)
+                        if (landed == 8)
                         {
                             PlayerData.AddCoins(iss[0]);
                             coinText.text = (Mathf.CeilToInt(iss[0]) * 2 + priConNum).ToString();

@@ -66,10 +66,10 @@ public class SkillManager : MonoBehaviour
 
         foreach (string str in skillDictionary.Keys)
         {
-            SkillInterface abc = (SkillInterface)asm.CreateInstance(str, true, BindingFlags.CreateInstance, null, new object[] { str, skillDictionary[str] }, null, null);
+            SkillInterface skillInterface = (SkillInterface)asm.CreateInstance(str, true, BindingFlags.CreateInstance, null, new object[] { str, skillDictionary[str] }, null, null);
             if (!skillInterfaceDictionary.ContainsKey(str))
             {
-                skillInterfaceDictionary.Add(str, abc);
+                skillInterfaceDictionary.Add(str, skillInterface);
             }
 
         }
@@ -151,18 +151,18 @@ public class SkillManager : MonoBehaviour
 
     public bool CheckAllSkillHasChange()
     {
-        bool abc = false;
+        bool hasChange = false;
         foreach (SkillInterface item in skillInterfaceDictionary.Values)
         {
             if (item.CheckInfo())
             {
-                abc = true;
+                hasChange = true;
             }
 
             
         }
 
-        return abc;
+        return hasChange;
     }
 
     public Dictionary<string,SkillInterface> GetAllSkillInfo() {

@@ -373,12 +373,12 @@ public class UnityReportData {
 		
 	}
 	/// <summary>
-	/// Despite its name, strLevel becomes the event name itself and is never split or parsed.
+	/// eventName is sent as the event name as it is, never split or parsed.
 	/// </summary>
-	public static void ShopClickOrDone(string strLevel){
+	public static void ShopClickOrDone(string eventName){
 		try {
 			JsonData atData =new JsonData();
-			atData[Reportname] =strLevel;
+			atData[Reportname] =eventName;
 			string str = atData.ToJson();
 			UnityForAndroid._instance.UnityReportDictionary(str);
 		}catch

@@ -18,7 +18,7 @@ public class WinScript : MonoBehaviour {
 
 	Transform numbers;
 	public GameObject rewardPanel;
-	Text te8;
+	Text levelCoinsText;
 	Image Image;
 
 	Transform button;
@@ -68,7 +68,7 @@ public class WinScript : MonoBehaviour {
 
 		eatmidcoins = PlayingPanenScript._instance.GetMiddleCoinEatNum ();
 		numbers = transform.FindChild ("Win").FindChild ("numbers");
-		te8 = numbers.FindChild ("8").GetComponent<Text>();
+		levelCoinsText = numbers.FindChild ("8").GetComponent<Text>();
 		Image = transform.FindChild ("Win").FindChild ("Image").GetComponent<Image> ();
 		button = transform.FindChild ("Win").FindChild ("button");
 		videoButton = transform.FindChild ("Win").FindChild ("videoButton");
@@ -193,17 +193,17 @@ public class WinScript : MonoBehaviour {
 			Image.transform.localScale = new Vector3 (10, 10, 10);
 		}
 		Image.GetComponent<Animator> ().SetBool ("move",true);
-		int x2 = 0;
+		int shownCoins = 0;
 		tween = DOTween.To (() => {
-			return x2;
+			return shownCoins;
 		}, (x) => {
-			x2 = x;
+			shownCoins = x;
 		}, iss[0], 1.5f).OnStart (delegate {
 			if (isfinish) {
 				tween.Kill ();
 			}
 		}).OnUpdate (delegate {
-			te8.text = GetThreeS(x2).ToString ();
+			levelCoinsText.text = GetThreeS(shownCoins).ToString ();
 		}).SetDelay (0.5f).OnComplete(delegate {
 			int n = 0;
 			int n1=0;
@@ -292,7 +292,7 @@ public class WinScript : MonoBehaviour {
 				PlayerData.AddCoins (iss [0]);
 			}
 			textcons.text = GetThreeS(iss[0]+priConNum).ToString();
-			te8.text = GetThreeS(iss[0]).ToString();
+			levelCoinsText.text = GetThreeS(iss[0]).ToString();
 			if (!UnityForAndroid._instance.GetVideoAdIsReady()) {
 				button.localScale = new Vector3 (1, 1, 1);
 			} else {
