@@ -49,7 +49,7 @@ public class PlayerController : MonoBehaviour
     private bool canDrag = true;
     public Vector3 startPosition;//开始位置
     public float jumpSlideScaleNum = 3f;//根据贴边自动转身的速度
-    private float MaxSpeed = 6f;
+    private float MaxSpeed = MaxRunSpeed;
     private float RaycastCD = 0.08f;
     private float raycastTime = 0.1f;
     #region 普通道具时间
@@ -151,7 +151,7 @@ public class PlayerController : MonoBehaviour
         EventManager.StartListening("PlayerEatMagnet", PlayerEatMagnet);
         EventManager.StartListening("MushroomEvent", MushroomEvent);
         Invoke("StartRun", 1f);
-        MaxSpeed = 6f;
+        MaxSpeed = MaxRunSpeed;
         runModelHP=(int)SkillManager._Instance.GetSkillInfo(SkillManager.SkillEnum.RunModelHP).GetCurrentSkillNum();
     }
 
@@ -1031,7 +1031,7 @@ public class PlayerController : MonoBehaviour
         else
         {
             wudiTimes = SkillManager._Instance.GetSkillInfo(SkillManager.SkillEnum.ShieldTime).GetCurrentSkillNum();
-            MaxSpeed = 7f;
+            MaxSpeed = playerWidiMaxspeed;
             PlayerWudi.GetComponent<BoxCollider2D>().enabled = true;
             Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Player"),LayerMask.NameToLayer("Monster"),true);
             GameObject wudiEffect = Instantiate(Resources.Load("EffectPool/wudi_02")) as GameObject;
@@ -1079,7 +1079,7 @@ public class PlayerController : MonoBehaviour
                 {
                     Destroy(wudiEffect);
                 }
-                MaxSpeed = 6f;
+                MaxSpeed = MaxRunSpeed;
                 Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Monster"), false);
                 PlayerWudi.GetComponent<BoxCollider2D>().enabled = false;
                 state_timebar -= timebar.GetComponent<PropsStateScript>().SetAmont;

@@ -150,7 +150,7 @@ public class PlayerData
         }
         else
         {
-            strreturn = (int.Parse(conts[0]) - 1) + "," + 4;
+            strreturn = (int.Parse(conts[0]) - 1) + "," + world_levels;
         }
         return strreturn;
     }
