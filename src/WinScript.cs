@@ -18,7 +18,7 @@ public class WinScript : MonoBehaviour {
 
 	Transform numbers;
 	public GameObject rewardPanel;
-	Text te8;
+	Text levelCoinsText;
 	Image Image;
 
 	Transform button;
@@ -68,7 +68,7 @@ public class WinScript : MonoBehaviour {
 
 		eatmidcoins = PlayingPanenScript._instance.GetMiddleCoinEatNum ();
 		numbers = transform.FindChild ("Win").FindChild ("numbers");
-		te8 = numbers.FindChild ("8").GetComponent<Text>();
+		levelCoinsText = numbers.FindChild ("8").GetComponent<Text>();
 		Image = transform.FindChild ("Win").FindChild ("Image").GetComponent<Image> ();
 		button = transform.FindChild ("Win").FindChild ("button");
 		videoButton = transform.FindChild ("Win").FindChild ("videoButton");
@@ -193,22 +193,22 @@ public class WinScript : MonoBehaviour {
 			Image.transform.localScale = new Vector3 (10, 10, 10);
 		}
 		Image.GetComponent<Animator> ().SetBool ("move",true);
-		int x2 = 0;
+		int shownCoins = 0;
 		tween = DOTween.To (() => {
-			return x2;
+			return shownCoins;
 		}, (x) => {
-			x2 = x;
+			shownCoins = x;
 		}, iss[0], 1.5f).OnStart (delegate {
 			if (isfinish) {
 				tween.Kill ();
 			}
 		}).OnUpdate (delegate {
-			te8.text = GetThreeS(x2).ToString ();
+			levelCoinsText.text = GetThreeS(shownCoins).ToString ();
 		}).SetDelay (0.5f).OnComplete(delegate {
 			int n = 0;
 			int n1=0;
 			for (int i = 0; i < 8; i++) {
-				GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly")) as GameObject;
+				GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly"));
 				jinbi.transform.SetParent (transform, false);
 				jinbi.transform.localPosition = new Vector3 (820, 517, 0);
 				Tweener tw1=jinbi.transform.DOLocalMove (new Vector3 (820, 517, 0), 0.1f).OnComplete(delegate {
@@ -245,7 +245,7 @@ public class WinScript : MonoBehaviour {
 		int n = 0;
 		while (n<8) {
 			yield return new WaitForSeconds(0.1f);
-			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly")) as GameObject;
+			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly"));
 			jinbi.transform.SetParent (transform, false);
 			n++;
 		}
@@ -292,7 +292,7 @@ public class WinScript : MonoBehaviour {
 				PlayerData.AddCoins (iss [0]);
 			}
 			textcons.text = GetThreeS(iss[0]+priConNum).ToString();
-			te8.text = GetThreeS(iss[0]).ToString();
+			levelCoinsText.text = GetThreeS(iss[0]).ToString();
 			if (!UnityForAndroid._instance.GetVideoAdIsReady()) {
 				button.localScale = new Vector3 (1, 1, 1);
 			} else {
@@ -456,7 +456,7 @@ public class WinScript : MonoBehaviour {
 		int n = 0;
 		int n1=0;
 		for (int i = 0; i < 8; i++) {
-			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly")) as GameObject;
+			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly"));
 			jinbi.transform.SetParent (transform, false);
 			jinbi.transform.localPosition = new Vector3 (820, 517, 0);
 			jinbi.transform.DOLocalMove (new Vector3 (820, 517, 0), 0.1f).OnComplete(delegate {
@@ -492,7 +492,7 @@ public class WinScript : MonoBehaviour {
 		int n = 0;
 		int n1=0;
 		for (int i = 0; i < 8; i++) {
-			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly")) as GameObject;
+			GameObject jinbi = (GameObject)Instantiate (Resources.Load ("UI_Items/jinbiFly"));
 			jinbi.transform.SetParent (transform, false);
 			jinbi.transform.localPosition = new Vector3 (820, 517, 0);
 			jinbi.transform.DOLocalMove (new Vector3 (820, 517, 0), 0.1f).OnComplete(delegate {
