@@ -44,9 +44,8 @@ namespace Game.Tests
         static int Hp(string show) => int.Parse(Value(show, "player").Split(' ').Last().Substring(3));
         static int Coins(string show) => int.Parse(Text(show, Hud + "/ConsGet/Text"));
 
-        // I0
         [Fact]
-        public void I0_AStompKillsTheEnemyPaysOneToThreeCoinsAndBouncesThePlayer()
+        public void AStompKillsTheEnemyPaysOneToThreeCoinsAndBouncesThePlayer()
         {
             using var game = Play();
             Transform chick = In("Forest_4", "Enemy_Kuribo");
@@ -63,7 +62,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void I0_RunningIntoAnEnemyCostsAHeartAndThePlayerBlinksThroughIt()
+        public void RunningIntoAnEnemyCostsAHeartAndThePlayerBlinksThroughIt()
         {
             using var game = Play();
             Transform chick = In("Forest_4", "Enemy_Kuribo");
@@ -76,9 +75,8 @@ namespace Game.Tests
             Assert.Equal(0, Coins(s));
         }
 
-        // I1
         [Fact]
-        public void I1_AStompedSnailLeavesAShellThatPaysWhenTheBouncingPlayerLandsOnIt()
+        public void AStompedSnailLeavesAShellThatPaysWhenTheBouncingPlayerLandsOnIt()
         {
             using var game = Play();
             Transform snail = In("Forest_4", "Enemy_Nokonokoa(Clone)");
@@ -96,9 +94,8 @@ namespace Game.Tests
             Assert.False(shell);
         }
 
-        // I2
         [Fact]
-        public void I2_TheHedgehogHurtsEvenFromAboveAndDiesToAnArrow()
+        public void TheHedgehogHurtsEvenFromAboveAndDiesToAnArrow()
         {
             using var game = Play();
             Transform hedgehog = In("Forest_4", "Enemy_Togezo(Clone)");
@@ -114,9 +111,8 @@ namespace Game.Tests
             Assert.InRange(Coins(s), 1, 3);
         }
 
-        // I3
         [Fact]
-        public void I3_TheChickWalksAtThePlayerAndDiesWithItsDieAnimation()
+        public void TheChickWalksAtThePlayerAndDiesWithItsDieAnimation()
         {
             using var game = Play();
             Transform chick = In("Forest_6", "Enemy_Kuribo(Clone)");
@@ -129,9 +125,8 @@ namespace Game.Tests
             Assert.InRange(Coins(game.Do("show")), 1, 3);
         }
 
-        // I4
         [Fact]
-        public void I4_TheHornetWaitsUntilThePlayerComesThenFliesItsPathToAndFro()
+        public void TheHornetWaitsUntilThePlayerComesThenFliesItsPathToAndFro()
         {
             using var game = Play();
             Transform hornet = Part("Forest_4").GetComponentsInChildren<MovingAlongPath>().First(a => a.name == "Enemy_huangfeng").transform;
@@ -151,9 +146,8 @@ namespace Game.Tests
             Assert.Equal(2.4f, hornet.position.y, 2);
         }
 
-        // I5
         [Fact]
-        public void I5_TheFrogLeapsEveryFewSecondsAndDiesToAStomp()
+        public void TheFrogLeapsEveryFewSecondsAndDiesToAStomp()
         {
             using var game = Play();
             Transform frog = In("Forest_4", "Enemy_Frog");
@@ -176,9 +170,8 @@ namespace Game.Tests
             Assert.False(frog.GetComponent<AutoMoveUpToDown>().canAddForce);
         }
 
-        // I6
         [Fact]
-        public void I6_TheCactusRisesFromItsPipeAndHurtsWhoStandsOnIt()
+        public void TheCactusRisesFromItsPipeAndHurtsWhoStandsOnIt()
         {
             using var game = Play();
             Transform pipe = In("Forest_4", "Enemy_Pipe1");
@@ -197,9 +190,8 @@ namespace Game.Tests
             Assert.True(cactus.gameObject.activeSelf);                  // a stomp can't kill it
         }
 
-        // I7
         [Fact]
-        public void I7_TheBatSwoopsAtANearPlayerAndDiesOnContactPayingCoins()
+        public void TheBatSwoopsAtANearPlayerAndDiesOnContactPayingCoins()
         {
             using var game = Play();
             Transform bat = In("Forest_4", "Bianfu(Clone)");
@@ -223,9 +215,8 @@ namespace Game.Tests
             Assert.False(bat);
         }
 
-        // I8
         [Fact]
-        public void I8_TheKillerFliesAtThePlayerOnceTriggeredAndStopsDeadWhenStomped()
+        public void TheKillerFliesAtThePlayerOnceTriggeredAndStopsDeadWhenStomped()
         {
             using var game = Play();
             Transform killer = In("Forest_4", "Enemy_KillerBlack");
@@ -245,9 +236,8 @@ namespace Game.Tests
             Assert.False(killer);
         }
 
-        // I9
         [Fact]
-        public void I9_LandingOnAFlyingEnemysTopBouncesThePlayerAndKillsIt()
+        public void LandingOnAFlyingEnemysTopBouncesThePlayerAndKillsIt()
         {
             using var game = Play();
             Transform hornet = In("Forest_4", "Enemy_huangfeng");
@@ -261,9 +251,8 @@ namespace Game.Tests
             Assert.False(hornet);
         }
 
-        // I10
         [Fact]
-        public void I10_FireChainsAndFireBarsCostAHeartAndTheCrusherKills()
+        public void FireChainsAndFireBarsCostAHeartAndTheCrusherKills()
         {
             using var game = Play();
             Transform chain = In("Forest_4", "Fire_Move_5(Clone)");
@@ -284,9 +273,8 @@ namespace Game.Tests
             Assert.True(box.position.y < 2f);                           // it came down on the player
         }
 
-        // I11
         [Fact]
-        public void I11_WithTheShieldTheHedgehogAndTheCactusDieOnContact()
+        public void WithTheShieldTheHedgehogAndTheCactusDieOnContact()
         {
             using var game = Play();
             Transform shield = In("Forest_6", "FullPowerProp");
@@ -310,9 +298,8 @@ namespace Game.Tests
             Assert.Equal(3, Hp(s));
         }
     
-        // I12
         [Fact]
-        public void I12_AStompedMonster1LeavesAWalkingHeadThatDiesToTheNextStomp()
+        public void AStompedMonster1LeavesAWalkingHeadThatDiesToTheNextStomp()
         {
             using var game = Play();
             Transform body = In("Forest_6", "Monster1");
@@ -331,7 +318,7 @@ namespace Game.Tests
             Assert.Equal(0, Coins(game.Do("show")));                    // the framework's monsters pay nothing
         }
 
-        // I0: the rules of the pipeline
+        // The rules of the pipeline
 
         [Fact]
         public void Rules_FromWorldThreeOnADeadEnemyComesBackAfterTenSeconds()
@@ -386,7 +373,7 @@ namespace Game.Tests
             Assert.Equal(1f, hornet.position.y, 2);
         }
 
-        // I12: the framework monsters' rules
+        // The framework monsters' rules
 
         [Fact]
         public void Rules_TheShooterFiresAtAPlayerInSightAndItsBulletCostsAHeart()

@@ -14,7 +14,7 @@ namespace Game.Tests
         static int MinutesAgo(int m) => TimeUtils.ConvertDateTimeInt(DateTime.Now.AddMinutes(-m));
 
         [Fact]
-        public void Q1_GiftBox_FirstOfTheDayGivesDiamonds_VideoDoublesThem_ThenTenMinutesWait()
+        public void GiftBox_FirstOfTheDayGivesDiamonds_VideoDoublesThem_ThenTenMinutesWait()
         {
             using var h = ShopTests.AtMenu(("LASTTIMEGETGIFT", MinutesAgo(11)));
             Assert.Equal("", Harness.Text(h.Show(), Ui + "Gift/Time"));
@@ -58,7 +58,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Q2_DailyVideoCoins_ThenTwentyMinutesWait()
+        public void DailyVideoCoins_ThenTwentyMinutesWait()
         {
             using var h = ShopTests.AtMenu();
             Assert.Equal("0:00", Harness.Text(h.Show(), Ui + "DailyCoin/Text"));
@@ -75,7 +75,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Q2_AfterFiveClaimsTheClockCountsToMidnightFromNow()
+        public void AfterFiveClaimsTheClockCountsToMidnightFromNow()
         {
             string today = DateTime.Today.ToString("yyyyMMdd");
             using var h = ShopTests.AtMenu((today, today + "0001"), (today + "Times", 5));
@@ -94,7 +94,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Q3_InterstitialAtTheSplash_NativeAdWhileALevelLoads()
+        public void InterstitialAtTheSplash_NativeAdWhileALevelLoads()
         {
             using var h = ShopTests.AtMenu(("1,1hasbofanged", 1));
             Assert.Contains("Log: UnityForAndroid.ShowAD_chaping: DefaultInterstitial", h.Log);
@@ -106,7 +106,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Q3_LevelChest_InterstitialThenTheBanner()
+        public void LevelChest_InterstitialThenTheBanner()
         {
             using var h = ShopTests.AtMenu();
             h.Do("click " + Ui + "LevelSelectPanel/btn_help", "wait 4");   // the tutorial level offers the chest
@@ -120,7 +120,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Q4_AdSdkEventsAreHeard()
+        public void AdSdkEventsAreHeard()
         {
             using var h = ShopTests.AtMenu();
             h.Do("click " + Ui + "LevelSelectPanel/btn_shop", "click Canvas/Shop(Clone)/Ads/AdsCoins", "wait 0.1");
@@ -131,7 +131,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Q5_VideoOffersAreCounted()
+        public void VideoOffersAreCounted()
         {
             using var h = ShopTests.AtMenu(("1,1hasbofanged", 1));
             const string level = Ui + "LevelSelectPanel/ScBacGround/Scroll View/Viewport/Content/LevelItem1/Levels/1/1,1";

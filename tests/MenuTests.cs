@@ -35,7 +35,7 @@ namespace Game.Tests
             game.Do("click " + Level(1, 1), "click " + Options + "/LevelOptions/Play", "wait 4", "show");
 
         [Fact]
-        public void A1_SplashFillsTheBarThenTapOpensTheMenu()
+        public void SplashFillsTheBarThenTapOpensTheMenu()
         {
             using var game = new Harness(("isFirstPlay", 1));
             string s = game.Do("wait 1", "show");
@@ -54,7 +54,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A2_FirstTapShowsTheStoryAndItLeadsIntoLevel11()
+        public void FirstTapShowsTheStoryAndItLeadsIntoLevel11()
         {
             using var game = new Harness();
             string s = game.Do("wait 2.5", "tap", "show");
@@ -72,7 +72,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A3_QuittingALevelBringsBackTheMenuMusic()
+        public void QuittingALevelBringsBackTheMenuMusic()
         {
             using var game = Menu();
             string s = PlayLevel11(game);
@@ -85,7 +85,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A4_VignetteClosesOnPlayAndOpensInTheLevel()
+        public void VignetteClosesOnPlayAndOpensInTheLevel()
         {
             using var game = Menu();
             string s = game.Do("click " + Level(1, 1), "show");
@@ -100,7 +100,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A5_FirstLoginGives2000Coins()
+        public void FirstLoginGives2000Coins()
         {
             using var game = Menu();
             string s = game.Show();
@@ -110,7 +110,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A6_WalletCountersShowAndFollowTheWallet()
+        public void WalletCountersShowAndFollowTheWallet()
         {
             using var game = Menu(("FIRSTLOGIN", 1), ("PLAYER_CONS", 1234), ("PLAYERHASDIAMOND", DESEncrypt.DesEncrypt("12")));
             string s = game.Show();
@@ -124,7 +124,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A7_RatePromptAfterThreeWinsAndCancelAsksAgainLater()
+        public void RatePromptAfterThreeWinsAndCancelAsksAgainLater()
         {
             using var game = Menu(("WINANDPINGFEN", 3));
             string s = game.Show();
@@ -136,7 +136,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void B1_WorldMapShowsPassedOpenAndLockedLevels()
+        public void WorldMapShowsPassedOpenAndLockedLevels()
         {
             using var game = Menu(("1,1", "True,10,0,0"), ("1,1Diamonds", 5));
             string s = game.Do("wait 1.5", "show");
@@ -153,7 +153,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void B2_ChoosingAnOpenLevelShowsItsPanelALockedOneNothing()
+        public void ChoosingAnOpenLevelShowsItsPanelALockedOneNothing()
         {
             using var game = Menu();
             string s = game.Do("click " + Level(1, 2), "show");
@@ -166,7 +166,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void B3_PlayLoadsTheLevelAndTheRunStarts()
+        public void PlayLoadsTheLevelAndTheRunStarts()
         {
             using var game = Menu();
             string s = game.Do("click " + Level(1, 1), "click " + Options + "/LevelOptions/Play", "wait 1.6", "show");
@@ -182,7 +182,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void B4_BackClosesTheLevelPanelShopOpensTheShop()
+        public void BackClosesTheLevelPanelShopOpensTheShop()
         {
             using var game = Menu();
             string s = game.Do("click " + Level(1, 1), "click " + Options + "/LevelOptions/Back", "show");
@@ -195,7 +195,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void B5_NewBigCoinsFlyToSkillsAndTheSkillHintOpensSkills()
+        public void NewBigCoinsFlyToSkillsAndTheSkillHintOpensSkills()
         {
             using var game = Menu(("1,1", "True,10,0,0"), ("1,1Diamonds", 5), ("DiamondInit", 1));
             string s = game.Do("wait 3", "show");
@@ -209,7 +209,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void B6_WorldLabelsAndTheMapScrolledToTheCurrentWorld()
+        public void WorldLabelsAndTheMapScrolledToTheCurrentWorld()
         {
             using var game = Menu(("currentlevel", "4,2"));
             string s = game.Show();
@@ -219,7 +219,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void N1_LivesRegenerateOneEveryFifteenMinutes()
+        public void LivesRegenerateOneEveryFifteenMinutes()
         {
             // The lives panel counts on the wall clock: the period is seeded to end 3 s from now.
             using var game = new Harness(("Current_Life", "3"), ("BeginRecover", Now - 897));
@@ -236,7 +236,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void N2_NoLivesOpensBuyLivesWhereCoinsOrAVideoBuyThem()
+        public void NoLivesOpensBuyLivesWhereCoinsOrAVideoBuyThem()
         {
             using var game = Menu(("FIRSTLOGIN", 1), ("PLAYER_CONS", 3500), ("Current_Life", "0"), ("BeginRecover", Now));
             string s = game.Do("click " + Level(1, 1), "show");
@@ -256,7 +256,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void S1_MusicAndEffectsSwitches()
+        public void MusicAndEffectsSwitches()
         {
             using var game = Menu();
             string s = game.Do("click " + Panel + "/Sound/Toggle", "show");
@@ -271,7 +271,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void S2_MusicFollowsTheScreens()
+        public void MusicFollowsTheScreens()
         {
             using var game = new Harness(("isFirstPlay", 1));
             string s = game.Do("wait 2.5", "show");

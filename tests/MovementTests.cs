@@ -37,9 +37,8 @@ namespace Game.Tests
             game.Do("press right 0.5", "wait 2.5");
         }
 
-        // C1
         [Fact]
-        public void C1_TheLevelIsBuiltFromItsPartsEndToEnd()
+        public void TheLevelIsBuiltFromItsPartsEndToEnd()
         {
             using var game = Play();
             Transform maps = GameObject.Find("Maps").transform;
@@ -64,9 +63,8 @@ namespace Game.Tests
             Assert.True(Pc.isGameWin);
         }
 
-        // C2
         [Fact]
-        public void C2_TheRunStartsASecondAfterTheLevelAndAfter321GoInRunMode()
+        public void TheRunStartsASecondAfterTheLevelAndAfter321GoInRunMode()
         {
             using var game = new Harness(("isFirstPlay", 1));
             game.Do("wait 0.5");
@@ -82,7 +80,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void C2_ALevelOpenedInRunModeCountsDown321GoThenAutoRuns()
+        public void ALevelOpenedInRunModeCountsDown321GoThenAutoRuns()
         {
             using var game = new Harness(("isFirstPlay", 1));
             game.Do("wait 0.5");
@@ -103,9 +101,8 @@ namespace Game.Tests
             Assert.InRange(Pos.x - x, 3.5f, 6.5f);                    // 8 units a second, no button pressed
         }
 
-        // C3
         [Fact]
-        public void C3_TheChestPausesTheStartAndAnAdGivesAStartingBonus()
+        public void TheChestPausesTheStartAndAnAdGivesAStartingBonus()
         {
             using var game = Play("1,3", ("1,1", "True,10,0,0"), ("1,2", "True,10,0,0"));
             string s = game.Do("show");
@@ -129,9 +126,8 @@ namespace Game.Tests
             else Assert.Equal(220 + int.Parse(reward), (int)UICountDown._Instance.GetNestTime());
         }
 
-        // D1
         [Fact]
-        public void D1_RightRunsAtSixUnitsASecondAndLettingGoStands()
+        public void RightRunsAtSixUnitsASecondAndLettingGoStands()
         {
             using var game = Play();
             var start = P(game.Do("show"));
@@ -145,9 +141,8 @@ namespace Game.Tests
             Assert.True(Pc.transform.localScale.x < 0);              // turned to face left
         }
 
-        // D2
         [Fact]
-        public void D2_ATapJumpsAboutTwoUnitsAndHoldingJumpsHigher()
+        public void ATapJumpsAboutTwoUnitsAndHoldingJumpsHigher()
         {
             using var game = Play();
             float ground = Pos.y;
@@ -158,9 +153,8 @@ namespace Game.Tests
             Assert.Contains("state=Stand", game.Do("wait 1", "show"));
         }
 
-        // D3
         [Fact]
-        public void D3_JumpingFromTheBlockRowIsABigJumpTenUnitsAhead()
+        public void JumpingFromTheBlockRowIsABigJumpTenUnitsAhead()
         {
             using var game = Play();
             Put(48.5f, 0.65f);                                        // on the row of BackOrForward blocks
@@ -173,9 +167,8 @@ namespace Game.Tests
             Assert.False(Pc.hasUseSpecialBlock);
         }
 
-        // D4
         [Fact]
-        public void D4_FallingBesideAWallSlidesDownItSlowly()
+        public void FallingBesideAWallSlidesDownItSlowly()
         {
             using var game = Play();
             Put(38, 3.65f);                                           // on the ledge; the hanging wall is 4 units right
@@ -190,9 +183,8 @@ namespace Game.Tests
             Assert.Equal(0.65f, P(s).y, 1);
         }
 
-        // D5
         [Fact]
-        public void D5_JumpWhileSlidingKicksOffTheWall()
+        public void JumpWhileSlidingKicksOffTheWall()
         {
             using var game = Play();
             Put(38, 3.65f);
@@ -207,9 +199,8 @@ namespace Game.Tests
             Assert.True(Pc.transform.localScale.x < 0);
         }
 
-        // D6
         [Fact]
-        public void D6_JumpingAtALedgePullsThePlayerUpOntoIt()
+        public void JumpingAtALedgePullsThePlayerUpOntoIt()
         {
             using var game = Play();
             Put(29.5f, 0.65f);
@@ -227,9 +218,8 @@ namespace Game.Tests
             Assert.InRange(p.x, 30f, 30.5f);
         }
 
-        // D7
         [Fact]
-        public void D7_BeingPoppedByAMonsterBouncesThePlayerUp()
+        public void BeingPoppedByAMonsterBouncesThePlayerUp()
         {
             using var game = Play();
             game.Do("press jump 0.05", "wait 0.75");                  // past the top of a jump: falling
@@ -241,9 +231,8 @@ namespace Game.Tests
             Assert.Contains("state=Stand", game.Do("wait 1.5", "show"));
         }
 
-        // D8
         [Fact]
-        public void D8_AHeadBumpUnderTheCeilingEndsTheJump()
+        public void AHeadBumpUnderTheCeilingEndsTheJump()
         {
             using var game = Play();
             Put(13.5f, 0.65f);
@@ -255,9 +244,8 @@ namespace Game.Tests
             Assert.True(Peak(game, "press jump 0.5", 0.8f) > 4.5f);  // the same jump in the open
         }
 
-        // D9
         [Fact]
-        public void D9_OnABonusRunTheSlopeCarriesTheRunnerUpTheHill()
+        public void OnABonusRunTheSlopeCarriesTheRunnerUpTheHill()
         {
             using var game = Play();
             Transform slope = Part("Run_1").Find("SlopeUp");
@@ -269,9 +257,8 @@ namespace Game.Tests
             Assert.True(Pos.y > 1.5f);
         }
 
-        // D10
         [Fact]
-        public void D10_JumpingUpThroughTheOneWayPlatformLandsOnIt()
+        public void JumpingUpThroughTheOneWayPlatformLandsOnIt()
         {
             using var game = Play();
             Put(8, 0.65f);
@@ -282,9 +269,8 @@ namespace Game.Tests
             Assert.Equal(0.65f, P(s).y, 1);
         }
 
-        // E1
         [Fact]
-        public void E1_TheShoesTakeThePlayerToTheBonusRunAfter321Go()
+        public void TheShoesTakeThePlayerToTheBonusRunAfter321Go()
         {
             using var game = Play();
             Put(54, 0.65f);
@@ -310,9 +296,8 @@ namespace Game.Tests
             Assert.Contains("sound boundxbgm loop", s);
         }
 
-        // E2
         [Fact]
-        public void E2_TheBonusRunnerRunsByItselfAndATapJumps()
+        public void TheBonusRunnerRunsByItselfAndATapJumps()
         {
             using var game = Play();
             EnterBonus(game);
@@ -326,9 +311,8 @@ namespace Game.Tests
             Assert.True(Peak(game, "wait 0.02", 0.5f) > b.y + 1.5f);
         }
 
-        // E3
         [Fact]
-        public void E3_TheBonusTimerRunsOutAndEndsTheRun()
+        public void TheBonusTimerRunsOutAndEndsTheRun()
         {
             using var game = Play();
             EnterBonus(game);
@@ -345,7 +329,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E3_AHitOnTheBonusRunCostsItsOnlyHeartAndEndsIt()
+        public void AHitOnTheBonusRunCostsItsOnlyHeartAndEndsIt()
         {
             using var game = Play();
             EnterBonus(game);
@@ -357,9 +341,8 @@ namespace Game.Tests
             Assert.InRange(P(s).x, 54f, 57f);
         }
 
-        // E4
         [Fact]
-        public void E4_TheEndGateReturnsThePlayerToTheLevel()
+        public void TheEndGateReturnsThePlayerToTheLevel()
         {
             using var game = Play();
             EnterBonus(game);
@@ -379,7 +362,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void E1_TheBonusRunCanBeEnteredAgainWithFullTimeAndHearts()
+        public void TheBonusRunCanBeEnteredAgainWithFullTimeAndHearts()
         {
             using var game = Play();
             EnterBonus(game);
@@ -396,9 +379,8 @@ namespace Game.Tests
             Assert.Contains(Hud + "/Time/Bonus/Image fill=0.9", s);  // 19 of 20 s left, not timed out
         }
 
-        // G11
         [Fact]
-        public void G11_BackgroundsScrollWithThePlayer()
+        public void BackgroundsScrollWithThePlayer()
         {
             using var game = Play();
             Transform hills = Cam.Find("Bac1/Hills");
@@ -415,9 +397,8 @@ namespace Game.Tests
             Assert.Equal(cloudX > 5 ? cloudX - 10 : cloudX, cloud.localPosition.x, 2);
         }
 
-        // J2
         [Fact]
-        public void J2_TheLevelTimerCountsDownShowsTheLastSecondsAndKillsAtZero()
+        public void TheLevelTimerCountsDownShowsTheLastSecondsAndKillsAtZero()
         {
             using var game = Play();
             string s = game.Do("show");

@@ -40,9 +40,8 @@ namespace Game.Tests
 
         static void LevelCoins(int n) => PlayingPanenScript._instance.EatOneCons(1, n);
 
-        // K1
         [Fact]
-        public void K1_PauseStopsTheGameContinueResumesItQuitSpendsALife()
+        public void PauseStopsTheGameContinueResumesItQuitSpendsALife()
         {
             using var game = Play("1,1");
             string s = game.Do("click " + Hud + "/Pause", "wait 0.5", "show");
@@ -68,7 +67,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void K1_PauseSoundTogglesAreSaved()
+        public void PauseSoundTogglesAreSaved()
         {
             using var game = Play("1,1", ("SoundOn", 0));
             string s = game.Do("click " + Hud + "/Pause", "show");
@@ -79,7 +78,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void K1_ArrowsAddedBeforeTheDisplayStartsThrowNothing()
+        public void ArrowsAddedBeforeTheDisplayStartsThrowNothing()
         {
             using var game = new Harness(("isFirstPlay", 1));
             game.Do("wait 0.5");
@@ -88,9 +87,8 @@ namespace Game.Tests
             Assert.EndsWith("/5", Text(game.Do("wait 2", "show"), Hud + "/Arrow/ArrowNum"));   // and Start runs after
         }
 
-        // L1
         [Fact]
-        public void L1_AHitShrinksTheBigPlayerThenCostsAHeartAndBlinks()
+        public void AHitShrinksTheBigPlayerThenCostsAHeartAndBlinks()
         {
             using var game = Play("1,1", ("SKILLHEAD_NormalHP", 1));
             PlayerController player = Player;
@@ -118,9 +116,8 @@ namespace Game.Tests
             Assert.Equal("5", Value(s, "lives"));
         }
 
-        // L2
         [Fact]
-        public void L2_TheLastHeartLostSpendsALifeAndOpensTheFailPanel()
+        public void TheLastHeartLostSpendsALifeAndOpensTheFailPanel()
         {
             using var game = Play("1,1");
             EventManager.TriggerEvent("PlayerDie", null);
@@ -138,9 +135,8 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("1,1die"));
         }
 
-        // L3
         [Fact]
-        public void L3_AVideoRevivesAtTheStartWithTheFailReward()
+        public void AVideoRevivesAtTheStartWithTheFailReward()
         {
             using var game = Play("1,1");
             string s = Die(game);
@@ -161,7 +157,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void L3_FromACheckpoint_DiamondsCoinsAndTheFreeRestartRevive()
+        public void FromACheckpoint_DiamondsCoinsAndTheFreeRestartRevive()
         {
             using var game = Play("1,2", ("PLAYER_CONS", 2500), ("FIRSTLOGIN", 1));
             Player.SetSavePoint(new Vector3(10, 0.65f, 0));
@@ -202,7 +198,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void L3_FromACheckpoint_TwoDiamondsOrAVideoRevive()
+        public void FromACheckpoint_TwoDiamondsOrAVideoRevive()
         {
             using var game = Play("1,2", ("PLAYER_CONS", 0), ("FIRSTLOGIN", 1));
             PlayerData.AddBlueMoneyNum(3);
@@ -224,7 +220,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void L3_WithoutAVideo_TheRestartPanelsOpenAndTheStartRewardIsGiven()
+        public void WithoutAVideo_TheRestartPanelsOpenAndTheStartRewardIsGiven()
         {
             using var game = Level("1,1", false);
             string s = Die(game);
@@ -252,9 +248,8 @@ namespace Game.Tests
             Assert.Equal("3", Value(s, "lives"));
         }
 
-        // L4
         [Fact]
-        public void L4_GiveUpTakesTheLevelCoinsHome()
+        public void GiveUpTakesTheLevelCoinsHome()
         {
             using var game = Play("1,1", ("PLAYER_CONS", 100), ("FIRSTLOGIN", 1));
             LevelCoins(40);
@@ -266,7 +261,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void L4_GoingHomeWithAHundredCoinsOffersThemDoubledForAVideo()
+        public void GoingHomeWithAHundredCoinsOffersThemDoubledForAVideo()
         {
             using var game = Play("1,1", ("PLAYER_CONS", 100), ("FIRSTLOGIN", 1));
             LevelCoins(120);
@@ -285,7 +280,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void L4_GoingHomeWithFewerCoinsGoesStraightHome()
+        public void GoingHomeWithFewerCoinsGoesStraightHome()
         {
             using var game = Play("1,1", ("PLAYER_CONS", 100), ("FIRSTLOGIN", 1));
             LevelCoins(99);
@@ -295,9 +290,8 @@ namespace Game.Tests
             Assert.Equal("199", Value(s, "coins"));
         }
 
-        // M1
         [Fact]
-        public void M1_TheFinishOpensTheWinPanelAndSavesTheRecord()
+        public void TheFinishOpensTheWinPanelAndSavesTheRecord()
         {
             using var game = Play("1,2");
             LevelCoins(7);
@@ -311,7 +305,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M1_ARecordKeepsTheHighestCoinCount()
+        public void ARecordKeepsTheHighestCoinCount()
         {
             using var game = Play("1,2", ("1,2", "True,50,0,0"));
             LevelCoins(20);
@@ -319,9 +313,8 @@ namespace Game.Tests
             Assert.Equal("True,50,0,0", PlayerPrefs.GetString("1,2"));
         }
 
-        // M2
         [Fact]
-        public void M2_WithoutAVideoTheCoinsAreCountedIntoTheWalletWithBigCoinsAndStars()
+        public void WithoutAVideoTheCoinsAreCountedIntoTheWalletWithBigCoinsAndStars()
         {
             using var game = Level("1,3", false, ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1));
             LevelCoins(30);
@@ -344,7 +337,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M2_ATapCountsTheCoinsAtOnceAndFewerBigCoinsKeepTheOldRecord()
+        public void ATapCountsTheCoinsAtOnceAndFewerBigCoinsKeepTheOldRecord()
         {
             using var game = Level("1,3", false, ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1), ("1,3Diamonds", 3));
             LevelCoins(30);
@@ -358,9 +351,8 @@ namespace Game.Tests
             Assert.Equal("1040", Value(s, "coins"));
         }
 
-        // M3
         [Fact]
-        public void M3_NextLevelWithCoinsDoubledByAVideo()
+        public void NextLevelWithCoinsDoubledByAVideo()
         {
             using var game = Play("1,2", ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1));
             LevelCoins(25);
@@ -382,7 +374,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M3_TheVideoButtonOpensTheRewardPanelWithTwoWavesOfCoins()
+        public void TheVideoButtonOpensTheRewardPanelWithTwoWavesOfCoins()
         {
             using var game = Play("1,2", ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1));
             LevelCoins(20);
@@ -400,7 +392,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M3_ClosingTheGiftPanelGoesHome()
+        public void ClosingTheGiftPanelGoesHome()
         {
             using var game = Play("1,2", ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1));
             LevelCoins(10);
@@ -411,7 +403,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M3_WithoutAVideoNextSavesThePlayedLevelAndGoesHome()
+        public void WithoutAVideoNextSavesThePlayedLevelAndGoesHome()
         {
             using var game = Level("1,3", false, ("PLAYER_CONS", 1000), ("FIRSTLOGIN", 1));
             LevelCoins(15);
@@ -423,9 +415,8 @@ namespace Game.Tests
             Assert.Equal("", PlayerPrefs.GetString("1,1"));
         }
 
-        // N2
         [Fact]
-        public void N2_WithoutLivesTheRestartOffersLivesForCoins()
+        public void WithoutLivesTheRestartOffersLivesForCoins()
         {
             using var game = Play("1,1", ("PLAYER_CONS", 4000), ("FIRSTLOGIN", 1), ("Current_Life", "1"), ("BeginRecover", Now));
             string s = Die(game);
@@ -447,7 +438,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void N2_ALifeForAVideoAndNoneWithoutTheCoinsOrDiamonds()
+        public void ALifeForAVideoAndNoneWithoutTheCoinsOrDiamonds()
         {
             using var game = Play("1,1", ("PLAYER_CONS", 100), ("FIRSTLOGIN", 1), ("Current_Life", "1"), ("BeginRecover", Now));
             Die(game);

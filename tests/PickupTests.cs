@@ -48,9 +48,8 @@ namespace Game.Tests
         static float Fill(string show, string bar) =>
             float.Parse(Lines(show, "ui " + Hud + "/" + bar + "(Clone)/Image").Single().Split("fill=")[1], CultureInfo.InvariantCulture);
 
-        // F1, J3
         [Fact]
-        public void F1_CoinsCountOneThreeAndTenAndTheBigCoinLightsItsSlot()
+        public void CoinsCountOneThreeAndTenAndTheBigCoinLightsItsSlot()
         {
             using var game = Play();
             Put(game, 3);
@@ -67,7 +66,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J3_EachBigCoinLightsTheSlotNamedByItsDigit()
+        public void EachBigCoinLightsTheSlotNamedByItsDigit()
         {
             using var game = Play();
             Put(game, 72);
@@ -80,9 +79,8 @@ namespace Game.Tests
             Assert.Equal(1.3f, GameObject.Find(Hud + "/Diamond/Image_3").transform.localScale.x, 2);
         }
 
-        // F2
         [Fact]
-        public void F2_EachQuestionBlockGivesItsPropOnceAndTheRowTopHandsThemOver()
+        public void EachQuestionBlockGivesItsPropOnceAndTheRowTopHandsThemOver()
         {
             using var game = Play();
             string[] props = { "coin", "gem", "magnet", "bow", "HP", "fullpower", "addTime", "mushroom" };
@@ -114,7 +112,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F2_ABlockNamedFullpowerGivesTheFullPowerPropWhateverItsType()
+        public void ABlockNamedFullpowerGivesTheFullPowerPropWhateverItsType()
         {
             using var game = Play();
             Transform block = UnityEngine.Object.Instantiate(Part.Find("Prop_coin"), Part);
@@ -124,9 +122,8 @@ namespace Game.Tests
             Assert.Equal("FullPowerProp(Clone)", block.GetChild(2).name);
         }
 
-        // F3
         [Fact]
-        public void F3_TheRandomBonusBlockPutsOneBonusOnTopOnItsFirstHit()
+        public void TheRandomBonusBlockPutsOneBonusOnTopOnItsFirstHit()
         {
             using var game = Play();
             HitFromBelow(game, 33);
@@ -140,7 +137,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F3_TheEagleStopsTimeFliesUpAndGivesAnExtraLife()
+        public void TheEagleStopsTimeFliesUpAndGivesAnExtraLife()
         {
             using var game = Play();
             var bonus = Part.Find("BlockBonus").GetComponent<BlockBonus>();
@@ -158,7 +155,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F3_TheLastBonusSlotCanBeRolledToo()
+        public void TheLastBonusSlotCanBeRolledToo()
         {
             using var game = Play();
             var bonus = Part.Find("BlockBonus").GetComponent<BlockBonus>();
@@ -175,9 +172,8 @@ namespace Game.Tests
             Assert.Contains(bonus.transform.Cast<Transform>(), t => t.name == "Coin(Clone)");
         }
 
-        // F4
         [Fact]
-        public void F4_BreakablesBreakWhenHitFromBelow()
+        public void BreakablesBreakWhenHitFromBelow()
         {
             using var game = Play();
             HitFromBelow(game, 36);
@@ -205,9 +201,8 @@ namespace Game.Tests
             Assert.True(cracks.transform.Find("Crack2").position.x > b.x);
         }
 
-        // F5
         [Fact]
-        public void F5_AMagnetPullsTheCoinsAroundForItsTime()
+        public void AMagnetPullsTheCoinsAroundForItsTime()
         {
             using var game = Play();
             Put(game, 49);
@@ -222,9 +217,8 @@ namespace Game.Tests
             Assert.False(Shown(s, Hud + "/PropsState_suckCoin(Clone)"));
         }
 
-        // F6
         [Fact]
-        public void F6_AShieldGuardsThePlayerForItsTime()
+        public void AShieldGuardsThePlayerForItsTime()
         {
             using var game = Play();
             Put(game, 55.5f);
@@ -240,9 +234,8 @@ namespace Game.Tests
             Assert.False(Shown(s, Hud + "/PropsState(Clone)"));
         }
 
-        // F7
         [Fact]
-        public void F7_AMushroomWalksOffItsBlockAndGrowsThePlayer()
+        public void AMushroomWalksOffItsBlockAndGrowsThePlayer()
         {
             using var game = Play();
             HitFromBelow(game, 24);
@@ -260,9 +253,8 @@ namespace Game.Tests
             Assert.Equal(1f, Time.timeScale);
         }
 
-        // F8, J1
         [Fact]
-        public void F8_J1_AHeartAddsOneHeartToTheHud()
+        public void AHeartAddsOneHeartToTheHud()
         {
             using var game = Play();
             string s = game.Show();
@@ -283,9 +275,8 @@ namespace Game.Tests
             Assert.False(Shown(s, Hud + "/HP/HP_2"));
         }
 
-        // F9
         [Fact]
-        public void F9_AClockAddsThirtySeconds()
+        public void AClockAddsThirtySeconds()
         {
             using var game = Play();
             HitFromBelow(game, 23);
@@ -296,9 +287,8 @@ namespace Game.Tests
             Assert.Null(Part.Find("Prop_addTime").Cast<Transform>().FirstOrDefault(t => t.name == "addTime(Clone)"));
         }
 
-        // F10, J4
         [Fact]
-        public void F10_J4_ArrowPickupsFillTheQuiverAndSwitchTheBowButton()
+        public void ArrowPickupsFillTheQuiverAndSwitchTheBowButton()
         {
             using var game = Play();
             string s = game.Show();
@@ -320,9 +310,8 @@ namespace Game.Tests
             Assert.Equal(3, In("ArrowItem").GetComponent<ArrowItemScripts>().ArrowCounts);
         }
 
-        // F11, J4
         [Fact]
-        public void F11_TheBowButtonShootsAnArrowThatBreaksABox()
+        public void TheBowButtonShootsAnArrowThatBreaksABox()
         {
             using var game = Play();
             Put(game, 59);
@@ -346,9 +335,8 @@ namespace Game.Tests
             Assert.Equal("0/5", Text(s, Hud + "/Arrow/ArrowNum"));
         }
 
-        // F12
         [Fact]
-        public void F12_TheTvHitTwicePlaysAVideoAndGivesItsProp()
+        public void TheTvHitTwicePlaysAVideoAndGivesItsProp()
         {
             using var game = Play();
             GameObject tv = In("TV");
@@ -369,16 +357,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void F12_WithoutAVideoReadyThereIsNoTv()
+        public void WithoutAVideoReadyThereIsNoTv()
         {
             using var game = Level("1,1", false);
             Assert.Null(In("TV"));
             Assert.Null(In("SpawnTV"));
         }
 
-        // F13
         [Fact]
-        public void F13_TheAdHintShowsWhileThePlayerIsNear()
+        public void TheAdHintShowsWhileThePlayerIsNear()
         {
             using var game = Play();
             GameObject hint = In("TriggerAdTips/AdHint");
@@ -392,9 +379,8 @@ namespace Game.Tests
             Assert.False(hint.activeSelf);
         }
 
-        // F14
         [Fact]
-        public void F14_FrameworkBonusesAddToThePlayersTimersAndLives()
+        public void FrameworkBonusesAddToThePlayersTimersAndLives()
         {
             using var game = Play();
             Put(game, 82);
@@ -409,9 +395,8 @@ namespace Game.Tests
             Assert.DoesNotContain(Part.GetComponentsInChildren<MonoBehaviour>(), b => b.GetType().Name.StartsWith("Bonus"));
         }
 
-        // F15
         [Fact]
-        public void F15_FruitAndCoinsOpenTheTreasureAtTwenty()
+        public void FruitAndCoinsOpenTheTreasureAtTwenty()
         {
             using var game = Play();
             var treasure = In("CheckPoint/Treasures/Treasure").GetComponent<SpriteRenderer>();
@@ -430,9 +415,8 @@ namespace Game.Tests
             Assert.True(In("CheckPoint").GetComponent<CheckPoint>().activated);
         }
 
-        // F16
         [Fact]
-        public void F16_TheBounceBubblePushesThePlayerHigherAndComesBack()
+        public void TheBounceBubblePushesThePlayerHigherAndComesBack()
         {
             using var game = Play();
             Put(game, 104);
@@ -452,9 +436,8 @@ namespace Game.Tests
             Assert.True(bubble.enabled);                                         // back after respawnTime (3 s)
         }
 
-        // J5
         [Fact]
-        public void J5_PowerUpBarsEmptyOverTheirTime()
+        public void PowerUpBarsEmptyOverTheirTime()
         {
             using var game = Play();
             Put(game, 49);
@@ -474,9 +457,8 @@ namespace Game.Tests
             Assert.False(Shown(s, Hud + "/PropsState_suckCoin(Clone)"));
         }
 
-        // J6
         [Fact]
-        public void J6_EffectsArePooledUnderEffectsAndReturnAfterUse()
+        public void EffectsArePooledUnderEffectsAndReturnAfterUse()
         {
             using var game = Play();
             Transform effects = GameObject.Find("Effects").transform;
@@ -503,7 +485,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J6_EachCoinEatenInARowHasItsOwnSparkle()
+        public void EachCoinEatenInARowHasItsOwnSparkle()
         {
             using var game = Play();
             Put(game, 3);
@@ -512,9 +494,8 @@ namespace Game.Tests
             Assert.Equal(3, effects.Cast<Transform>().Count(t => t.name == "EatConEffects(Clone)" && t.gameObject.activeSelf));
         }
 
-        // J7
         [Fact]
-        public void J7_AWorldTipTypesItselfOutAndHidesAfterThePlayerLeaves()
+        public void AWorldTipTypesItselfOutAndHidesAfterThePlayerLeaves()
         {
             using var game = Play();
             GameObject panel = In("GuideTips_blocks/TextPanel"), icon = In("GuideTips_blocks/Icon");
@@ -533,7 +514,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J7_APausingTipStopsTheGameUntilATap()
+        public void APausingTipStopsTheGameUntilATap()
         {
             using var game = Play();
             Put(game, 46);

@@ -33,9 +33,8 @@ namespace Game.Tests
         static int Hp(string show) => int.Parse(Value(show, "player").Split(' ').Last().Substring(3));
 
 
-        // G1
         [Fact]
-        public void G1_PathPlatformsStartWhenStoodOnAndCarryThePlayer()
+        public void PathPlatformsStartWhenStoodOnAndCarryThePlayer()
         {
             using var game = Play();
             Transform ride = T("CommonPlatform"), lift = T("PathPlatform");
@@ -61,7 +60,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G1_AOnePointPathThatLoopsStaysWhereItIs()
+        public void AOnePointPathThatLoopsStaysWhereItIs()
         {
             using var game = Play();
             foreach (Type type in new[] { typeof(MovingAlongPath), typeof(MonsterBox) })
@@ -111,9 +110,8 @@ namespace Game.Tests
             Assert.True(map.transform.GetChild(0).gameObject.activeSelf);
         }
 
-        // G2
         [Fact]
-        public void G2_TheDropDownPlatformSinksWhileStoodOn()
+        public void TheDropDownPlatformSinksWhileStoodOn()
         {
             using var game = Play();
             Transform drop = T("DropDownPlatform");
@@ -128,9 +126,8 @@ namespace Game.Tests
             Assert.Equal(0.65f, Pos.y, 1);
         }
 
-        // G3
         [Fact]
-        public void G3_TheRottenPlatformBreaksUnderThePlayerInFourSeconds()
+        public void TheRottenPlatformBreaksUnderThePlayerInFourSeconds()
         {
             using var game = Play();
             Transform rotten = T("RottenPlatform");
@@ -144,9 +141,8 @@ namespace Game.Tests
             Assert.Equal(0.65f, Pos.y, 1);
         }
 
-        // G4
         [Fact]
-        public void G4_TheFallingPlatformDropsAfterALandingAndComesBack()
+        public void TheFallingPlatformDropsAfterALandingAndComesBack()
         {
             using var game = Play();
             Transform falling = T("FallingPlatform");
@@ -165,9 +161,8 @@ namespace Game.Tests
             Assert.Equal(1.8f, falling.position.y, 3);                   // it stays where it came back
         }
 
-        // G5
         [Fact]
-        public void G5_JumpingOffTheWoodenPlatformMakesItVanishThenReappear()
+        public void JumpingOffTheWoodenPlatformMakesItVanishThenReappear()
         {
             using var game = Play();
             Transform wood = T("WoodPlatform");
@@ -187,9 +182,8 @@ namespace Game.Tests
             Assert.True(solid.enabled);
         }
 
-        // G6
         [Fact]
-        public void G6_ThePlatformAppearsWhenThePlayerComesNear()
+        public void ThePlatformAppearsWhenThePlayerComesNear()
         {
             using var game = Play();
             Transform appear = T("AppearPlatform");
@@ -204,9 +198,8 @@ namespace Game.Tests
             Assert.Equal(2.65f, Pos.y, 1);                              // standing on it
         }
 
-        // G7
         [Fact]
-        public void G7_TheStopBlockHoldsThePlayerUntilAJump()
+        public void TheStopBlockHoldsThePlayerUntilAJump()
         {
             using var game = Play();
             Put(X3(78), 0.65f);
@@ -218,9 +211,8 @@ namespace Game.Tests
             Assert.Contains("state=Jump", s);
         }
 
-        // G8
         [Fact]
-        public void G8_JumpPadsLaunchThePlayer()
+        public void JumpPadsLaunchThePlayer()
         {
             using var game = Play();
             Put(X5(8), 2);                                              // dropping onto the pad
@@ -230,9 +222,8 @@ namespace Game.Tests
             Assert.Equal(X5(18), Pos.x, 1);                              // pulled onto the pad's middle
         }
 
-        // G9
         [Fact]
-        public void G9_TheConveyorRunsRightAndFlagsThePlayerOnIt()
+        public void TheConveyorRunsRightAndFlagsThePlayerOnIt()
         {
             using var game = Play();
             Assert.True(T("Conveyor").GetComponent<Animator>().GetBool("right"));
@@ -243,9 +234,8 @@ namespace Game.Tests
             Assert.False(Pc.onConveyor);
         }
 
-        // G10
         [Fact]
-        public void G10_RunningIntoTheSpecialWallSetsItOff()
+        public void RunningIntoTheSpecialWallSetsItOff()
         {
             using var game = Play();
             Animator wall = T("SpecialWall").GetComponent<Animator>();
@@ -257,9 +247,8 @@ namespace Game.Tests
             Assert.True(Pos.x < X5(37.5f));                              // it stops the player
         }
 
-        // G12
         [Fact]
-        public void G12_TheCheckpointSavesWhereThePlayerComesBack()
+        public void TheCheckpointSavesWhereThePlayerComesBack()
         {
             using var game = Play();
             Transform point = T("SavePoint(Clone)");
@@ -273,9 +262,8 @@ namespace Game.Tests
             Assert.Contains("ui Canvas/UI/saved [text off]", s);
         }
 
-        // G13
         [Fact]
-        public void G13_SpikesRisingSpikesAndTheFlameTileHurt()
+        public void SpikesRisingSpikesAndTheFlameTileHurt()
         {
             using var game = Play(("SKILLHEAD_NormalHP", 2));
             game.Do("wait 1");
@@ -305,9 +293,8 @@ namespace Game.Tests
             Assert.Contains("Log: UnityForAndroid.LevelFailed", game.Log);
         }
 
-        // H1
         [Fact]
-        public void H1_TheSpringPopsThePlayerUp()
+        public void TheSpringPopsThePlayerUp()
         {
             using var game = Play();
             Assert.Null(GameObject.Find("SpwanSpring"));
@@ -317,9 +304,8 @@ namespace Game.Tests
             Assert.InRange(Peak(game, "press right 1", 1.5f), 3.6f, 5);   // run over it; a tapped jump tops out at 3.15
         }
 
-        // H2
         [Fact]
-        public void H2_ThePipeCarriesThePlayerSixUnits()
+        public void ThePipeCarriesThePlayerSixUnits()
         {
             using var game = Play();
             Put(X5(80), 0.65f);
@@ -330,9 +316,8 @@ namespace Game.Tests
             Assert.NotEqual(StateID.NotControl, Pc.state);
         }
 
-        // H3
         [Fact]
-        public void H3_ThePortalSendsThePlayerPastTheWall()
+        public void ThePortalSendsThePlayerPastTheWall()
         {
             using var game = Play();
             Put(X5(92), 0.65f);
@@ -344,7 +329,7 @@ namespace Game.Tests
         // Rules
 
         [Fact]
-        public void G1_G2_G12_ARevivalAtTheCheckpointPutsThePlatformsBack()
+        public void ARevivalAtTheCheckpointPutsThePlatformsBack()
         {
             using var game = Play(("PLAYER_CONS", 2000));
             Put(X3(34), 3.5f);
@@ -361,7 +346,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G1_ARestartHoldsThePathPlatformAtItsStartUntilTheNextLanding()
+        public void ARestartHoldsThePathPlatformAtItsStartUntilTheNextLanding()
         {
             using var game = Play();
             Transform ride = T("CommonPlatform");
@@ -377,7 +362,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G5_WalkingOffTheWoodenPlatformAlsoMakesItVanish()
+        public void WalkingOffTheWoodenPlatformAlsoMakesItVanish()
         {
             using var game = Play();
             Transform wood = T("WoodPlatform");
@@ -388,7 +373,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G7_TheRunBlockLetsTheRunGoOnInsteadOfJumping()
+        public void TheRunBlockLetsTheRunGoOnInsteadOfJumping()
         {
             using var game = Play();
             Put(X3(84.5f), 0.65f);
@@ -401,7 +386,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G8_APadIgnoresTheOtherSensorsOfTheLevel()
+        public void APadIgnoresTheOtherSensorsOfTheLevel()
         {
             using var game = Play();
             Put(X5(60.5f), 0.65f);                                       // onto the flame tile's sensor
@@ -410,7 +395,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G8_AClickOnTheForwardPadsEdgeGivesOneImpulseInAnyFrame()
+        public void AClickOnTheForwardPadsEdgeGivesOneImpulseInAnyFrame()
         {
             using var game = Play();
             for (int i = 0; i < 6; i++)                                  // 11 frames a try: the tap meets each phase of the steps
@@ -422,7 +407,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G8_AnUnarmedForwardPadIgnoresTheOtherSensorsToo()
+        public void AnUnarmedForwardPadIgnoresTheOtherSensorsToo()
         {
             using var game = Play();
             T("BlockJumpForward").GetComponent<BlockJumpForward>().activated = false;   // the field's default
@@ -431,7 +416,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void H1_ASecondTouchWithinTheCooldownIsTheHighSpringPop()
+        public void ASecondTouchWithinTheCooldownIsTheHighSpringPop()
         {
             using var game = Play();
             Put(X5(70), 0.65f);

@@ -13,21 +13,21 @@ namespace Game.Tests
         const string Level11 = Ui + "LevelSelectPanel/ScBacGround/Scroll View/Viewport/Content/LevelItem1/Levels/1/1,1";
 
         [Fact]
-        public void T1_T2_T3_EventsAndLifecycleCallsReachTheBridge()
+        public void EventsAndLifecycleCallsReachTheBridge()
         {
             using var h = ShopTests.AtMenu(("1,1hasbofanged", 1));
             h.Do("click " + Ui + "LevelSelectPanel/btn_skill", "click " + Ui + "Panel_skill/Back",
                 "click " + Level11, "wait 0.1", "click " + Ui + "LvevlOptionBac(Clone)/LevelOptions/Back");
             string log = h.Log;
-            Assert.Contains("Log: UnityForAndroid.UnityReportDictionary: {\"eventName\":\"skill_btn\"}", log);   // T1
-            Assert.Contains("Log: UnityForAndroid.TouchGuanQia: 1,1", log);                                     // T3
-            Assert.Contains("Log: UnityForAndroid.CustonFullary: levelready_btn_back", log);                    // T2
+            Assert.Contains("Log: UnityForAndroid.UnityReportDictionary: {\"eventName\":\"skill_btn\"}", log);
+            Assert.Contains("Log: UnityForAndroid.TouchGuanQia: 1,1", log);
+            Assert.Contains("Log: UnityForAndroid.CustonFullary: levelready_btn_back", log);
             UnityReportData.WinCoins("2,3", "40");
             Assert.Contains("{\"eventName\":\"win_coins\",\"info\":{\"world\":\"2\",\"level\":\"3\",\"abslevel\":\"7\",\"coins\":\"40\"}}", h.Log);
         }
 
         [Fact]
-        public void T4_ExceptionsAreForwarded_OtherMessagesNot()
+        public void ExceptionsAreForwarded_OtherMessagesNot()
         {
             using var h = ShopTests.AtMenu();
             Debug.LogException(new Exception("boom"));

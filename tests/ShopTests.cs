@@ -44,7 +44,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void O1_ShopOpensFromMenuSkillsLevelReadyAndBuyLives()
+        public void ShopOpensFromMenuSkillsLevelReadyAndBuyLives()
         {
             using var h = AtMenu(("1,1hasbofanged", 1));
             h.Do("click " + Menu + "btn_shop");
@@ -69,7 +69,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void O1_ShopOpensFromTheFailPanel_WhenDiamondsAreShort()
+        public void ShopOpensFromTheFailPanel_WhenDiamondsAreShort()
         {
             using var h = AtMenu(("1,2", "True,0,0,1"), ("1,1", "True,0,0,1"));
             UiManager._instance.PlayLevels("1,2", false);   // as the level-ready panel starts it
@@ -84,7 +84,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void O2_ShopDialogPanels_LoadingRewardAndOffline()
+        public void ShopDialogPanels_LoadingRewardAndOffline()
         {
             using var h = AtMenu();
             h.Do("click " + Menu + "btn_shop");
@@ -117,7 +117,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void O3_EveryPurchaseFailsUnpaid_PlayerToldNothingGranted()
+        public void EveryPurchaseFailsUnpaid_PlayerToldNothingGranted()
         {
             using var h = ShopOpen();
             string[] buttons = { "Coins/Coins_2000", "Coins/Coins_11000", "Coins/Coins_24000", "Coins/Coins_52000",
@@ -136,7 +136,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void O3_PaidPurchase_GrantsAndShowsTheReward()
+        public void PaidPurchase_GrantsAndShowsTheReward()
         {
             using var h = ShopOpen();
             Pay(IapManagers.PRODUCT_2000_COINS);
@@ -151,7 +151,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void O4_RemoveAds_FailsUnpaid_PaidHidesTheOfferForGood()
+        public void RemoveAds_FailsUnpaid_PaidHidesTheOfferForGood()
         {
             using var h = ShopOpen();
             h.Do("click " + Shop + "/RemoveAds/Button", "wait 0.05");
@@ -176,7 +176,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void O5_VideoPaysCoinsOrGems_NoVideoNoButton()
+        public void VideoPaysCoinsOrGems_NoVideoNoButton()
         {
             using var h = ShopOpen();
             h.Do("click " + Shop + "/Ads/AdsCoins", "wait 0.1");
@@ -197,7 +197,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void O7_DiamondWallet_KeptDesEncrypted()
+        public void DiamondWallet_KeptDesEncrypted()
         {
             using var h = AtMenu();
             PlayerData.AddBlueMoneyNum(55);

@@ -19,7 +19,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P1_SkillsPanelOpensFromTheMenuAndCloses()
+        public void SkillsPanelOpensFromTheMenuAndCloses()
         {
             using var h = SkillsOpen();
             string show = h.Show();
@@ -32,7 +32,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P2_CarouselBrowsesByDragButtonsAndCells()
+        public void CarouselBrowsesByDragButtonsAndCells()
         {
             using var h = SkillsOpen();
             // A drag of about one cell to the left and its release: the carousel snaps to the next cell and shows it.
@@ -57,7 +57,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P3_UpgradeWithCoinsOnceEnoughBigCoins()
+        public void UpgradeWithCoinsOnceEnoughBigCoins()
         {
             using var h = SkillsOpen(("1,1Diamonds", 1));
             Assert.Equal("1500", Harness.Text(h.Show(), Level + "/Button/Text"));
@@ -76,7 +76,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void P4_UpgradedSkillsWorkInALevel()
+        public void UpgradedSkillsWorkInALevel()
         {
             using var h = ShopTests.AtMenu(("1,1hasbofanged", 1), ("SKILLHEAD_NormalHP", 1), ("SKILLHEAD_NormalTime", 1), ("SKILLHEAD_ArrowNums", 2),
                 ("SKILLHEAD_RunModelHP", 1), ("SKILLHEAD_RunModelTime", 1), ("SKILLHEAD_MagnetTime", 1), ("SKILLHEAD_ShieldTime", 1));

@@ -22,7 +22,7 @@ namespace Game.Tests
         static int Count(Harness h, string eventName) => EngineHost.Log.Count(l => l.StartsWith("Log: UnityForAndroid.CustonFullary: " + eventName));
 
         [Fact]
-        public void R1_HelpButtonOpensTheTutorialLevel()
+        public void HelpButtonOpensTheTutorialLevel()
         {
             using var h = InTutorial();
             string show = h.Show();
@@ -36,7 +36,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void R2_StepsJumpHighJumpKick_ThenBackToTheMenu()
+        public void StepsJumpHighJumpKick_ThenBackToTheMenu()
         {
             using var h = InTutorial();
             h.Do("press jump 0.05", "wait 1.5", "press jump 0.05", "wait 1.5", "press jump 0.05", "wait 1.5");
