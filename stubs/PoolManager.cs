@@ -92,7 +92,7 @@ namespace PathologicalGames
             }
             if (inst == null)
             {
-                inst = ((GameObject)Instantiate(prefab)).transform;
+                inst = Instantiate(prefab).transform;
                 m_PrefabOf[inst] = prefab;
             }
             inst.parent = transform;
