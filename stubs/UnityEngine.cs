@@ -506,11 +506,11 @@ namespace UnityEngine
         static void LoadNow(int index)
         {
             loading = true;
-            try { LoadScene0(index); }
+            try { SwitchScene(index); }
             finally { loading = false; }
         }
 
-        static void LoadScene0(int index)
+        static void SwitchScene(int index)
         {
             // As in Unity, the new scene is already the active one while the old scene's objects are destroyed.
             var scene = new Scene(index, EngineHost.SceneNames[index]);
